@@ -1,0 +1,6 @@
+namespace Garvanex.D2D.ExclusionGrid
+{
+    public abstract class ExclusionGridItemRenderer : SceneItemRender<ExclusionGridResources, ExclusionGridLayer>
+    {
+    }
+}

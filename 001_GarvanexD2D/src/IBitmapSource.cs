@@ -1,0 +1,9 @@
+using System.Drawing;
+
+namespace Garvanex.D2D
+{
+    public interface IBitmapSource
+    {
+        SharpDX.Direct2D1.Bitmap CreateBitmap(SharpDX.Direct2D1.RenderTarget renderTarget);
+    }
+}

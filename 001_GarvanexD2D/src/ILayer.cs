@@ -1,0 +1,8 @@
+namespace Garvanex.D2D
+{
+    public interface ILayer
+    {
+        bool IsVisible { get; }
+        bool IsDebug { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Garvanex.D2D
+{
+    public interface ISceneRenderer
+    {
+        void Render(SceneRenderArgs args);
+
+        void RenderPart(SceneRenderArgs args);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Garvanex.D2D
+{
+    public interface IUiPropertiesProvider
+    {
+        IUiProperties GetUiProperties();
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Garvanex.D2D.Maps
+{
+	[Serializable, XmlRoot("CsMapLinkUiData")]
+	public class MapLinkUiData : MapIconItemUiData
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using Garvanex.D2D.Model;
+
+namespace Garvanex.D2D.Maps
+{
+    public class MapLinkUiProperties : UiProperties<MapLink>
+    {
+        public MapLinkUiProperties(MapLink owner)
+            : base(owner)
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.ComponentModel;
+using Garvanex.Infrastructure.Ui;
+
+namespace Garvanex.D2D.Maps
+{
+    public class UserButtonUiProperties : UiProperties<UserButton>
+    {
+        public UserButtonUiProperties(UserButton owner)
+            : base(owner)
+        {
+        }
+
+        [Category("Appearance")]
+        [DisplayName("Location")]
+        public UiPointF Location
+        {
+            get { return new UiPointF((float)Owner.Location.X, (float)Owner.Location.Y); }
+        }
+    }
+}

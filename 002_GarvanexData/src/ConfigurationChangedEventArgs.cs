@@ -1,0 +1,11 @@
+namespace Garvanex.Data;
+
+public class ConfigurationChangedEventArgs : EventArgs
+{
+    public ConfigurationChangedEventArgs(int version)
+    {
+        Version = version;
+    }
+
+    public int Version { get; }
+}

@@ -1,0 +1,24 @@
+using CentralServer;
+using CentralServer.Infrastructure;
+using CentralServer.Infrastructure.Serialization;
+
+namespace Garvanex.Data;
+
+public class DefaultServerStorage : ServerStorage, ICsObjectSurrogate {
+  public bool IsDefault { get; set; }
+
+  public bool ShowIcon { get; set; }
+
+  public override bool IsSystemObject => Id <= SystemId.LastSystemObjectId;
+
+  public override object Clone() {
+    DefaultServerStorage myClone = new DefaultServerStorage();
+    myClone.Id          = Id;
+    myClone.IsDefault   = IsDefault;
+    myClone.ServerId    = ServerId;
+    myClone.ShowIcon    = ShowIcon;
+    myClone.Title       = Title;
+
+    return myClone;
+  }
+}

@@ -1,0 +1,58 @@
+using CentralServer;
+using CentralServer.Audit;
+using CentralServerClient.Data.FeatureParameters;
+
+namespace Garvanex.Data
+{
+    public enum Feature
+    {
+        None = 0,
+        Free = None + 1,
+        Standalone = Free + 1,
+        Global = Standalone + 1,
+        Development = Global + 1,
+        Failovers = Development + 1,
+        Maps = Failovers + 1,
+        Networks = Maps + 1,
+        VideoWalls = Networks + 1,
+        SharedLayouts = VideoWalls + 1,
+        EventsActions = SharedLayouts + 1,
+        VisualGroups = EventsActions + 1,
+        Connections = VisualGroups + 1,
+        Servers = Connections + 1,
+        UserButtons = Servers + 1,
+        Replication = UserButtons + 1,
+        Vca = Replication + 1,
+        AdLdap = Vca + 1,
+        ExternalServices = AdLdap + 1,
+        Multicast = ExternalServices + 1,
+        ExternalData = Multicast + 1,
+        GpsTracking = ExternalData + 1,
+        Reports = GpsTracking + 1,
+        AccessControl = Reports + 1,
+        MailServers = AccessControl + 1,
+        BolidOrion = MailServers + 1,
+        AccessControlConfigTemp = BolidOrion + 1,
+        Opc = AccessControlConfigTemp + 1,
+        Indicators = Opc + 1,
+        Webpages = Indicators + 1,
+        GsmModems = Webpages + 1,
+        Mqtt = GsmModems + 1,
+        Modbus = Mqtt + 1,
+        OnvifServers = Modbus + 1,
+        ControlPanels = OnvifServers + 1,
+        AddMultipleDevices = ControlPanels + 1,
+        Audio = AddMultipleDevices + 1,
+        VideoAnalytics = Audio + 1,
+        Cybersecurity = VideoAnalytics + 1,
+        TwoFactorAuthentication = Cybersecurity + 1,
+        ExternalDatabases = TwoFactorAuthentication + 1,
+        CloudConnector = ExternalDatabases + 1,
+        CloudPushNotifications = CloudConnector + 1,
+        ActiveGuardService = CloudPushNotifications + 1,
+        VideoSharing = ActiveGuardService + 1,
+        AccessControlSecurityItems = VideoSharing + 1,
+        Folders = AccessControlSecurityItems + 1,
+        VideoSharingAllowDownload = Folders + 1,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Garvanex.Data
+{
+    public interface ICsObjectSurrogate
+    {
+        bool IsDefault { get; }
+        bool ShowIcon { get; }
+    }
+}

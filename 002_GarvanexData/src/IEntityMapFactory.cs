@@ -1,0 +1,8 @@
+namespace Garvanex.Data
+{
+	public interface IEntityMapFactory
+	{
+		IEntityMap CreateEntityMap();
+		IReadOnlyEntityMap CreateReadOnlyEntityMap();
+	}
+}

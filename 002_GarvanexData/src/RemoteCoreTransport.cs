@@ -1,0 +1,40 @@
+using System;
+using CentralServer;
+using ControlPanels;
+using VideoSharing;
+using Ri.ProcessRpc;
+using Ri.Rpc.Managed;
+
+namespace Garvanex.Data
+{
+	public class RemoteCoreTransport : IRpcCoreTransport
+	{
+		private readonly IRpcTransport _remote;
+
+		private RemoteCoreTransport(IRpcTransport remote)
+		{
+			_remote = remote;
+		}
+
+		public ReadOnlyMemory<byte> CallMethod(ReadOnlyMemory<byte> input)
+		{
+			return _remote.CallMethod(input);
+		}
+
+		public static IVideoSharingAdmin GetVideoSharingAdmin(AdminSession adminSession)
+		{
+			var core = new RpcRemoteCore(new RemoteCoreTransport(adminSession.GetSharedVideoManagementRpcTransport()));
+			var proxy = Proxy_IVideoSharingAdmin.CreateProxy(Guid.Empty, core);
+
+			return proxy;
+		}
+
+		public static IControlPanelAdmin GetControlPanelAdmin(AdminSession adminSession)
+		{
+			var core = new RpcRemoteCore(new RemoteCoreTransport(adminSession.GetControlPanelAdminRpcTransport()));
+			var proxy = Proxy_IControlPanelAdmin.CreateProxy(Guid.Empty, core);
+
+			return proxy;
+		}
+	}
+}

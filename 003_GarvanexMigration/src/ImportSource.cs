@@ -1,0 +1,26 @@
+using System;
+
+namespace Garvanex.Migration
+{
+    [Serializable]
+    public class ImportSource
+    {
+        public String ImportId { get; set; }
+
+        public String ItemId { get; set; }
+
+        public Byte[] BinaryData { get; set; }
+
+        public override bool Equals(Object other)
+        {
+            ImportSource source_ = other as ImportSource;
+            return source_ != null && ImportId == source_.ImportId && ItemId == source_.ItemId;
+        }
+
+        public override Int32 GetHashCode()
+        {
+            return Infrastructure.Utililities.HashHelper.GetHashCode(ImportId, ItemId);
+        }
+
+    }
+}

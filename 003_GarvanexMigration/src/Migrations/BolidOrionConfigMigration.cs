@@ -1,0 +1,14 @@
+using CentralServer;
+using Garvanex.Migration.MigrationData.DataTarget;
+
+namespace Garvanex.Migration.Migrations
+{
+  /// <inheritdoc/>
+  public class BolidOrionConfigMigration : ResourceMigration<BolidOrionConfig>
+  {
+    /// <inheritdoc />
+    public BolidOrionConfigMigration(BolidOrionConfig source) : base(source)
+    {
+    }
+  }
+}

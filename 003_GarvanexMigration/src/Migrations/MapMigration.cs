@@ -1,0 +1,11 @@
+using CentralServer;
+
+namespace Garvanex.Migration.Migrations
+{
+    public class MapMigration : ResourceMigration<Map>
+    {
+        public MapMigration(Map source) : base(source)
+        {
+        }
+    }
+}

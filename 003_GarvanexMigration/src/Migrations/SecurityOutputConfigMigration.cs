@@ -1,0 +1,14 @@
+using CentralServer;
+using Garvanex.Migration.MigrationData.DataTarget;
+
+namespace Garvanex.Migration.Migrations
+{
+  /// <inheritdoc/>
+  public class SecurityOutputConfigMigration : ResourceMigration<SecurityOutputConfig>
+  {
+    /// <inheritdoc />
+    public SecurityOutputConfigMigration(SecurityOutputConfig source) : base(source)
+    {
+    }
+  }
+}

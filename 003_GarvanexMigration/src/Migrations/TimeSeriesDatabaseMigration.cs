@@ -1,0 +1,19 @@
+using CentralServer;
+using Garvanex.Migration.MigrationData.DataTarget;
+
+namespace Garvanex.Migration.Migrations
+{
+  /// <inheritdoc/>
+  public class TimeSeriesDatabaseMigration : ResourceMigration<TimeSeriesDatabase>
+  {
+    /// <inheritdoc />
+    static TimeSeriesDatabaseMigration()
+    {
+    }
+
+    /// <inheritdoc />
+    public TimeSeriesDatabaseMigration(TimeSeriesDatabase source) : base(source)
+    {
+    }
+  }
+}

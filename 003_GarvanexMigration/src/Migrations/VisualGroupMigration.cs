@@ -1,0 +1,21 @@
+using CentralServer;
+using Garvanex.Infrastructure.Validation;
+using Garvanex.Migration.MigrationData.DataTarget;
+
+namespace Garvanex.Migration.Migrations
+{
+  /// <inheritdoc/>
+  public class VisualGroupMigration : ResourceMigration<VisualGroup>
+  {
+    /// <inheritdoc />
+    public VisualGroupMigration(VisualGroup source, IValidator validator = null) : base(source, validator)
+    {
+    }
+
+    /// <inheritdoc />
+    protected override ICSObject GetMergeTarget()
+    {
+      return GetMergeTargetByTitle();
+    }
+  }
+}

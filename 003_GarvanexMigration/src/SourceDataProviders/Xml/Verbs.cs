@@ -1,0 +1,7 @@
+namespace Garvanex.Migration.SourceDataProviders.Xml
+{
+    public enum Verbs
+    {
+        Invalid = 0
+    }
+}
