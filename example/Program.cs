@@ -1,0 +1,32 @@
+using System;
+
+namespace Garvanex.Example
+{
+    /// <summary>
+    /// The start of the parts: one verb per part.
+    /// </summary>
+    internal static class Program
+    {
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            var verb = args.Length > 0 ? args[0] : string.Empty;
+            try
+            {
+                switch (verb)
+                {
+                    case "db":
+                        return DbVerb.Run(args);
+                    default:
+                        Console.Error.WriteLine("usage: Garvanex.Example db create|open PATH [VERSION]");
+                        return 2;
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine(ex.Message);
+                return 1;
+            }
+        }
+    }
+}
