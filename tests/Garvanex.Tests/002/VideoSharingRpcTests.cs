@@ -22,7 +22,7 @@ namespace Garvanex.Tests.Data
             _client = new RpcRemoteCore(new Loopback(_server));
             for (var id = 1; id <= 3; id++)
             {
-                _admin.Clips.Add(new SharedClip { Id = id, ClipGuid = Guid.NewGuid(), Title = "clip " + id, Flags = SharedClipFlags.Downloadable | SharedClipFlags.CodeRequired, StartTime = id * 1.5, UserId = 7 });
+                _admin.Clips.Add(new SharedClip { Id = id, ClipGuid = Guid.NewGuid(), Title = "clip " + id, Description = new string('d', id * 400), Flags = SharedClipFlags.Downloadable | SharedClipFlags.CodeRequired, StartTime = id * 1.5, UserId = 7 });
             }
         }
 
@@ -34,8 +34,8 @@ namespace Garvanex.Tests.Data
             proxy.GetClips(2, 1, out var clips, out var exceeded);
             var clip = Assert.Single(clips);
             Assert.True(exceeded);
-            Assert.Equal((2, _admin.Clips[1].ClipGuid, "clip 2", (string)null, SharedClipFlags.Downloadable | SharedClipFlags.CodeRequired, 3.0, 7),
-                (clip.Id, clip.ClipGuid, clip.Title, clip.StreamId, clip.Flags, clip.StartTime, clip.UserId));
+            Assert.Equal((2, _admin.Clips[1].ClipGuid, "clip 2", 800, (string)null, SharedClipFlags.Downloadable | SharedClipFlags.CodeRequired, 3.0, 7),
+                (clip.Id, clip.ClipGuid, clip.Title, clip.Description.Length, clip.StreamId, clip.Flags, clip.StartTime, clip.UserId));
 
             proxy.RemoveClips(new List<int> { 1, 3 });
             proxy.GetClips(0, 10, out clips, out exceeded);
