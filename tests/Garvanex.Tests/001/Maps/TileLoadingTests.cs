@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Threading;
+using BruTile;
+using Garvanex.D2D.BruTile;
+using Xunit;
+
+namespace Garvanex.Tests.D2D.Maps
+{
+    public class TileLoadingTests : IDisposable
+    {
+        private static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
+        private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+
+        public void Dispose() => Directory.Delete(_dir, true);
+
+        [Fact]
+        public void UpdateExtent_FetchesTheMissingTilesIntoTheCache_SkippingOneThatIsNotThere()
+        {
+            // Level 1 has four tiles; 1/0/0 (fetched first) is not in the folder.
+            foreach (var (x, y) in new[] { (1, 0), (0, 1), (1, 1) })
+            {
+                Directory.CreateDirectory(Path.Combine(_dir, "1", x.ToString()));
+                File.WriteAllBytes(Path.Combine(_dir, "1", x.ToString(), y + ".png"), BlankPng);
+            }
+            OsmData.TileUrlTemplate = "file://" + _dir + "/{z}/{x}/{y}.png";
+
+            using (var osm = new OsmData())
+            using (var updated = new CountdownEvent(3))
+            {
+                osm.Updated += (s, e) => updated.Signal();
+                osm.UpdateExtent(OsmData.TileSchema.Extent, OsmData.TileSchema.Resolutions["1"].UnitsPerPixel);
+
+                Assert.True(updated.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Null(osm.Cache.Find(new TileIndex(0, 0, "1")));
+                Assert.Equal(BlankPng, osm.Cache.Find(new TileIndex(1, 0, "1")).Data);
+                Assert.NotNull(osm.Cache.Find(new TileIndex(0, 1, "1")));
+                Assert.NotNull(osm.Cache.Find(new TileIndex(1, 1, "1")));
+            }
+        }
+    }
+}
