@@ -357,7 +357,7 @@ namespace Garvanex.D2D
         public static Bitmap LoadImage(System.Drawing.Bitmap frame, RenderTarget target)
         {
             System.Drawing.Rectangle rectangle = new System.Drawing.Rectangle(0, 0, frame.Width, frame.Height);
-            BitmapData data = frame.LockBits(rectangle, ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+            System.Drawing.Imaging.BitmapData data = frame.LockBits(rectangle, ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
 
             var dataPointer = new DataPointer(data.Scan0, data.Stride * data.Height);
 

@@ -1,7 +1,6 @@
 using Garvanex.Infrastructure.Ui;
 using System;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace Garvanex.D2D
 {

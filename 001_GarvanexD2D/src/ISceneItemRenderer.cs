@@ -1,5 +1,6 @@
 using SharpDX.Direct2D1;
 using SharpDX.DirectWrite;
+using Factory = SharpDX.DirectWrite.Factory;
 
 namespace Garvanex.D2D
 {

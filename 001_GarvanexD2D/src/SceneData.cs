@@ -11,9 +11,9 @@ namespace Garvanex.D2D
     public abstract class SceneData : ISceneData
     {
         protected Rect _bounds = new Rect(0, 0, 1, 1);
-        protected Matrix _baseMatrix;
+        protected Matrix _baseMatrix = Matrix.Identity;
         protected Size _clientSize;
-        protected Matrix _matrix;
+        protected Matrix _matrix = Matrix.Identity;
         protected Rect _viewPort;
         protected Vector _scaleVector = new Vector(1, 1);
         private DpiScale _dpiScale = DpiScale.Default;

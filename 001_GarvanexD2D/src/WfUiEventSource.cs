@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using DpiChangedEventArgs = Garvanex.Infrastructure.Ui.DpiChangedEventArgs;
 
 namespace Garvanex.D2D
 {

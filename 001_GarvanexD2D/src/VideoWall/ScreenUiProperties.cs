@@ -9,7 +9,7 @@ namespace Garvanex.D2D.VideoWall
         public ScreenUiProperties(Screen owner) : base(owner)
         { }
 
-        [LocalizedDisplayName("ScreenUiProperties_Index", typeof(Resources))]
+        [LocalizedDisplayName("ScreenUiProperties_Index", typeof(Garvanex.Properties.Resources))]
         public int? Index
         {
             get
@@ -21,7 +21,7 @@ namespace Garvanex.D2D.VideoWall
         }
 
         [Category("Appearance")]
-        [LocalizedDisplayName("ScreenUiProperties_Title", typeof(Resources))]
+        [LocalizedDisplayName("ScreenUiProperties_Title", typeof(Garvanex.Properties.Resources))]
         public string Title
         {
             get { return Owner.Title; }
