@@ -16,5 +16,18 @@ namespace Garvanex.D2D
         public string Id { get; }
 
         public Color? Color { get; }
+
+        public static BitmapData? GetBitmapData(BitmapInfo bitmapInfo)
+        {
+            if (bitmapInfo == null)
+                return null;
+
+            return new BitmapData { Id = bitmapInfo.Id, Color = bitmapInfo.Color?.ToHtmlColor() };
+        }
+
+        public static BitmapInfo GetBitmapInfo(BitmapData bitmapData)
+        {
+            return new BitmapInfo(bitmapData.Id, bitmapData.Color.ToColor());
+        }
     }
 }

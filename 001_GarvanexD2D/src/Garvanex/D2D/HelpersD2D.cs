@@ -182,6 +182,47 @@ namespace Garvanex.D2D
 
         #endregion conversions
 
+        #region colors
+
+        /// <summary>
+        /// Разбирает цвет вида "#AARRGGBB" или "#RRGGBB".
+        /// </summary>
+        public static Color FromWpfColor(string color)
+        {
+            uint value = uint.Parse(color.TrimStart('#'), System.Globalization.NumberStyles.HexNumber);
+            if (color.TrimStart('#').Length <= 6)
+                value |= 0xFF000000;
+
+            return new Color((byte)(value >> 16), (byte)(value >> 8), (byte)value, (byte)(value >> 24));
+        }
+
+        public static Color? ToColor(this string color)
+        {
+            return string.IsNullOrEmpty(color) ? (Color?)null : FromWpfColor(color);
+        }
+
+        public static string ToHtmlColor(this Color color)
+        {
+            return $"#{color.A:X2}{color.R:X2}{color.G:X2}{color.B:X2}";
+        }
+
+        public static string ToHtmlColor(this Color4 color)
+        {
+            return ((Color)color).ToHtmlColor();
+        }
+
+        public static Color4 SetAlpha(this Color color, float alpha)
+        {
+            return new Color4(color.ToColor3(), alpha);
+        }
+
+        public static Color4 SetAlpha(this Color4 color, float alpha)
+        {
+            return new Color4(color.Red, color.Green, color.Blue, alpha);
+        }
+
+        #endregion colors
+
         #region rendering
 
         /// <summary>
@@ -233,7 +274,59 @@ namespace Garvanex.D2D
             }
         }
 
+        /// <summary>
+        /// Рисует растр как <see cref="RenderBitmap"/>, обводя его силуэт цветом <paramref name="outline"/> (если задан).
+        /// </summary>
+        public static void RenderBitmapWithOutline(this RenderTarget renderTarget, Bitmap bitmap, Color? color, Color? outline)
+        {
+            if (outline != null)
+            {
+                var size = bitmap.Size;
+                using (var brush = new SolidColorBrush(renderTarget, outline.Value))
+                {
+                    var antialiasMode = renderTarget.AntialiasMode;
+                    renderTarget.AntialiasMode = AntialiasMode.Aliased;
+                    foreach (var offset in OutlineOffsets)
+                    {
+                        var rectangle = new RectangleF(offset.X - size.Width / 2, offset.Y - size.Height / 2, size.Width, size.Height);
+                        renderTarget.FillOpacityMask(bitmap, brush, OpacityMaskContent.Graphics, rectangle, null);
+                    }
+
+                    renderTarget.AntialiasMode = antialiasMode;
+                }
+            }
+
+            RenderBitmap(renderTarget, bitmap, color);
+        }
+
+        /// <summary>
+        /// Рисует текст, обведённый цветом <paramref name="outline"/> (если задан) толщиной <paramref name="width"/>.
+        /// </summary>
+        public static void DrawTextWithOutline(RenderTarget renderTarget, string text, SharpDX.DirectWrite.TextFormat textFormat, RectangleF rectangle,
+            Brush brush, DrawTextOptions options, Color? outline, float width)
+        {
+            if (outline != null)
+            {
+                using (var outlineBrush = new SolidColorBrush(renderTarget, outline.Value))
+                {
+                    foreach (var offset in OutlineOffsets)
+                    {
+                        var outlineRectangle = new RectangleF(rectangle.X + offset.X * width, rectangle.Y + offset.Y * width, rectangle.Width, rectangle.Height);
+                        renderTarget.DrawText(text, textFormat, outlineRectangle, outlineBrush, options);
+                    }
+                }
+            }
+
+            renderTarget.DrawText(text, textFormat, rectangle, brush, options);
+        }
+
         #endregion rendering
+
+        private static readonly Vector2[] OutlineOffsets =
+        {
+            new Vector2(-1, -1), new Vector2(0, -1), new Vector2(1, -1), new Vector2(-1, 0),
+            new Vector2(1, 0), new Vector2(-1, 1), new Vector2(0, 1), new Vector2(1, 1),
+        };
 
         private sealed class Disposer : IDisposable
         {
