@@ -25,9 +25,14 @@ namespace Garvanex.Tests.Scenes
         [Fact]
         public void DragExcludesTheCellsAndADragFromAnExcludedCellIncludes()
         {
+            int updated = 0;
+            _controller.Updated += (s, e) => updated++;
+
             _control.Drag(10, 10, 170, 90);
             Assert.Equal(new[] { 0, 1, 2, 4, 5, 6 }, Excluded().OrderBy(x => x));
             Assert.Equal(1, _dataUpdated);
+            // Nested locks and repeated update requests: one Updated per mouse event.
+            Assert.Equal(3, updated);
 
             _control.Drag(90, 90, 250, 170);
             Assert.Equal(new[] { 0, 1, 2, 4 }, Excluded().OrderBy(x => x));
