@@ -17,6 +17,7 @@ namespace Garvanex.Example
                 {
                     case "db":
                         return DbVerb.Run(args);
+                    case "scene" when args.Length > 1 && args[1] == "schedule": return ScheduleVerb.Run(args);
                     default:
                         Console.Error.WriteLine("usage: Garvanex.Example db create|open PATH [VERSION]");
                         return 2;

@@ -406,7 +406,7 @@ namespace Garvanex.D2D2.Schedule
         private void DrawTable(RenderEventArgs args)
         {
             args.RenderTarget.AntialiasMode = AntialiasMode.Aliased;
-            args.RenderTarget.TextAntialiasMode = TextAntialiasMode.Cleartype;
+            args.RenderTarget.TextAntialiasMode = SharpDX.Direct2D1.TextAntialiasMode.Cleartype;
             using (var headerBrush = new SolidColorBrush(args.RenderTarget, HeaderColor))
             using (var gridBrush = new SolidColorBrush(args.RenderTarget, GridBrushColor))
             using (var lightBrush = new SolidColorBrush(args.RenderTarget, GridLightBrushColor))

@@ -38,7 +38,7 @@ public class ScheduleSceneControl : SceneControl
         }
     }
 
-    public Color SelectionColor { get; set; }
+    public System.Drawing.Color SelectionColor { get; set; }
 
     public event EventHandler DataUpdated;
 
