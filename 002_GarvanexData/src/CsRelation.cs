@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CentralServer;
-using CentralServer.Infrastructure;
 using Garvanex.Data;
 
 namespace Garvanex.Data {

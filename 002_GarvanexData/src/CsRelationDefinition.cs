@@ -1,9 +1,7 @@
 using System;
 using CentralServer;
-using CentralServer.Infrastructure;
 using Garvanex.Data;
 using Garvanex.Infrastructure;
-using Garvanex.Infrastructure.Intern;
 using Garvanex.Infrastructure.Utililities;
 
 namespace Garvanex.Data {

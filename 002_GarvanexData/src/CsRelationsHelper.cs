@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CentralServer;
 using Garvanex.Infrastructure;
-using Garvanex.Infrastructure.Intern;
 using Garvanex.Infrastructure.Utililities;
 
 namespace Garvanex.Data {

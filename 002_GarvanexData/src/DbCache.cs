@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using CentralServer;
-using CentralServer.DataSourceUtility;
-using CentralServer.Infrastructure;
-using Garvanex.Data.Update;
 using Garvanex.Infrastructure;
-using Garvanex.Infrastructure.Intern;
 using Garvanex.Infrastructure.Utililities;
 
 namespace Garvanex.Data;

@@ -1,6 +1,5 @@
 using CentralServer;
 using Garvanex.Data.Properties;
-using ManagedUtilities;
 
 namespace Garvanex.Data;
 

@@ -1,6 +1,5 @@
 using System.IO;
 using CentralServer;
-using ManagedUtilities;
 
 namespace Garvanex.Data
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using CentralServer;
-using CentralServer.Infrastructure;
-using Garvanex.Infrastructure.Intern;
 using Garvanex.Infrastructure.Utililities;
 
 namespace Garvanex.Data;

@@ -1,6 +1,5 @@
 using CentralServer;
 using CentralServer.Audit;
-using CentralServerClient.Data.FeatureParameters;
 
 namespace Garvanex.Data
 {

@@ -10,11 +10,4 @@ namespace Garvanex.Data
 		object[] GetKeys(object value);
 		void Remove(object key);
 	}
-
-	public interface IIndexInfo
-	{
-		string Name { get; }
-		IIndex CreateIndex();
-		object GetValue(object @object);
-    }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using CentralServer;
 
 namespace Garvanex.Data
 {
@@ -37,6 +38,9 @@ namespace Garvanex.Data
         /// <param name="value">The value associated to the specified key.</param>
         /// <returns>True if an entity associated to the indicated key exists; otherwise false.</returns>
         bool TryGetValue(object id, out object value);
+
+        IReadOnlyEntityMap Update(int version, IReadOnlyCollection<ICSObject> updatedObjects,
+            IReadOnlyCollection<int> removedIds, bool force);
     }
 
     /// <summary>
@@ -44,6 +48,7 @@ namespace Garvanex.Data
     /// </summary>
     /// <typeparam name="T">The type of the entities.</typeparam>
     public interface IReadOnlyEntityMap<T> : IReadOnlyEntityMap, IReadOnlyDictionary<int, T>
+        where T : ICSObject
     {
         /// <summary>
         /// Gets the values in the entity map.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CentralServer;
 using Garvanex.Infrastructure;
-using Garvanex.Infrastructure.Intern;
 using Garvanex.Data;
 
 namespace Garvanex.Data {

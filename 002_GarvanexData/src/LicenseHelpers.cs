@@ -1,7 +1,6 @@
 using System;
 using CentralServer;
 using Garvanex.Data.Local;
-using Garvanex.Resources.Utilities;
 
 namespace Garvanex.Data
 {

@@ -2,7 +2,6 @@ using CentralServer;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CentralServer.Infrastructure;
 using Garvanex.Infrastructure.Utililities;
 
 namespace Garvanex.Data;

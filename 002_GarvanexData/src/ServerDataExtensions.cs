@@ -7,7 +7,6 @@ using Garvanex.Data.Properties;
 using CentralServer;
 using Garvanex.Infrastructure.Bindings.Commands;
 using Garvanex.Infrastructure.Utililities;
-using Ri.Rpc.Managed;
 
 namespace Garvanex.Data
 {
@@ -102,10 +101,12 @@ namespace Garvanex.Data
 				.ToArray();
 		}
 
-		public static CsObjectInfo GetCsObjectInfo(CSObjectTypes types)
+		public static CsObjectInfo GetCsObjectInfo(this CSObjectTypes types)
 		{
 			return CsObjectInfoMapByCsObjectTypes[types];
 		}
+
+		public static CsObjectInfo GetCsObjectInfo(this ResourceType resourceType) => GetCsObjectInfo(resourceType.ToCSObjectTypes());
 
 		
 		public static CsObjectInfo GetCsObjectInfo(Type type)

@@ -1,6 +1,5 @@
 using CentralServer;
 using CentralServer.Audit;
-using Clt.Storage;
 using Garvanex.Data.Properties;
 using System;
 using System.Collections.Generic;

@@ -137,13 +137,13 @@ namespace Garvanex.Data.AuditRecords
 			UserControlPanel = 125
 		}
 
-		public EventInfo(EventType eventType, EventClass eventClass, string category, string subgroup, EventGroup group)
+		public EventInfo(EventType eventType, EventClass eventClass, string category, string subgroup = null, EventGroup eventGroup = EventGroup.None)
 		{
 			Category = category;
 			Subcategory = subgroup;
 			EventClass = eventClass;
 			EventType = eventType;
-			Group = group;
+			Group = eventGroup;
 			Fields = new Dictionary<AuditRecordFieldType, FieldFormat>();
 
 			var attributes = eventType.GetEnumAttributes<EventAttribute>();

@@ -5,7 +5,6 @@ using CentralServer;
 using CentralServer.Audit;
 using System;
 using System.Linq;
-using Garvanex.Infrastructure.Utililities.Exceptions;
 using Garvanex.Data.Formatters;
 
 namespace Garvanex.Data.AuditRecords

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 namespace Garvanex.Data.Local
 {
     [Localizable(false)]
-    public class CsObjectDataSet : System.Data.DataSet
+    public class CsObjectDataSet : DataSet
     {
         public CsObjectDataSet()
         {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Specialized;
-using Garvanex.Infrastructure.CollectionAbstractions;
-using Garvanex.Data.ServerSurrogates;
 
 namespace Garvanex.Data.Local
 {

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+
+namespace CentralServer
+{
+	/// <summary>
+	/// The permissions a user or group (the recipient) has on a resource.
+	/// </summary>
+	public class Permission : CSObject
+	{
+		private ulong _flags;
+		private ulong _addedFlags;
+		private ulong _removedFlags;
+
+		public Permission() : base(CSObjectTypes.Permission)
+		{
+		}
+
+		public int RecipientId { get; set; }
+
+		public int ResourceId { get; set; }
+
+		public Flags<UserPermissions> GetFlags() => new Flags<UserPermissions>(_flags);
+
+		public Flags<UserPermissions> GetAddedFlags() => new Flags<UserPermissions>(_addedFlags);
+
+		public Flags<UserPermissions> GetRemovedFlags() => new Flags<UserPermissions>(_removedFlags);
+
+		/// <summary>
+		/// Grants the flags on top of the current ones.
+		/// </summary>
+		public void SetAddedFlags(Flags<UserPermissions> flags)
+		{
+			_addedFlags = flags.Bits;
+			_flags = (_flags | _addedFlags) & ~_removedFlags;
+		}
+
+		/// <summary>
+		/// Takes the flags away from the current ones.
+		/// </summary>
+		public void SetRemovedFlags(Flags<UserPermissions> flags)
+		{
+			_removedFlags = flags.Bits;
+			_flags &= ~_removedFlags;
+		}
+	}
+
+	/// <summary>
+	/// Permissions that hold for a time.
+	/// </summary>
+	public class ScheduledPermission : CSObject
+	{
+		private ulong _flags;
+
+		public ScheduledPermission() : base(CSObjectTypes.ScheduledPermission)
+		{
+		}
+
+		public Flags<UserPermissions> GetFlags() => new Flags<UserPermissions>(_flags);
+	}
+
+	/// <summary>
+	/// A set of flags; each value of <typeparamref name="T"/> is the number of its bit (0..63).
+	/// </summary>
+	public class Flags<T>
+	{
+		public Flags()
+		{
+		}
+
+		public Flags(int low) : this(low, 0)
+		{
+		}
+
+		public Flags(int low, int high) : this((uint)low | ((ulong)(uint)high << 32))
+		{
+		}
+
+		internal Flags(ulong bits)
+		{
+			Bits = bits;
+		}
+
+		internal ulong Bits { get; private set; }
+
+		public IEnumerable<T> GetFlags()
+		{
+			for (var i = 0; i < 64; i++)
+			{
+				if ((Bits & (1UL << i)) != 0)
+					yield return typeof(T).IsEnum ? (T)Enum.ToObject(typeof(T), i) : (T)Convert.ChangeType(i, typeof(T));
+			}
+		}
+
+		public void SetFlag(T flag)
+		{
+			Bits |= 1UL << Convert.ToInt32(flag);
+		}
+
+		public void RemoveFlag(T flag)
+		{
+			Bits &= ~(1UL << Convert.ToInt32(flag));
+		}
+	}
+}

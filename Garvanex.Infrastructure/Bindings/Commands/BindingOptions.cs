@@ -1,0 +1,8 @@
+namespace Garvanex.Infrastructure.Bindings.Commands
+{
+	public enum BindingOptions
+	{
+		AutoAll,
+		DefaultValue
+	}
+}
