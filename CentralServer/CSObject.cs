@@ -3,6 +3,7 @@ using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace CentralServer
 {
@@ -32,7 +33,7 @@ namespace CentralServer
 		}
 
 		/// <summary>
-		/// Writes the type and the values of all public properties, by property name.
+		/// Writes the type and the values of all its fields, class by class, by field name.
 		/// </summary>
 		public byte[] SerializeToByteArray()
 		{
@@ -41,10 +42,13 @@ namespace CentralServer
 				using (var writer = new BinaryWriter(stream))
 				{
 					writer.Write(GetType().FullName);
-					foreach (var property in GetType().GetProperties().Where(x => x.CanRead && x.GetIndexParameters().Length == 0).OrderBy(x => x.Name))
+					for (var type = GetType(); type != typeof(object); type = type.BaseType)
 					{
-						writer.Write(property.Name);
-						Write(writer, property.GetValue(this));
+						foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).OrderBy(x => x.Name))
+						{
+							writer.Write(field.Name);
+							Write(writer, field.GetValue(this));
+						}
 					}
 				}
 				return stream.ToArray();
