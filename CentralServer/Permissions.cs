@@ -12,7 +12,11 @@ namespace CentralServer
 		private ulong _addedFlags;
 		private ulong _removedFlags;
 
-		public Permission() : base(CSObjectTypes.Permission)
+		public Permission() : this(CSObjectTypes.Permission)
+		{
+		}
+
+		protected Permission(CSObjectTypes objectType) : base(objectType)
 		{
 		}
 
@@ -48,15 +52,11 @@ namespace CentralServer
 	/// <summary>
 	/// Permissions that hold for a time.
 	/// </summary>
-	public class ScheduledPermission : CSObject
+	public class ScheduledPermission : Permission
 	{
-		private ulong _flags;
-
 		public ScheduledPermission() : base(CSObjectTypes.ScheduledPermission)
 		{
 		}
-
-		public Flags<UserPermissions> GetFlags() => new Flags<UserPermissions>(_flags);
 	}
 
 	/// <summary>

@@ -249,7 +249,6 @@ namespace CentralServer.Audit
 		GeneralStopped = 20117,
 		GeneralStorageDeviceMissing = 20103,
 		GeneralStorageDeviceNotAccessible = 20180,
-		GetEnumAttributes = 116,
 		GlobalNoteCreated = 117,
 		GroupCreated = 118,
 		GroupDeleted = 119,

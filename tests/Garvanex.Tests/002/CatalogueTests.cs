@@ -22,7 +22,7 @@ namespace Garvanex.Tests.Data
                     Assert.Equal(info.CsObjectType, ((ICSObject)Activator.CreateInstance(info.Type)).ObjectType);
             }
             // only the wrapper's own type has no info: device models are listed under DeviceModel
-            Assert.Equal(CSObjectTypes.DeviceModelWrapper, Assert.Single(Enum.GetValues(typeof(CSObjectTypes)).Cast<CSObjectTypes>().Where(x => !infos.ContainsKey(x))));
+            Assert.Equal(CSObjectTypes.DeviceModelWrapper, Assert.Single(Enum.GetValues(typeof(CSObjectTypes)).Cast<CSObjectTypes>(), x => !infos.ContainsKey(x)));
             Assert.Equal(typeof(DeviceModelWrapper), CSObjectTypes.DeviceModel.GetObjectType());
         }
 

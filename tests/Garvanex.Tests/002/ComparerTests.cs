@@ -35,7 +35,7 @@ namespace Garvanex.Tests.Data
             permission.SetAddedFlag((UserPermissions)3);
             Assert.False(CsObjectEqualityComparer.Default.Equals(permission, copy));
             Assert.Equal((UserPermissions)3, Assert.Single(permission.GetUserPermissions()));
-            Assert.Equal(1, new HashSet<Relation>(new[] { new Relation { ParentId = 1, ChildId = 2 }, new Relation { Id = 9, ParentId = 1, ChildId = 2 } }, RelationComparer.Default).Count);
+            Assert.Single(new HashSet<Relation>(new[] { new Relation { ParentId = 1, ChildId = 2 }, new Relation { Id = 9, ParentId = 1, ChildId = 2 } }, RelationComparer.Default));
         }
     }
 }
