@@ -8,7 +8,6 @@ namespace CentralServer
 	/// </summary>
 	public class Permission : CSObject
 	{
-		private ulong _flags;
 		private ulong _addedFlags;
 		private ulong _removedFlags;
 
@@ -24,28 +23,23 @@ namespace CentralServer
 
 		public int ResourceId { get; set; }
 
-		public Flags<UserPermissions> GetFlags() => new Flags<UserPermissions>(_flags);
+		/// <summary>
+		/// The flags in force: the granted ones less the taken ones.
+		/// </summary>
+		public Flags<UserPermissions> GetFlags() => new Flags<UserPermissions>(_addedFlags & ~_removedFlags);
 
 		public Flags<UserPermissions> GetAddedFlags() => new Flags<UserPermissions>(_addedFlags);
 
 		public Flags<UserPermissions> GetRemovedFlags() => new Flags<UserPermissions>(_removedFlags);
 
-		/// <summary>
-		/// Grants the flags on top of the current ones.
-		/// </summary>
 		public void SetAddedFlags(Flags<UserPermissions> flags)
 		{
 			_addedFlags = flags.Bits;
-			_flags = (_flags | _addedFlags) & ~_removedFlags;
 		}
 
-		/// <summary>
-		/// Takes the flags away from the current ones.
-		/// </summary>
 		public void SetRemovedFlags(Flags<UserPermissions> flags)
 		{
 			_removedFlags = flags.Bits;
-			_flags &= ~_removedFlags;
 		}
 	}
 

@@ -34,7 +34,11 @@ namespace Garvanex.Tests.Data
             var copy = (Permission)permission.Clone();
             permission.SetAddedFlag((UserPermissions)3);
             Assert.False(CsObjectEqualityComparer.Default.Equals(permission, copy));
+            permission.SetAddedFlag((UserPermissions)5);
+            permission.SetRemovedFlag((UserPermissions)5);
             Assert.Equal((UserPermissions)3, Assert.Single(permission.GetUserPermissions()));
+            permission.RemoveAddedFlag((UserPermissions)3);
+            Assert.Empty(permission.GetUserPermissions());
             Assert.Single(new HashSet<Relation>(new[] { new Relation { ParentId = 1, ChildId = 2 }, new Relation { Id = 9, ParentId = 1, ChildId = 2 } }, RelationComparer.Default));
         }
     }
