@@ -7,7 +7,7 @@ public class DefaultServerStorage : ServerStorage, ICsObjectSurrogate {
 
   public bool ShowIcon { get; set; }
 
-  public override bool IsSystemObject => Id <= Specification.LastSystemObjectId;
+  public override bool IsSystemObject => Id <= SystemId.LastSystemObjectId;
 
   public override object Clone() {
     DefaultServerStorage myClone = new DefaultServerStorage();

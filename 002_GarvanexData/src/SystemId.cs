@@ -1,4 +1,3 @@
-
 namespace Garvanex.Data
 {
     public static class SystemId
@@ -15,6 +14,7 @@ namespace Garvanex.Data
         public static readonly int DisabledStorageId = CentralServer.BuiltInResources.DisabledStorageId;
         public static readonly int FallbackStorageId = CentralServer.BuiltInResources.FallbackStorageId;
         public static readonly int ReadonlyStorageId = CentralServer.BuiltInResources.ReadOnlyStorageId;
+        public static readonly int LastSystemObjectId = CentralServer.Specification.LastSystemObjectId;
         public static readonly int EventCentralServerConnected = 49;
         public static readonly int EventCentralServerDisconnected = 50;
         public static readonly int EventDiskExcluding = 48;
