@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CentralServer;
 using Garvanex.Data;
@@ -47,6 +48,28 @@ namespace Garvanex.Tests.Data
             Assert.True(CSObjectTypes.UserGroup.GetCsObjectInfo().IsGroup);
             Assert.False(CSObjectTypes.MapItem.GetCsObjectInfo().IsRequestSupported);
             Assert.Equal(ImageType.Channel, new Resource(CSObjectTypes.DeviceChannel) { Id = 5 }.GetImageType());
+        }
+
+        [Fact]
+        public void ServerOfAResource_IsFoundThroughItsParents()
+        {
+            var result = new ObjectResult();
+            result.ListDictionary[CSObjectTypes.AccessControlConfig] = new List<AccessControlConfig> { new AccessControlConfig { Id = 20, Title = "ACS", ServerId = 7 } };
+            result.ListDictionary[CSObjectTypes.DoorConfig] = new List<DoorConfig> { new DoorConfig { Id = 21, Title = "Door", AccessControlId = 20 } };
+            result.ListDictionary[CSObjectTypes.Variable] = new List<Variable> { new Variable { Id = 22, Title = "Loop", ParentId = 22 } };
+            result.AddResources();
+            var set = result.ToReadOnlyEntitySet();
+
+            Assert.Equal(ResourceType.НастройкаДвери, set.GetItemOrDefault<Resource>(21).Type);
+            Assert.True(set.TryGetServerId(21, out var serverId));
+            Assert.Equal(7, serverId);
+            Assert.True(set.GetItemOrDefault<DoorConfig>(21).TryGetServerId(set, out serverId));
+            Assert.Equal(7, serverId);
+            Assert.False(set.TryGetServerId(22, out serverId));
+            Assert.False(set.TryGetServerId(99, out _));
+            Assert.True(new Device { Id = new IdGenerator().GetNextId() }.IsNew());
+            Assert.False(((int)Responses.RETRY_REQUEST).IsError() || ((int)Responses.RETRY_REQUEST).IsSuccess());
+            Assert.True((-1).IsError());
         }
     }
 }
