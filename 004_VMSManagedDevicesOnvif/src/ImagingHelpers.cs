@@ -1,4 +1,4 @@
-using Wcf.MessageContracts.Onvif;
+using VMSManagedDevices.Wcf.MessageContracts.Onvif;
 
 namespace VMSManagedDevices.Onvif
 {

@@ -7,6 +7,7 @@ using System.ServiceModel.Channels;
 using System.Threading;
 using System.Xml;
 
+using Logging;
 using VMSManagedDevices.Wcf;
 using VMSManagedDevices.Wcf.MessageContracts.Onvif;
 using VMSManagedDevices.Wcf.MessageContracts.Onvif.Ver10.Events;

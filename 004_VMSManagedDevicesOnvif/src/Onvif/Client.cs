@@ -1,0 +1,26 @@
+using System;
+
+using VMSManagedDevices.Wcf;
+
+namespace VMSManagedDevices.Onvif
+{
+    /// <summary>Base of the driver's clients of one ONVIF service: holds the service client and runs calls on it.</summary>
+    internal abstract class Client<TServiceClient>
+        : IClient
+        where TServiceClient : ServiceClient, new()
+    {
+        private TServiceClient _serviceClient;
+
+        public void Initialize(string servicePath, NetworkConfig networkConfig, ClientConfig clientConfig)
+        {
+            var serviceClient = new TServiceClient();
+            serviceClient.Initialize(servicePath, networkConfig, clientConfig);
+            _serviceClient = serviceClient;
+        }
+
+        public TResult Execute<TResult>(Func<TServiceClient, TResult> call)
+        {
+            return call(_serviceClient ?? throw new InvalidOperationException("Client is not initialized"));
+        }
+    }
+}

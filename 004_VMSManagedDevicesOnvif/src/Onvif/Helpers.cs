@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.ServiceModel;
+using System.Xml;
+using System.Xml.Serialization;
+
+using VMSManagedDevices.Serialization.Data;
+using VMSManagedDevices.Wcf;
+using VMSManagedDevices.Wcf.MessageContracts.Onvif;
+
+namespace VMSManagedDevices.Onvif
+{
+    internal static class Helpers
+    {
+        /// <summary>Reads the XML of <paramref name="value"/> as a <typeparamref name="T"/> (e.g. ONVIF 1.0 ↔ 2.0 types of one element).</summary>
+        public static T ConvertBySerialization<T>(object value)
+        {
+            var root = new XmlRootAttribute("Value") { Namespace = Namespaces.Schema };
+            var document = new XmlDocument();
+            using (var writer = document.CreateNavigator().AppendChild())
+            {
+                new XmlSerializer(value.GetType(), root).Serialize(writer, value);
+            }
+
+            using (var reader = new XmlNodeReader(document))
+            {
+                return (T)new XmlSerializer(typeof(T), root).Deserialize(reader);
+            }
+        }
+
+        /// <summary>A deep copy through JSON.</summary>
+        public static T CloneBySerialization<T>(T value)
+        {
+            return Serialization.Serializer.Default.Deserialize<T>(Serialization.Serializer.Default.Serialize(value));
+        }
+    }
+
+    internal static class MessageFaultHelper
+    {
+        /// <summary>Whether an ONVIF fault code says the device lacks the action or the feature (ter:ActionNotSupported, ter:NotSupported …).</summary>
+        public static bool IsNotSupported(FaultCode code)
+        {
+            for (var c = code; c != null; c = c.SubCode)
+            {
+                if (c.Name != null && c.Name.EndsWith("NotSupported", StringComparison.Ordinal))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+    }
+
+    internal static class XmlUtils
+    {
+        public static string GetXmlDuration(TimeSpan timeSpan)
+        {
+            return XmlConvert.ToString(timeSpan);
+        }
+    }
+
+    internal static class Extensions
+    {
+        public static RangeF ToRangeF(this FloatRange range)
+        {
+            return new RangeF { Min = range.Min, Max = range.Max };
+        }
+    }
+}

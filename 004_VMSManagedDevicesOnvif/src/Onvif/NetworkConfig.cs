@@ -1,0 +1,30 @@
+using System;
+
+namespace VMSManagedDevices.Onvif
+{
+    /// <summary>
+    /// Where and as whom the driver reaches one device; service paths from the device's XAddrs are resolved against it.
+    /// </summary>
+    public class NetworkConfig
+    {
+        public string Host { get; set; }
+
+        public int Port { get; set; }
+
+        public string User { get; set; }
+
+        public string Password { get; set; }
+
+        public Uri GetServiceUri(string servicePath)
+        {
+            return new UriBuilder(Uri.UriSchemeHttp, Host, Port > 0 ? Port : 80).Uri is var root
+                ? new Uri(root, servicePath ?? "/onvif/device_service")
+                : null;
+        }
+
+        public string GetHostLogString()
+        {
+            return $"{Host}:{Port}";
+        }
+    }
+}
