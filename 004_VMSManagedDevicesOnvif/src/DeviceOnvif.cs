@@ -17,15 +17,14 @@ using System.Threading;
 using System.Timers;
 using System.Xml;
 using System.Xml.Linq;
-using HtmlAgilityPack;
 using Logging;
 using Ri.Plugins;
 using VMSManagedDevices.Onvif.Clients;
 using VMSManagedDevices.Serialization;
 using VMSManagedDevices.Serialization.Data;
 using VMSManagedDevices.Serialization.Exceptions;
-using Wcf.MessageContracts.Onvif;
-using Wcf.MessageContracts.Onvif.Ver10.Device;
+using VMSManagedDevices.Wcf.MessageContracts.Onvif;
+using VMSManagedDevices.Wcf.MessageContracts.Onvif.Ver10.Device;
 
 #endregion
 
@@ -101,7 +100,7 @@ namespace VMSManagedDevices.Onvif
                             foreach (var plugin in pluginsConfig.Plugins)
                             {
                                 var root = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                                var path = root + "\\Plugins\\" + plugin.Name + "\\" + plugin.Name + ".dll";
+                                var path = Path.Combine(root, "Plugins", plugin.Name, plugin.Name + ".dll");
                                 Logger.Default.LogInformation(() => "Load device plugin: " + path);
                                 var plugin2 = PluginLoader
                                               .Load<IOnvifPluginFactory>(path)

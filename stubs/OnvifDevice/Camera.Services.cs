@@ -193,7 +193,7 @@ namespace OnvifDevice
 
         private NotificationMessageHolderType MotionAlarm(DateTime now)
         {
-            var message = new Message
+            var message = new EventMessage
             {
                 UtcTime = now,
                 PropertyOperation = "Changed",
@@ -203,7 +203,7 @@ namespace OnvifDevice
             var document = new XmlDocument();
             using (var writer = document.CreateNavigator().AppendChild())
             {
-                Soap.GetSerializer(typeof(Message)).Serialize(writer, message, Soap.Prefixes);
+                Soap.GetSerializer(typeof(EventMessage)).Serialize(writer, message, Soap.Prefixes);
             }
 
             return new NotificationMessageHolderType

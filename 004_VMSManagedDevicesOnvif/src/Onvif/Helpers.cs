@@ -1,11 +1,9 @@
 using System;
-using System.IO;
 using System.ServiceModel;
 using System.Xml;
 using System.Xml.Serialization;
 
 using VMSManagedDevices.Serialization.Data;
-using VMSManagedDevices.Wcf;
 using VMSManagedDevices.Wcf.MessageContracts.Onvif;
 
 namespace VMSManagedDevices.Onvif
@@ -37,12 +35,23 @@ namespace VMSManagedDevices.Onvif
 
     internal static class MessageFaultHelper
     {
+        /// <summary>Whether an ONVIF fault code says the credentials were refused (ter:NotAuthorized).</summary>
+        public static bool IsUnauthorized(FaultCode code)
+        {
+            return HasSubcode(code, name => name == "NotAuthorized");
+        }
+
         /// <summary>Whether an ONVIF fault code says the device lacks the action or the feature (ter:ActionNotSupported, ter:NotSupported …).</summary>
         public static bool IsNotSupported(FaultCode code)
         {
+            return HasSubcode(code, name => name.EndsWith("NotSupported", StringComparison.Ordinal));
+        }
+
+        private static bool HasSubcode(FaultCode code, Func<string, bool> test)
+        {
             for (var c = code; c != null; c = c.SubCode)
             {
-                if (c.Name != null && c.Name.EndsWith("NotSupported", StringComparison.Ordinal))
+                if (c.Name != null && test(c.Name))
                 {
                     return true;
                 }

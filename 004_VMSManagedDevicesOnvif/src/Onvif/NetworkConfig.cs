@@ -11,7 +11,7 @@ namespace VMSManagedDevices.Onvif
 
         public int Port { get; set; }
 
-        public string User { get; set; }
+        public string Username { get; set; }
 
         public string Password { get; set; }
 
@@ -20,6 +20,12 @@ namespace VMSManagedDevices.Onvif
             return new UriBuilder(Uri.UriSchemeHttp, Host, Port > 0 ? Port : 80).Uri is var root
                 ? new Uri(root, servicePath ?? "/onvif/device_service")
                 : null;
+        }
+
+        public bool IsEqual(NetworkConfig other)
+        {
+            return other != null && Host == other.Host && Port == other.Port && Username == other.Username &&
+                   Password == other.Password;
         }
 
         public string GetHostLogString()

@@ -1,9 +1,8 @@
-using VMSManagedDevices.Onvif;
 
 namespace VMSManagedDevices.Wcf
 {
     public interface IClient
     {
-        void Initialize(string servicePath, NetworkConfig networkConfig, ClientConfig clientConfig);
+        void Initialize(string servicePath, Onvif.NetworkConfig networkConfig, ClientConfig clientConfig);
     }
 }

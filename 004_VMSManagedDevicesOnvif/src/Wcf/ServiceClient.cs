@@ -8,7 +8,6 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 
-using VMSManagedDevices.Onvif;
 
 namespace VMSManagedDevices.Wcf
 {
@@ -22,9 +21,9 @@ namespace VMSManagedDevices.Wcf
         private Uri _address;
         private ClientConfig _clientConfig;
         private IList<AddressHeader> _headers;
-        private NetworkConfig _networkConfig;
+        private Onvif.NetworkConfig _networkConfig;
 
-        public void Initialize(string servicePath, NetworkConfig networkConfig, ClientConfig clientConfig)
+        public void Initialize(string servicePath, Onvif.NetworkConfig networkConfig, ClientConfig clientConfig)
         {
             _networkConfig = networkConfig;
             _clientConfig = clientConfig;
@@ -42,15 +41,15 @@ namespace VMSManagedDevices.Wcf
         protected virtual Type[] FaultDetailTypes => null;
 
         protected TResponse Invoke<TResponse>(string action, object body, CancellationToken cancellationToken,
-            OperationContext operationContext = null)
+            Onvif.OperationContext operationContext = null)
         {
             cancellationToken.ThrowIfCancellationRequested();
             var content = Soap.WriteEnvelope(writer =>
             {
                 Soap.WriteAddressing(writer, action, _address.ToString(), _headers);
-                if (!string.IsNullOrEmpty(_networkConfig.User))
+                if (!string.IsNullOrEmpty(_networkConfig.Username))
                 {
-                    Soap.WriteUsernameToken(writer, _networkConfig.User, _networkConfig.Password ?? "",
+                    Soap.WriteUsernameToken(writer, _networkConfig.Username, _networkConfig.Password ?? "",
                         _clientConfig?.ToDeviceTime(DateTime.UtcNow) ?? DateTime.UtcNow);
                 }
             }, body);
@@ -59,9 +58,9 @@ namespace VMSManagedDevices.Wcf
             request.Method = "POST";
             request.ContentType = $"application/soap+xml; charset=utf-8; action=\"{action}\"";
             request.Timeout = 60000;
-            if (!string.IsNullOrEmpty(_networkConfig.User))
+            if (!string.IsNullOrEmpty(_networkConfig.Username))
             {
-                request.Credentials = new NetworkCredential(_networkConfig.User, _networkConfig.Password ?? "");
+                request.Credentials = new NetworkCredential(_networkConfig.Username, _networkConfig.Password ?? "");
             }
 
             string reply;

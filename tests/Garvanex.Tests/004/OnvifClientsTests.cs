@@ -28,7 +28,7 @@ namespace Garvanex.Tests._004
             listener.Stop();
             _camera = new Camera(port, "admin", "secret");
             _camera.Start();
-            _network = new NetworkConfig { Host = "127.0.0.1", Port = port, User = "admin", Password = "secret" };
+            _network = new NetworkConfig { Host = "127.0.0.1", Port = port, Username = "admin", Password = "secret" };
         }
 
         public void Dispose() => _camera.Dispose();

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 
 namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
 {
-    public static class Namespaces
+    public static partial class Namespaces
     {
         public const string Schema = "http://www.onvif.org/ver10/schema";
         public const string Topics = "http://www.onvif.org/ver10/topics";
@@ -409,9 +409,9 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     }
 
     /// <summary>tt:Message, the payload of an event notification.</summary>
-    [XmlRoot(Namespace = Namespaces.Schema)]
-    [XmlType(Namespace = Namespaces.Schema)]
-    public class Message
+    [XmlRoot("Message", Namespace = Namespaces.Schema)]
+    [XmlType("Message", Namespace = Namespaces.Schema)]
+    public class EventMessage
     {
         public ItemList Source { get; set; }
 

@@ -1,0 +1,32 @@
+using System;
+
+namespace VMSManagedDevices.Onvif
+{
+    /// <summary>What the driver has set up on a channel's media profiles.</summary>
+    [Flags]
+    public enum ConfigurationFlags
+    {
+        None = 0,
+        VideoEncoder = 1,
+        AudioEncoder = 2,
+        AudioOutput = 4
+    }
+
+    /// <summary>A video source with the media profiles that use it, as offered to the admin UI.</summary>
+    public class VideoSourceConfiguration
+    {
+        public string Token { get; set; }
+
+        public ProfileConfiguration[] ProfileConfigurations { get; set; }
+    }
+
+    public class ProfileConfiguration
+    {
+        public string Token { get; set; }
+    }
+
+    /// <summary>The video encoder settings the admin UI asks for on a profile (issue 12 adds the members the ONVIF client applies).</summary>
+    public class VideoEncoderConfiguration
+    {
+    }
+}
