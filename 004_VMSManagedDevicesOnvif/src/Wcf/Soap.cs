@@ -195,7 +195,7 @@ namespace VMSManagedDevices.Wcf
                     Value = new XmlQualifiedName(code, EnvelopeNamespace),
                     Subcode = subcode == null ? null : new FaultCodeBody { Value = subcode }
                 };
-                Reason = new[] { reason };
+                Reason = new[] { new ReasonText { Lang = "en", Value = reason } };
                 if (detail != null)
                 {
                     var document = new XmlDocument();
@@ -210,7 +210,7 @@ namespace VMSManagedDevices.Wcf
 
             public FaultCodeBody Code { get; set; }
 
-            [XmlArrayItem("Text")] public string[] Reason { get; set; }
+            [XmlArrayItem("Text")] public ReasonText[] Reason { get; set; }
 
             public DetailBody Detail { get; set; }
         }
@@ -221,6 +221,14 @@ namespace VMSManagedDevices.Wcf
             public XmlQualifiedName Value { get; set; }
 
             public FaultCodeBody Subcode { get; set; }
+        }
+
+        [XmlType(Namespace = EnvelopeNamespace)]
+        public class ReasonText
+        {
+            [XmlAttribute("lang", Namespace = "http://www.w3.org/XML/1998/namespace")] public string Lang { get; set; }
+
+            [XmlText] public string Value { get; set; }
         }
 
         [XmlType(Namespace = EnvelopeNamespace)]
