@@ -173,7 +173,7 @@ namespace VMSManagedDevices.Serialization.Data
 
         public RangeF FarLimit { get; set; }
 
-        public string[] AFModes { get; set; }
+        public string AFModes { get; set; }
     }
 
     public class WhiteBalanceOptions

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -215,13 +216,50 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
         public ImagingSettingsExtension20 Extension { get; set; }
     }
 
-    /// <summary>The imaging settings as the imaging service sends them; members the driver does not name ride in <see cref="Any"/>.</summary>
+    /// <summary>
+    /// The imaging settings as the imaging service sends them: the elements stay as read (and in schema order); the driver reads and
+    /// writes only <see cref="Focus"/>.
+    /// </summary>
     [XmlType(Namespace = Namespaces.Schema)]
     public class ImagingSettings
     {
-        public FocusConfiguration Focus { get; set; }
+        private static readonly XmlSerializer FocusSerializer =
+            new XmlSerializer(typeof(FocusConfiguration), new XmlRootAttribute("Focus") { Namespace = Namespaces.Schema });
 
         [XmlAnyElement] public XmlElement[] Any { get; set; }
+
+        [XmlIgnore]
+        public FocusConfiguration Focus
+        {
+            get
+            {
+                var element = Any?.FirstOrDefault(IsFocus);
+                return element == null ? null : (FocusConfiguration)FocusSerializer.Deserialize(new XmlNodeReader(element));
+            }
+            set
+            {
+                var document = new XmlDocument();
+                using (var writer = document.CreateNavigator().AppendChild())
+                {
+                    FocusSerializer.Serialize(writer, value);
+                }
+
+                var elements = (Any ?? new XmlElement[0]).ToList();
+                var index = elements.FindIndex(IsFocus);
+                if (index < 0)
+                {
+                    elements.Add(document.DocumentElement);
+                }
+                else
+                {
+                    elements[index] = document.DocumentElement;
+                }
+
+                Any = elements.ToArray();
+            }
+        }
+
+        private static bool IsFocus(XmlElement element) => element.LocalName == "Focus" && element.NamespaceURI == Namespaces.Schema;
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
@@ -271,7 +309,8 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     [XmlType(Namespace = Namespaces.Schema)]
     public class FocusOptions20Extension
     {
-        [XmlElement] public string[] AFModes { get; set; }
+        /// <summary>A list of mode names separated by spaces (tt:StringAttrList).</summary>
+        public string AFModes { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Schema)]

@@ -45,23 +45,23 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif.Ver20.Analytics
         [XmlElement("Rule")] public Config[] Rule { get; set; }
     }
 
-    /// <summary>The rule engine port of the analytics service, as ONVIF 1.0 devices name its actions.</summary>
+    /// <summary>The rule engine of the analytics service, with the SOAP actions of the WSDL binding.</summary>
     public class RuleEngineServiceClient10
         : ServiceClient
     {
-        protected virtual string Action => Namespaces.Analytics + "/";
+        protected virtual string GetAction(string operation) => Namespaces.Analytics + "/" + operation;
 
         public GetSupportedRulesResponse GetSupportedRules(GetSupportedRulesRequest request, CancellationToken cancellationToken) =>
-            Invoke<GetSupportedRulesResponse>(Action + "GetSupportedRules", request, cancellationToken);
+            Invoke<GetSupportedRulesResponse>(GetAction("GetSupportedRules"), request, cancellationToken);
 
         public GetRulesResponse GetRules(GetRulesRequest request, CancellationToken cancellationToken) =>
-            Invoke<GetRulesResponse>(Action + "GetRules", request, cancellationToken);
+            Invoke<GetRulesResponse>(GetAction("GetRules"), request, cancellationToken);
     }
 
-    /// <summary>The rule engine port of the analytics service (ONVIF 2.0 WSDL: RuleEnginePort actions).</summary>
+    /// <summary>The rule engine of the analytics service, with the WS-Addressing actions of its port type (RuleEngine).</summary>
     public class RuleEngineServiceClient20
         : RuleEngineServiceClient10
     {
-        protected override string Action => Namespaces.Analytics + "/RuleEnginePort/";
+        protected override string GetAction(string operation) => Namespaces.Analytics + "/RuleEngine/" + operation + "Request";
     }
 }
