@@ -137,7 +137,7 @@ namespace OnvifDevice
                 .Cast<Match>().ToDictionary(m => m.Groups[1].Value.ToLowerInvariant(),
                     m => m.Groups[3].Success ? m.Groups[3].Value : m.Groups[4].Value);
             string Get(string key) => fields.TryGetValue(key, out var value) ? value : null;
-            if (Get("username") != _user || Get("nonce") != _nonce)
+            if (Get("username") != _user || Get("nonce") != _nonce || Get("uri") != request.RawUrl)
             {
                 return false;
             }

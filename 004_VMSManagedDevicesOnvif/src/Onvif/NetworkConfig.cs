@@ -17,9 +17,8 @@ namespace VMSManagedDevices.Onvif
 
         public Uri GetServiceUri(string servicePath)
         {
-            return new UriBuilder(Uri.UriSchemeHttp, Host, Port > 0 ? Port : 80).Uri is var root
-                ? new Uri(root, servicePath ?? "/onvif/device_service")
-                : null;
+            var root = new UriBuilder(Uri.UriSchemeHttp, Host, Port > 0 ? Port : 80).Uri;
+            return new Uri(root, servicePath ?? "/onvif/device_service");
         }
 
         public bool IsEqual(NetworkConfig other)
