@@ -1,7 +1,6 @@
 // Stand-in for an ONVIF camera: HTTP listener on 127.0.0.1 with digest authentication; SOAP 1.2 replies written with the driver's contract classes.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
@@ -11,7 +10,6 @@ using System.Threading;
 using System.Xml;
 
 using VMSManagedDevices.Wcf;
-using VMSManagedDevices.Wcf.MessageContracts.Onvif;
 
 namespace OnvifDevice
 {

@@ -1,5 +1,3 @@
-using System;
-
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
