@@ -1,0 +1,8 @@
+
+namespace VMSManagedDevices.Wcf
+{
+    public interface IClient
+    {
+        void Initialize(string servicePath, Onvif.NetworkConfig networkConfig, ClientConfig clientConfig);
+    }
+}
