@@ -19,6 +19,11 @@ namespace Garvanex.D2D.VideoOverlay
         ///     Многоугольник.
         /// </summary>
         Polygon,
+
+        /// <summary>
+        ///     Эллипс.
+        /// </summary>
+        Ellipse,
     }
 
     /// <summary>

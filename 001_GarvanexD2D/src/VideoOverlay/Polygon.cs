@@ -12,7 +12,7 @@ namespace Garvanex.D2D.VideoOverlay
         {
             IsSelectable = true;
             VideoOverlayItemType = VideoOverlayItemType.Polygon;
-            BackColor = new SharpDX.Color(SharpDX.Color.Blue.R, SharpDX.Color.Blue.G, SharpDX.Color.Blue.B, 127);
+            BackColor = new SharpDX.Color(SharpDX.Color.Blue.R, SharpDX.Color.Blue.G, SharpDX.Color.Blue.B, (byte)127);
             _points = System.Array.Empty<System.Windows.Point>();
         }
 

@@ -13,7 +13,7 @@ namespace Garvanex.D2D.VideoOverlay
         {
             IsSelectable = true;
             VideoOverlayItemType = VideoOverlayItemType.Polyline;
-            Color = new SharpDX.Color(SharpDX.Color.Blue.R, SharpDX.Color.Blue.G, SharpDX.Color.Blue.B, 127);
+            Color = new SharpDX.Color(SharpDX.Color.Blue.R, SharpDX.Color.Blue.G, SharpDX.Color.Blue.B, (byte)127);
             _points = System.Array.Empty<System.Windows.Point>();
         }
 

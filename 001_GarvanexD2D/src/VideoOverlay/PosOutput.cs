@@ -5,7 +5,6 @@ namespace Garvanex.D2D.VideoOverlay
 	using System.Windows;
 	using System.Windows.Media;
 	using Garvanex.Infrastructure;
-	using Garvanex.Resources;
 	using SharpDX;
 	using SharpDX.Direct2D1;
 	using SharpDX.DirectWrite;

@@ -13,7 +13,7 @@ namespace Garvanex.D2D.VideoOverlay
         {
             IsSelectable = true;
             VideoOverlayItemType = VideoOverlayItemType.Rectangle;
-            Color = new Color(Color.Blue.R, Color.Blue.G, Color.Blue.B, 127);
+            Color = new Color(Color.Blue.R, Color.Blue.G, Color.Blue.B, (byte)127);
         }
 
         public Rectangle(Rectangle other) : base(other)
@@ -26,7 +26,7 @@ namespace Garvanex.D2D.VideoOverlay
         public bool IsDrawableOnLayer(ILayer layer)
         {
             var layerType = ((VideoOverlayLayer)layer).LayerType;
-            return layerType == VideoOverlayLayer.VideoOverlayLayerType.Scene || layerType == VideoOverlayLayer.VideoOverlayLayerType.Handles;
+            return layerType == VideoOverlayLayer.VideoOverlayLayerType.Items || layerType == VideoOverlayLayer.VideoOverlayLayerType.Handles;
         }
 
         public static IDictionary<HandleType, Point> CalculateHandles(Rectangle item)

@@ -13,7 +13,6 @@ namespace Garvanex.D2D.VideoOverlay
 	using Matrix = System.Windows.Media.Matrix;
 	using MouseEventArgs = System.Windows.Forms.MouseEventArgs;
 	using Point = System.Windows.Point;
-	using Rectangle = System.Windows.Rect;
 	using Size = System.Windows.Size;
 	using Vector = System.Windows.Vector;
 
@@ -35,7 +34,7 @@ namespace Garvanex.D2D.VideoOverlay
 		private HandleType _activeHandleType = HandleType.None;
 		private Mode _mode;
 		private Point _startPoint;
-		private Rectangle _clientRect = new Rectangle(0, 0, 10, 10);
+		private Rect _clientRect = new Rect(0, 0, 10, 10);
 
 		/// <remarks/>
 		/// <param name="ui"></param>
@@ -58,7 +57,7 @@ namespace Garvanex.D2D.VideoOverlay
 		ISceneData IController.Data => Data;
 
 		/// <remarks/>
-		public Rectangle ClientRect
+		public Rect ClientRect
 		{
 			get
 			{

@@ -72,7 +72,8 @@ namespace Garvanex.D2D
 
         public static Rect Union(this IEnumerable<Rect> rects)
         {
-            return rects.Aggregate(Rect.Empty, Rect.Union);
+            // Mono's Rect.Union does not treat Rect.Empty as empty.
+            return rects.Aggregate(Rect.Empty, (result, rect) => result.IsEmpty ? rect : Rect.Union(result, rect));
         }
 
         public static Point ToRelative(this Point point, Size size)
