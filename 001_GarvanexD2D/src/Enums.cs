@@ -37,6 +37,7 @@ namespace Garvanex.D2D
     public enum BitmapState
     {
         Default = 0,
+        Regular = Default,
         Warn = 1,
     }
 }

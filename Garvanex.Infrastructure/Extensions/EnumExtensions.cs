@@ -14,5 +14,13 @@ namespace Garvanex.Infrastructure.Extensions
 			var field = value.GetType().GetField(value.ToString());
 			return field == null ? Enumerable.Empty<TAttribute>() : field.GetCustomAttributes(typeof(TAttribute), false).Cast<TAttribute>();
 		}
+
+		/// <summary>
+		/// Whether the value has at least one of the flags.
+		/// </summary>
+		public static bool HasAnyFlag<TEnum>(this TEnum value, TEnum flags) where TEnum : struct, Enum
+		{
+			return (Convert.ToInt64(value) & Convert.ToInt64(flags)) != 0;
+		}
 	}
 }

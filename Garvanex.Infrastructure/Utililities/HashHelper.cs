@@ -13,6 +13,14 @@ namespace Garvanex.Infrastructure.Utililities
 			}
 		}
 
+		public static int GetHashCode<T1, T2, T3>(T1 value1, T2 value2, T3 value3)
+		{
+			unchecked
+			{
+				return (GetHashCode(value1, value2) * 397) ^ (value3?.GetHashCode() ?? 0);
+			}
+		}
+
 		public static int GetByteArrayHashCode(byte[] bytes)
 		{
 			unchecked

@@ -1,4 +1,3 @@
-using CentralServerClient;
 using Garvanex.Infrastructure;
 using SharpDX.Direct2D1;
 using System;

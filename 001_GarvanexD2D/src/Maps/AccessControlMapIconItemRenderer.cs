@@ -1,6 +1,5 @@
 using SharpDX.Direct2D1;
 using Garvanex.Infrastructure;
-using CentralServerClient;
 using System.Windows.Media;
 
 namespace Garvanex.D2D.Maps

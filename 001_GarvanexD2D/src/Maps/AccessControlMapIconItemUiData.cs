@@ -1,4 +1,3 @@
-using CentralServerClient;
 using System.Xml.Serialization;
 using System;
 using Garvanex.Infrastructure.Annotations;

@@ -1,4 +1,3 @@
-using CentralServerClient;
 using Garvanex.Infrastructure;
 using Garvanex.Infrastructure.Ui;
 using System.ComponentModel;

@@ -1,6 +1,4 @@
 using System;
-using Garvanex.D2D.Forms;
-using Garvanex.D2D.Model;
 using SharpDX.Direct2D1;
 using Vector2 = SharpDX.Vector2;
 using Matrix3x2 = SharpDX.Matrix3x2;

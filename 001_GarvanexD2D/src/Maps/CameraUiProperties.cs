@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Garvanex.D2D.Model;
 using Garvanex.Infrastructure.Ui;
 
 namespace Garvanex.D2D.Maps

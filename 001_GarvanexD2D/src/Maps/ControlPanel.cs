@@ -1,5 +1,4 @@
 using System;
-using CentralServerClient;
 using Garvanex.Infrastructure;
 using SharpDX;
 using System.Windows;

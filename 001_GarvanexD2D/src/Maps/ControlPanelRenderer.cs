@@ -1,9 +1,9 @@
 using SharpDX.Direct2D1;
 using Garvanex.Infrastructure;
-using CentralServerClient;
 using SharpDX;
 using System.Windows;
 using System.Windows.Media;
+using Matrix = System.Windows.Media.Matrix;
 
 namespace Garvanex.D2D.Maps
 {

@@ -1,4 +1,3 @@
-using CentralServerClient;
 using Garvanex.Infrastructure;
 using System.ComponentModel;
 using Garvanex.Infrastructure.Ui;

@@ -54,7 +54,9 @@ namespace Garvanex.D2D.Maps
         /// <summary>
         /// Консольный.
         /// </summary>
-        Console
+        Console,
+
+        Browser
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Garvanex.Resources;
 
 namespace Garvanex.D2D.Maps
 {

@@ -1,5 +1,4 @@
 using System.Windows.Media;
-using Quanelin.DomainResources;
 using SharpDX.Direct2D1;
 
 namespace Garvanex.D2D.Maps

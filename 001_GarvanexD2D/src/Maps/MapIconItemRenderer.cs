@@ -2,7 +2,6 @@ using System.Windows;
 using SharpDX;
 using SharpDX.Direct2D1;
 using SharpDX.DirectWrite;
-using Garvanex.Resources;
 using Factory = SharpDX.DirectWrite.Factory;
 using Matrix = System.Windows.Media.Matrix;
 using Point = System.Windows.Point;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Garvanex.D2D.Model;
 using Garvanex.Infrastructure.Annotations;
 
 namespace Garvanex.D2D.Maps

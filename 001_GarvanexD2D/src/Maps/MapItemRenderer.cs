@@ -1,6 +1,5 @@
 using System;
 using Garvanex.Infrastructure;
-using Garvanex.Infrastructure.Cartesian;
 using Garvanex.Infrastructure.Extensions;
 using SharpDX;
 using SharpDX.Direct2D1;

@@ -4,7 +4,6 @@ namespace Garvanex.D2D.Maps
     using System.Collections.Generic;
     using System.Windows;
 
-    using Garvanex.Clt.DomainResources;
     using Garvanex.Infrastructure.Serialization;
 
     using SharpDX;

@@ -1,7 +1,5 @@
 using System;
-using Garvanex.D2D.Model;
 using Garvanex.Infrastructure;
-using Garvanex.Infrastructure.Cartesian;
 using Garvanex.Infrastructure.Ui;
 
 namespace Garvanex.D2D.Maps

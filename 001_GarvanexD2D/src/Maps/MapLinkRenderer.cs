@@ -1,4 +1,3 @@
-using Garvanex.D2D.Model;
 using SharpDX.Direct2D1;
 using Matrix = System.Windows.Media.Matrix;
 

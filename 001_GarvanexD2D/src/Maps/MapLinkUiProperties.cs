@@ -1,4 +1,3 @@
-using Garvanex.D2D.Model;
 
 namespace Garvanex.D2D.Maps
 {

@@ -1,4 +1,3 @@
-using Garvanex.Resources;
 using SharpDX;
 using SharpDX.Direct2D1;
 using SharpDX.DirectWrite;

@@ -9,9 +9,7 @@ namespace Garvanex.D2D.Maps
 
     using CentralServer;
 
-    using Garvanex.AccessControlSystem.Xml;
     using Garvanex.D2D.BruTile;
-    using Garvanex.DeviceService;
     using Garvanex.Infrastructure.Serialization;
     using Garvanex.Infrastructure.Utililities;
     using Garvanex.Maps.BruTile;

@@ -9,7 +9,6 @@ namespace Garvanex.D2D.Maps
 
     using SharpDX.Direct2D1;
 
-    using AffineTransform = Garvanex.D2D.BruTile.AffineTransform;
 
     public struct PtzData : IEquatable<PtzData>
     {

@@ -1,7 +1,5 @@
 using System;
 using Garvanex.Infrastructure.Ui;
-using Garvanex.D2D.Helpers;
-using Garvanex.ViewModel;
 
 namespace Garvanex.D2D.Maps
 {

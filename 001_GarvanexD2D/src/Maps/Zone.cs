@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows;
-using Garvanex.D2D.Helpers;
 using Garvanex.Infrastructure.Extensions;
 using Garvanex.Infrastructure.Serialization;
 using Garvanex.Infrastructure.Ui;

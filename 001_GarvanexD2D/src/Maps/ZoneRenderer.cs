@@ -1,5 +1,4 @@
 using SharpDX.Direct2D1;
-using Garvanex.D2D.Helpers;
 using Garvanex.D2D.Maps;
 
 namespace Garvanex.D2D.Maps

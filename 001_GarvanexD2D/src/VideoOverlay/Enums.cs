@@ -19,6 +19,7 @@ namespace Garvanex.D2D.VideoOverlay
         ///     Многоугольник.
         /// </summary>
         Polygon,
+        Ellipse,
     }
 
     /// <summary>

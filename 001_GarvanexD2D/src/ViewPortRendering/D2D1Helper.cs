@@ -27,6 +27,14 @@ namespace ViewPortRendering
             }
         }
 
+        /// <summary>
+        /// Растр Direct2D из изображения, полученного с центрального сервера.
+        /// </summary>
+        public static IntPtr CreateBitmap(IntPtr renderTarget, CentralServer.BinaryData binaryData)
+        {
+            return CreateBitmap(renderTarget, binaryData.Data);
+        }
+
         private static IntPtr CreateBitmap(RenderTarget target, byte[] encodedImage)
         {
             using (var factory = new ImagingFactory())

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Quanelin.MouseRecognition.Adapters.Editor;
 using SharpDX;
 
 namespace Garvanex.D2D.Maps.ImageMap

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Forms;
 using Garvanex.D2D.VideoOverlay;
 using Garvanex.Infrastructure;
-using Garvanex.Infrastructure.Configurations;
 using Garvanex.Infrastructure.Utililities;
 
 namespace Garvanex.D2D.Maps.ImageMap

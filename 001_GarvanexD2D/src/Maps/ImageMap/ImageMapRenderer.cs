@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Garvanex.Infrastructure.Events;
 using Garvanex.Infrastructure.Utililities;
 
 namespace Garvanex.D2D.Maps.ImageMap

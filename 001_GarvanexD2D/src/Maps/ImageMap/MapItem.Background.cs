@@ -1,5 +1,4 @@
 using System.Windows;
-using Quanelin.MouseRecognition.Adapters.Editor;
 using SharpDX;
 
 namespace Garvanex.D2D.Maps.ImageMap
