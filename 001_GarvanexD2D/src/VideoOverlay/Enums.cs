@@ -19,10 +19,6 @@ namespace Garvanex.D2D.VideoOverlay
         ///     Многоугольник.
         /// </summary>
         Polygon,
-
-        /// <summary>
-        ///     Эллипс.
-        /// </summary>
         Ellipse,
     }
 
