@@ -4,12 +4,15 @@ using System.Windows.Forms;
 using Garvanex.D2D;
 using Garvanex.D2D.ExclusionGrid;
 using Garvanex.D2D.LayoutTemplate;
+using Garvanex.D2D.VideoOverlay;
 using Garvanex.D2D.VideoWall;
+using Point = System.Windows.Point;
+using Rect = System.Windows.Rect;
 
 namespace Garvanex.Example
 {
     /// <summary>
-    /// scene grid|layout|wall: a window with the scene control for one editor. Each change of the editor's data is printed.
+    /// scene grid|layout|wall|overlay: a window with the scene control for one editor. Each change of the editor's data is printed.
     /// </summary>
     internal static class SceneVerb
     {
@@ -49,13 +52,65 @@ namespace Garvanex.Example
                     AddButton(buttons, "Remove", () => { if (wall.SelectedItems.Count > 0) wall.Remove(); });
                     break;
 
+                case "overlay":
+                    var overlay = new VideoOverlayController(scene.UiEventSource);
+                    scene.SetController(overlay, new VideoOverlayRenderer(), new VideoOverlayResources());
+                    overlay.SetData(OverlayData());
+                    overlay.Touched += (s, e) => Console.WriteLine("items: " + string.Join(" ", overlay.Data.Items.Select(x => $"{x.VideoOverlayItemType}@{x.Rectangle.X:0},{x.Rectangle.Y:0}:{x.Width:0}x{x.Height:0}")));
+                    scene.MouseUp += (s, e) => ShowCommands(overlay, scene, e);
+                    AddButton(buttons, "Delete", overlay.RemoveSelectedItems);
+                    break;
+
                 default:
-                    Console.Error.WriteLine("usage: Garvanex.Example scene grid|layout|wall");
+                    Console.Error.WriteLine("usage: Garvanex.Example scene grid|layout|wall|overlay");
                     return 2;
             }
 
             Application.Run(form);
             return 0;
+        }
+
+        /// <summary>
+        /// One item of each kind and a portal of each shape, laid out on a 640x480 scene; SetData fits them to the control.
+        /// </summary>
+        private static VideoOverlayData OverlayData()
+        {
+            var data = new VideoOverlayData { Size = new System.Windows.Size(640, 480) };
+            // Points are set once the item is in the scene, so that it knows whether its shape is simple.
+            void Add(VideoOverlayItem item, params Point[] points)
+            {
+                data.Items.Add(item);
+                if (item is IMultiPoint multiPoint)
+                    multiPoint.Points = points;
+            }
+
+            Point[] Corners(double x, double y, double w, double h) => new[] { new Point(x, y), new Point(x + w, y), new Point(x + w, y + h), new Point(x, y + h) };
+
+            Add(new Garvanex.D2D.VideoOverlay.Rectangle { Rectangle = new Rect(20, 20, 120, 80) });
+            Add(new Counter { Title = "Entrance", IsLabelSet = true, Rectangle = new Rect(180, 20, 120, 80) });
+            Add(new PosOutput { Rectangle = new Rect(340, 20, 120, 80) });
+            Add(new Fisheye { Rectangle = new Rect(500, 20, 120, 120) });
+            Add(new Polygon(), new Point(40, 180), new Point(160, 160), new Point(180, 280), new Point(60, 300));
+            Add(new Polyline(), new Point(240, 180), new Point(360, 200), new Point(300, 300));
+            Add(new Portal { Title = "Door", IsLabelSet = true }, new Point(420, 180), new Point(600, 200), new Point(560, 300), new Point(440, 280));
+            Add(new Portal { Title = "Gate", IsLabelSet = true, ShapeType = ShapeType.Rectangle }, Corners(40, 340, 180, 100));
+            Add(new Portal { Title = "Zone", IsLabelSet = true, ShapeType = ShapeType.Ellipse }, Corners(300, 340, 180, 100));
+            return data;
+        }
+
+        /// <summary>
+        /// A right click on the selected polygon, polyline or portal offers to add or remove a point there.
+        /// </summary>
+        private static void ShowCommands(VideoOverlayController overlay, Control scene, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Right)
+                return;
+
+            var menu = new ContextMenuStrip();
+            foreach (var command in overlay.GetCommands(e.Location))
+                menu.Items.Add(new ToolStripMenuItem(command.Text, null, (s, a) => overlay.ExecuteCommand(command, e.Location)) { Enabled = command.IsEnabled });
+            if (menu.Items.Count > 0)
+                menu.Show(scene, e.Location);
         }
 
         private static void AddButton(Control panel, string text, Action action)
