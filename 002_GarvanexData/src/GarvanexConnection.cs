@@ -1,6 +1,5 @@
 using CentralServer;
 using CentralServer.Audit;
-using Clt.DomainResources;
 using Garvanex.Data.Properties;
 using Garvanex.Infrastructure.Exceptions;
 using Garvanex.Infrastructure.Extensions;

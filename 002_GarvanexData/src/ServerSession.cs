@@ -1,6 +1,5 @@
 using CentralServer;
 using CentralServer.Audit;
-using Clt.DomainResources;
 
 namespace Garvanex.Data;
 
