@@ -285,9 +285,12 @@ namespace CentralServer.StandIn
 			_objects[csObject.Id] = (csObject, _version);
 		}
 
+		/// <exception cref="CSException">The server has no objects of the type.</exception>
 		private static object ToList(CSObjectTypes type, IEnumerable<ICSObject> objects)
 		{
-			var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(Classes[type]));
+			if (!Classes.TryGetValue(type, out var objectClass))
+				throw new CSException((int)ServerErrorCode.InvalidArgument);
+			var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(objectClass));
 			foreach (var csObject in objects)
 				list.Add(csObject.Clone());
 			return list;
