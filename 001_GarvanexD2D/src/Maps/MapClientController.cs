@@ -652,7 +652,7 @@ namespace Garvanex.D2D.Maps
         {
             if (_selectionStartPoint == null || _data.SelectionRectangle == null) return null;
 
-            return Data.GetAllItems().Where(x => x.GetStatusFlag(ItemStatuses.Selected));
+            return Data.GetAllItems().Where(x => x.CanHit() && x.GetStatusFlag(ItemStatuses.Selected));
         }
 
         private void UpdateSelectionRectangle(Rect selectionRect)

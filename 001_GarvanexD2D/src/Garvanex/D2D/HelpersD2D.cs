@@ -70,9 +70,12 @@ namespace Garvanex.D2D
             delta.Y = Math.Min(Math.Max(delta.Y, bounds.Top - rect.Top), bounds.Bottom - rect.Bottom);
         }
 
+        /// <summary>
+        /// Объединение прямоугольников. Mono объединяет <see cref="Rect.Empty"/> с прямоугольником в NaN, поэтому пустые пропускаются.
+        /// </summary>
         public static Rect Union(this IEnumerable<Rect> rects)
         {
-            return rects.Aggregate(Rect.Empty, Rect.Union);
+            return rects.Aggregate(Rect.Empty, (union, rect) => union.IsEmpty ? rect : rect.IsEmpty ? union : Rect.Union(union, rect));
         }
 
         public static Point ToRelative(this Point point, Size size)
