@@ -4,12 +4,15 @@ using System.Windows.Forms;
 using Garvanex.D2D;
 using Garvanex.D2D.ExclusionGrid;
 using Garvanex.D2D.LayoutTemplate;
+using Garvanex.D2D.Maps;
+using Garvanex.D2D.Maps.ImageMap;
 using Garvanex.D2D.VideoWall;
 
 namespace Garvanex.Example
 {
     /// <summary>
-    /// scene grid|layout|wall: a window with the scene control for one editor. Each change of the editor's data is printed.
+    /// scene grid|layout|wall|image-map|image-map-editor: a window with the scene control for one editor or view.
+    /// Each change of the editor's data, or each event of the map view, is printed.
     /// </summary>
     internal static class SceneVerb
     {
@@ -49,13 +52,51 @@ namespace Garvanex.Example
                     AddButton(buttons, "Remove", () => { if (wall.SelectedItems.Count > 0) wall.Remove(); });
                     break;
 
+                case "image-map":
+                    var view = (ImageMapClientController)scene.SetFactory(new ImageMapClientFactory());
+                    var viewed = SampleMap();
+                    view.SetData(viewed);
+                    form.Shown += (s, e) => view.Reset();
+                    view.ItemClicked += (s, e) => Console.WriteLine("clicked " + e.MapItem.Title);
+                    view.ItemDoubleClicked += (s, e) => Console.WriteLine("double-clicked " + e.MapItem.Title);
+                    view.ItemGroupSelected += (s, e) => Console.WriteLine("group: " + string.Join(", ", e.MapItems.Select(x => x.Title)));
+                    view.RelativeViewPortChanged += (s, e) => Console.WriteLine("view " + view.Ptz);
+                    AddButton(buttons, "Blink camera", () => view.BlinkItem(viewed.Items[0], 3000));
+                    AddButton(buttons, "Reset", view.Reset);
+                    break;
+
+                case "image-map-editor":
+                    var editor = (ImageMapMapEditorController)scene.SetFactory(new MapEditorFactory());
+                    editor.SetData(SampleMap());
+                    form.Shown += (s, e) => editor.Fit();
+                    editor.SnapToGrid = true;
+                    editor.Touched += (s, e) => Console.WriteLine("items: " + string.Join(" ", editor.Data.Items.Select(x => $"{x.Title}@{x.Center.X:0},{x.Center.Y:0}")));
+                    AddButton(buttons, "Add camera", () => editor.AddItem(new Camera { Title = "New", RadiusVector = new System.Windows.Vector(0, -60), ViewAngle = 60 }, new System.Drawing.Point(scene.Width / 2, scene.Height / 2)));
+                    AddButton(buttons, "Delete", editor.RemoveSelectedItems);
+                    AddButton(buttons, "Snap to grid", () => editor.SnapToGrid = !editor.SnapToGrid);
+                    AddButton(buttons, "Fit", editor.Fit);
+                    break;
+
                 default:
-                    Console.Error.WriteLine("usage: Garvanex.Example scene grid|layout|wall");
+                    Console.Error.WriteLine("usage: Garvanex.Example scene grid|layout|wall|image-map|image-map-editor");
                     return 2;
             }
 
             Application.Run(form);
             return 0;
+        }
+
+        /// <summary>
+        /// A 640x480 plan with a camera, a door, a zone and a map link.
+        /// </summary>
+        private static ImageMapData SampleMap()
+        {
+            var map = new ImageMapData { Size = new System.Windows.Size(640, 480) };
+            map.Items.Add(new Camera { Title = "Entrance", Center = new System.Windows.Point(120, 120), RadiusVector = new System.Windows.Vector(80, 40), ViewAngle = 70, IsSectorVisible = true });
+            map.Items.Add(new Door { Title = "Door 1", Center = new System.Windows.Point(320, 80) });
+            map.Items.Add(new Zone { Title = "Hall", Points = new[] { new System.Windows.Point(360, 240), new System.Windows.Point(560, 240), new System.Windows.Point(560, 420), new System.Windows.Point(400, 420) } });
+            map.Items.Add(new MapLink { Title = "Floor 2", Center = new System.Windows.Point(80, 400) });
+            return map;
         }
 
         private static void AddButton(Control panel, string text, Action action)
