@@ -45,7 +45,7 @@ namespace Garvanex.D2D.Maps
                 Matrix scaleMatrix = GetIconScaleTransform(scene, item);
 
                 // local transform
-                Matrix localTransform = new Matrix();
+                Matrix localTransform = Matrix.Identity;
                 localTransform.Translate(-0.5*bitmap.Size.Width, -0.5*bitmap.Size.Height);
                 if (item.IsIconRotatable)
                 {
@@ -88,7 +88,7 @@ namespace Garvanex.D2D.Maps
                 Vector2 handlesPoint3 = Matrix3x2.TransformPoint(secondMatrix, handlesPoint);
                 Vector2 radiusPoint1 = Matrix3x2.TransformPoint(Matrix3x2.Rotation(angle/2), radiusPoint);
 
-                Matrix transform = new Matrix();
+                Matrix transform = Matrix.Identity;
                 transform.Rotate(item.Angle - item.ViewAngle/2 - 90);
                 renderTarget.Transform = Helpers.ToMatrix3X2(transform*itemTransform);
                 using (Brush brush = CreateHandleBrush(renderTarget, item.Status, resources))
@@ -169,7 +169,7 @@ namespace Garvanex.D2D.Maps
                             sink.EndFigure(FigureEnd.Closed);
                             sink.Close();
 
-                            var localTransform = new Matrix();
+                            var localTransform = Matrix.Identity;
                             localTransform.Rotate(item.Angle - item.ViewAngle/2 - 90);
                             Matrix transform = localTransform*itemTransform;
                             renderTarget.Transform = Helpers.ToMatrix3X2(transform);

@@ -67,7 +67,7 @@ namespace Garvanex.D2D.Maps
                 return;
             }
 
-            var iconCenter = new Matrix();
+            var iconCenter = Matrix.Identity;
             iconCenter.Translate(.5 * lockBitmap.Size.Width, -1.5 * lockBitmap.Size.Height);
             var itemScale = GetIconScaleTransform(scene, item);
             var drawMatrix = iconCenter * itemScale * itemTransform;

@@ -37,7 +37,7 @@ namespace Garvanex.D2D.Maps
 			// Transform to the item (transform is reverse transpose)
 			Point center = scene.Matrix.Transform(item.Center);
 
-			Matrix itemTransform = new Matrix();
+			Matrix itemTransform = Matrix.Identity;
 			itemTransform.Translate(center.X, center.Y);
 			itemTransform *= scene.BaseMatrix;
 			OnRender(renderTarget, resources, scene, item, enumLayer, itemTransform);
@@ -59,7 +59,7 @@ namespace Garvanex.D2D.Maps
 				var bitmap = resources.GetBitmap(MapResources.DisconnectedBitmapInfo.Id, renderTarget);
 				if (bitmap != null)
 				{
-					var offsetTranslate = new Matrix();
+					var offsetTranslate = Matrix.Identity;
 					offsetTranslate.Translate(-bitmap.Size.Width, 0 * bitmap.Size.Height);
 					var disconnectedTransform = offsetTranslate * transform * itemTransform;
 					renderTarget.Transform = disconnectedTransform.ToMatrix3X2();
@@ -114,7 +114,7 @@ namespace Garvanex.D2D.Maps
 			if (bitmap != null)
 			{
 				var scaleTransform = GetIconScaleTransform(scene, item);
-				var translateTransform = new Matrix();
+				var translateTransform = Matrix.Identity;
 				translateTransform.Translate(-.5 * bitmap.Size.Width, -.5 * bitmap.Size.Height);
 				var matrix = translateTransform * scaleTransform * itemTransform;
 				renderTarget.Transform = matrix.ToMatrix3X2();

@@ -83,7 +83,7 @@ namespace Garvanex.D2D.Maps
         {
             double scaleX = scene.DpiScale.X*item.Scale*item.TextScale;
             double scaleY = scene.DpiScale.Y*item.Scale*item.TextScale;
-            var scaleMatrix = new Matrix();
+            var scaleMatrix = Matrix.Identity;
             if (Math.Abs(scaleX - 1) < 0.01)
                 scaleX = 1;
             if (Math.Abs(scaleY - 1) < 0.01)

@@ -46,7 +46,7 @@ namespace Garvanex.D2D.Maps
             if (itemItem.MousePoint != null) {
                 using (HelpersD2D.DrawingStateBlock(renderTarget)) {
                     Point p = scene.Matrix.Transform(itemItem.MousePoint.Value);
-                    Matrix m = new Matrix();
+                    Matrix m = Matrix.Identity;
                     m.Translate(p.X, p.Y);
                     m *= scene.BaseMatrix;
                     renderTarget.Transform = Helpers.ToMatrix3X2(m);

@@ -31,7 +31,7 @@ namespace Garvanex.D2D.Maps
 		/// <param name="brush">Handle brush.</param>
 		protected void DrawCrossHandle(RenderTarget renderTarget, MapShapeItem item, Vector2 point, Brush brush, IScene scene, MapResources resources)
 		{
-			Matrix transform = new Matrix();
+			Matrix transform = Matrix.Identity;
 			// Constant size on screen
 			transform.Scale(1.5 / scene.Matrix.M11, 1.5 / scene.Matrix.M22);
 			transform.Rotate(45);
@@ -63,7 +63,7 @@ namespace Garvanex.D2D.Maps
 		{
 			if (!item.ShowTitle) return;
 			Point point = scene.Matrix.Transform(titleCenter);
-			Matrix itemTransform = new Matrix();
+			Matrix itemTransform = Matrix.Identity;
 			itemTransform.Translate(point.X, point.Y);
 			itemTransform *= scene.BaseMatrix;
 			if (item.LockScale != 0)

@@ -56,7 +56,8 @@ namespace Garvanex.Tests.D2D.Maps
             _touched = 0;
             _control.Key(Keys.Delete);
             Assert.Equal(new MapItem[] { _camera, _door }, _editor.Data.Items);
-            Assert.Equal(1, _touched);
+            _editor.Touch();
+            Assert.Equal(2, _touched);
         }
 
         [Fact]
