@@ -1,0 +1,7 @@
+namespace Garvanex.Migration.SourceObjects
+{
+    public class SourceWarning
+    {
+        public string Text { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Garvanex.Infrastructure.Validation
+{
+	public enum ValidationSeverity
+	{
+		Error = 0,
+		Information
+	}
+}
