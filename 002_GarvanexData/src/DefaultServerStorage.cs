@@ -1,6 +1,4 @@
 using CentralServer;
-using CentralServer.Infrastructure;
-using CentralServer.Infrastructure.Serialization;
 
 namespace Garvanex.Data;
 

@@ -12,7 +12,7 @@ namespace Garvanex.Infrastructure.Utililities
 		public PropertyWrapper(Expression<Func<T, TKey>> propertyLambda)
 		{
 			_getter = propertyLambda.Compile();
-			_property = (PropertyInfo)((MemberExpression)propertyLambda.Body).Member;
+			_property = typeof(T).GetProperty(propertyLambda.GetPropertyName());
 		}
 
 		public string Name => _property.Name;

@@ -15,7 +15,7 @@ namespace Garvanex.Infrastructure.Utililities
 		{
 			_getter = propertyLambda.Compile();
 			_setter = setter;
-			Name = ((MemberExpression)propertyLambda.Body).Member.Name;
+			Name = propertyLambda.GetPropertyName();
 		}
 
 		public string Name { get; }

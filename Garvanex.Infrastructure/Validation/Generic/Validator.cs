@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using Garvanex.Infrastructure.Utililities;
 
 namespace Garvanex.Infrastructure.Validation.Generic
 {
@@ -22,7 +23,7 @@ namespace Garvanex.Infrastructure.Validation.Generic
 		public void AddRule<TProperty>(Expression<Func<T, TProperty>> property, Func<T, bool> isValid, Func<T, string> message,
 			ValidationSeverity severity)
 		{
-			_rules.Add((((MemberExpression)property.Body).Member.Name, isValid, message, severity));
+			_rules.Add((property.GetPropertyName(), isValid, message, severity));
 		}
 
 		public IList<Message> Validate(object instance)
