@@ -75,7 +75,7 @@ public class DeviceModelWrapper : ICSObject, ICloneable {
 
   public int Id { get; set; }
 
-  public CSObjectTypes ObjectType => CSObjectTypes.DeviceModelWrapper;
+  public CSObjectTypes ObjectType => CSObjectTypes.DeviceModel;
 
   public int GetDefaultPort() {
     var value = DataDictionary?.GetValueOrDefault(DeviceModelFeature.DevicePort);

@@ -2,12 +2,10 @@ using Garvanex.Migration.Migrations;
 using CentralServer;
 using Garvanex.Controls;
 using Garvanex.Data;
-using Garvanex.Data.KeySets;
 using Garvanex.Infrastructure.Serialization;
 using Garvanex.Infrastructure.Tools.Formatters;
 using Garvanex.Infrastructure.Utililities.CollectionHelpers;
 using Garvanex.Migration.SourceObjects;
-using Garvanex.Migration.UpdateRequestObjects;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,8 +84,8 @@ namespace Garvanex.Migration
         public void Fill(ISourceDataProvider dataProvider)
         {
             FillServerData();
-            ResourceNamingStrategy.ServerName = MigrationData?.SourceServer?.Title;
             dataProvider.Fill();
+            ResourceNamingStrategy.ServerName = MigrationData?.SourceServer?.Title;
         }
         private void FillServerData()
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CentralServer;
 using Garvanex.Data;
-using Garvanex.Infrastructure.NotifyPropertyChanged;
 using Garvanex.Infrastructure.Validation;
 using Garvanex.Infrastructure.Validation.Generic;
 using Garvanex.Migration.Properties;
@@ -20,6 +19,12 @@ namespace Garvanex.Migration.Migrations
                     x => x.IsDuplicate, x => !x.IsDuplicate, x => string.Format(Resources.MigrationObjectChannel_SourceExists, x.Source.SourceGuid)
                 }
             };
+
+        static ChannelMigration()
+        {
+            RegisterParent(x => x.ParentId, typeof(Device));
+            RegisterDependency(x => x.ParentId, typeof(IResource), false);
+        }
 
         public ChannelMigration(DeviceChannel source) :
             base(source, ChannelMigrationValidator) { }

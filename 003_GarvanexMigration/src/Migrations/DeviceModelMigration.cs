@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Garvanex.Infrastructure.Validation;
-using Garvanex.Migration.MigrationData.DataTarget;
 using CentralServer;
 
 using Garvanex.Data;

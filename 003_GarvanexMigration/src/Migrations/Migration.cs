@@ -4,7 +4,6 @@ using System.Linq;
 using Garvanex.Data;
 using Garvanex.Infrastructure.Utililities;
 using Garvanex.Infrastructure.Validation;
-using Garvanex.Resources;
 using Garvanex.Views.Grids;
 using CentralServer;
 using Action = CentralServer.Action;
@@ -474,11 +473,11 @@ namespace Garvanex.Migration.Migrations
                     return MigrationDefinition.Create<DataSourceProfile, DataSourceProfileMigration>(x => new DataSourceProfileMigration(x));
                 case CSObjectTypes.UserProfile:
                     return MigrationDefinition.Create<UserProfile, UserProfileMigration>(x => new UserProfileMigration(x));
-                case CSObjectTypes.SoftwareCounter:
+                case CSObjectTypes.Counter:
                     return MigrationDefinition.Create<SoftwareCounter, SoftwareCounterMigration>(x => new SoftwareCounterMigration(x));
                 case CSObjectTypes.VcaCounter:
                     return MigrationDefinition.Create<VcaCounter, VcaCounterMigration>(x => new VcaCounterMigration(x));
-                case CSObjectTypes.ReportConfig:
+                case CSObjectTypes.Report:
                     return MigrationDefinition.Create<ReportConfig, ReportConfigMigration>(x => new ReportConfigMigration(x));
                 case CSObjectTypes.DoorConfig:
                     return MigrationDefinition.Create<DoorConfig, DoorConfigMigration>(x => new DoorConfigMigration(x));

@@ -1,5 +1,4 @@
 using CentralServer;
-using Garvanex.Migration.MigrationData.DataTarget;
 
 namespace Garvanex.Migration.Migrations
 {

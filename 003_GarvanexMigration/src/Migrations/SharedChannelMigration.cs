@@ -1,5 +1,4 @@
 using Garvanex.Infrastructure.Utililities;
-using Garvanex.Migration.MigrationData.DataTarget;
 using Garvanex.Controls.UiGlobals;
 using CentralServer;
 

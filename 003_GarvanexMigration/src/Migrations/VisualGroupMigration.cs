@@ -1,6 +1,5 @@
 using CentralServer;
 using Garvanex.Infrastructure.Validation;
-using Garvanex.Migration.MigrationData.DataTarget;
 
 namespace Garvanex.Migration.Migrations
 {

@@ -84,16 +84,16 @@ namespace Garvanex.Migration.Migrations
         protected static DependencyDef RegisterDependency<TProperty>(
             Expression<Func<T, TProperty>> propertyLambda,
             Type type,
-            bool isSourceMandatory,
-            bool isTargetMandatory,
-            Func<Migration, bool> predicate = null)
+            bool cascadeMigrate = true,
+            bool required = true,
+            Func<Migration, bool> condition = null)
         {
             DependencyDef def = new DependencyDef
             {
                 PropertyWrapper = new PropertyWrapper<T, TProperty>(propertyLambda),
-                IsSourceMandatory = isSourceMandatory,
-                IsTargetMandatory = isTargetMandatory,
-                Predicate = predicate,
+                IsSourceMandatory = cascadeMigrate,
+                IsTargetMandatory = required,
+                Predicate = condition,
                 Type = type
             };
 

@@ -25,6 +25,7 @@ namespace Garvanex.Migration.Views
         public MigrationView()
         {
             Text = "Migration";
+            Size = new System.Drawing.Size(900, 600);
             _grid.Columns.Add("Type", "Type");
             _grid.Columns.Add("Source", "Source");
             _grid.Columns.Add(_selectedColumn);
@@ -32,11 +33,12 @@ namespace Garvanex.Migration.Views
             _grid.Columns.Add("Target", "Target");
             _grid.Columns.Add("Message", "Message");
             foreach (DataGridViewColumn column in _grid.Columns)
-                column.ReadOnly = column != _selectedColumn && column != _actionColumn;
+                column.ReadOnly = column != _actionColumn;
+            _grid.CellClick += OnCellClick;
             _grid.CurrentCellDirtyStateChanged += (s, e) => _grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
             _grid.CellValueChanged += OnCellValueChanged;
 
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 35, FlowDirection = FlowDirection.RightToLeft };
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 35, FlowDirection = FlowDirection.RightToLeft, WrapContents = false };
             buttons.Controls.Add(CreateButton("Close", (s, e) => FindForm()?.Close()));
             buttons.Controls.Add(CreateButton("Migrate", OnMigrate));
             buttons.Controls.Add(CreateButton("Clear all", (s, e) => { _viewModel.MigrationViewModel.ClearAll(); RefreshRows(); }));
@@ -57,7 +59,6 @@ namespace Garvanex.Migration.Views
                     row.Tag = migration;
                     var action = (DataGridViewComboBoxCell)row.Cells[_actionColumn.Index];
                     action.Items.AddRange(migration.MigrationActions.Cast<object>().ToArray());
-                    row.Cells[_selectedColumn.Index].ReadOnly = !migration.IsSelectable;
                 }
                 RefreshRows();
             }
@@ -93,19 +94,25 @@ namespace Garvanex.Migration.Views
             if (_filling || e.RowIndex < 0)
                 return;
             var migration = (Migrations.Migration)_grid.Rows[e.RowIndex].Tag;
-            var value = _grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
-            if (e.ColumnIndex == _selectedColumn.Index)
-            {
-                // selecting takes along what the row needs, clearing takes along what needs the row
-                var selected = (bool)value;
-                migration.Select(selected, selected, !selected);
-            }
-            else if (e.ColumnIndex == _actionColumn.Index && value is MigrationAction action)
+            if (e.ColumnIndex == _actionColumn.Index && _grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value is MigrationAction action)
             {
                 migration.MigrationAction = action;
                 _viewModel.MigrationViewModel.Context.Refresh();
                 _viewModel.MigrationViewModel.Context.Update();
+                RefreshRows();
             }
+        }
+
+        private void OnCellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.ColumnIndex != _selectedColumn.Index)
+                return;
+            var migration = (Migrations.Migration)_grid.Rows[e.RowIndex].Tag;
+            if (!migration.IsSelectable)
+                return;
+            // selecting takes along what the row needs, clearing takes along what needs the row
+            var selected = !migration.IsSelected;
+            migration.Select(selected, selected, !selected);
             RefreshRows();
         }
 

@@ -24,7 +24,7 @@ namespace Garvanex.Views
                 var label = new Label { Text = text, Dock = DockStyle.Top, Height = 40 };
                 var panel = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 35, FlowDirection = FlowDirection.RightToLeft };
                 var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-                var toggle = new Button { Text = "Details" };
+                var toggle = new Button { Text = "Details", Visible = !string.IsNullOrEmpty(details) };
                 toggle.Click += (s, e) => detailsBox.Visible = !detailsBox.Visible;
                 panel.Controls.AddRange(new Control[] { ok, toggle });
                 form.Controls.AddRange(new Control[] { detailsBox, label, panel });
@@ -35,7 +35,8 @@ namespace Garvanex.Views
 
         public static DialogResult ShowWarning(string text)
         {
-            return MessageBox.Show(text, "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return ShowMessageBox2("Warning", text, null, MessageBoxButtons.OK, MessageBoxIcon.Warning,
+                GarvanexMessageBoxViewModel.MessageBoxMode.Custom, null, false);
         }
 
         /// <summary>
@@ -46,6 +47,7 @@ namespace Garvanex.Views
             using (var form = new Form
                 {
                     Text = view.Text,
+                    ClientSize = view.Size,
                     ShowInTaskbar = options.ShowInTaskbar,
                     StartPosition = options.StartPosition,
                     WindowState = options.WindowState

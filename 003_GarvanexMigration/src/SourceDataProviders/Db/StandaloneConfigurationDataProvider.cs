@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using CentralServer;
 using Garvanex.Migration.Migrations;
-using Garvanex.Migration.MigrationData.DataSource;
 
 namespace Garvanex.Migration.SourceDataProviders.Db
 {
   /// <inheritdoc />
-  public class StandaloneConfigurationDataProvider : MigrationData.DataSource.ISourceDataProvider
+  public class StandaloneConfigurationDataProvider : ISourceDataProvider
   {
     private readonly MigrationContext _migrationContext;
 

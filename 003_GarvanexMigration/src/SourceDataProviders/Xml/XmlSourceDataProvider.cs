@@ -190,7 +190,7 @@ namespace Garvanex.Migration.SourceDataProviders.Xml
 			}
 		}
 
-		private IEnumerable<Relation> GetRelations()
+		private IEnumerable<CentralServer.Relation> GetRelations()
 		{
 			foreach (var relation in _configuration.DeviceGroups.SelectMany(GetRelations))
 				yield return relation;
@@ -207,11 +207,11 @@ namespace Garvanex.Migration.SourceDataProviders.Xml
 			yield break;
 		}
 
-		private IEnumerable<Relation> GetRelations(Group group)
+		private IEnumerable<CentralServer.Relation> GetRelations(Group group)
 		{
 			if (group.MemberList != null)
 				foreach (int childId in group.MemberList)
-					yield return new Relation {	ParentId = group.Id, ChildId = childId, Id = _migrationContext.IdGenerator.GetNextId() };
+					yield return new CentralServer.Relation {	ParentId = group.Id, ChildId = childId, Id = _migrationContext.IdGenerator.GetNextId() };
 		}
 
 		public IEnumerable<SourceWarning> GetWarnings()
