@@ -20,6 +20,7 @@ namespace Garvanex.Example
                     case "scene" when args.Length > 1 && args[1] == "schedule": return ScheduleVerb.Run(args);
                     case "scene": return SceneVerb.Run(args);
                     case "server": return ServerVerb.Run(args);
+                    case "import": return ImportVerb.Run(args);
                     default:
                         Console.Error.WriteLine("usage: Garvanex.Example db create|open PATH [VERSION]");
                         return 2;

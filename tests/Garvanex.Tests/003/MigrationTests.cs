@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using CentralServer;
+using CentralServer.StandIn;
 using Garvanex.Data;
 using Garvanex.Migration;
 using Garvanex.Migration.Migrations;
@@ -216,6 +219,48 @@ namespace Garvanex.Tests.Migration
             Assert.Equal(new[] { Get<DeviceGroupMigration>(context, 40).Target.Id, device.Target.Id }, new[] { relation.ParentId, relation.ChildId });
             Assert.NotSame(source.GetEntityMap<Device>()[10], device.Source);
             Assert.Equal(6, context.GetMessages().Count());
+        }
+
+        [Fact]
+        public async Task Migrate_SimpleAndWithBinaryData_ServerHoldsTheObjectsWithRealIds()
+        {
+            foreach (var withBinaryData in new[] { false, true })
+            {
+                var host = "migrate-" + Guid.NewGuid().ToString("N");
+                StandInServer.Start(host, "secret").DeviceModels.Add(new DeviceModel { Id = 300, Title = "Onvif", Vendor = "Generic", DriverData = @"ManagedDevices\Onvif" });
+                using (var connection = await GarvanexConnection.CreateConnectionAsync(host, "admin", "secret", null, false))
+                {
+                    await connection.EnsureConnectionAsync();
+                    var context = new MigrationContext(ServerDataExtensions.CreateEntitySet(DatabaseType.Config))
+                    {
+                        Session = new Session { DataManager = connection.DataManager, Server = connection.GetCurrentSession().ConnectedServer },
+                        IdGenerator = new IdGenerator(),
+                        UpdateObjectsAsync = async (request, ct) =>
+                            (await connection.DataManager.UpdateObjectsAsync(DatabaseType.Config, new List<UpdateRequest> { request }, ct))[0]
+                    };
+                    context.Fill(ReadExport(context));
+                    context.Inititalize();
+                    context.SelectAll();
+                    await (withBinaryData ? context.MigrateWithBinaryDataAsync() : context.MigrateSimpleAsync());
+
+                    var request = new ObjectRequest();
+                    foreach (var type in ServerDataExtensions.GetRequestableCSObjectTypes(DatabaseType.Config))
+                        request.Add(type, 0);
+                    var held = connection.DataManager.GetObjects(request);
+                    var devices = held.GetCsObjects<Device>().ToDictionary(x => x.Title);
+                    var channels = held.GetCsObjects<DeviceChannel>().ToDictionary(x => x.Title);
+                    var resources = held.GetCsObjects<DeviceGroup>().Cast<IResource>().Concat(held.GetCsObjects<DeviceChannelGroup>())
+                        .Concat(held.GetCsObjects<UserGroup>()).Concat(held.GetCsObjects<User>()).Concat(devices.Values).Concat(channels.Values)
+                        .ToDictionary(x => x.Title);
+                    Assert.Equal(new[] { "Gate camera", "Yard camera" }, devices.Keys.OrderBy(x => x));
+                    Assert.All(devices.Values, d => Assert.True(d.Id > 0 && d.ParentId == context.Session.Server.Id && d.ModelId == 300));
+                    Assert.Equal(devices["Gate camera"].Id, channels["Gate substream"].ParentId);
+                    Assert.Equal((devices["Yard camera"].Id, 0), (channels["Yard"].ParentId, channels["Old lobby"].ParentId));
+                    Assert.Equal(new[] { "Entrances>Gate", "Entrances>Old lobby", "Outdoor>Gate camera", "Outdoor>Yard camera", "Security>guard", "Security>manager" },
+                        held.GetCsObjects<Relation>().Select(r => resources.Values.Single(x => x.Id == r.ParentId).Title + ">" + resources.Values.Single(x => x.Id == r.ChildId).Title).OrderBy(x => x));
+                    Assert.DoesNotContain(resources.Values, x => x.Id < 0);
+                }
+            }
         }
     }
 }
