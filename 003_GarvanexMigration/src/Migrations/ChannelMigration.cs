@@ -16,7 +16,7 @@ namespace Garvanex.Migration.Migrations
             new Validator<ChannelMigration>
             {
                 {
-                    x => x.IsDuplicate, x => !x.IsDuplicate, x => string.Format(Resources.MigrationObjectChannel_SourceExists, x.Source.SourceGuid)
+                    x => x.IsDuplicate, x => !x.IsDuplicate, x => string.Format(Properties.Resources.MigrationObjectChannel_SourceExists, x.Source.SourceGuid)
                 }
             };
 
@@ -109,8 +109,8 @@ namespace Garvanex.Migration.Migrations
             _modelDep = RegisterDependency(x => x.ModelId, typeof(DeviceModelWrapper), true, true);
 
             DeviceMigrationValidator = new Validator<DeviceMigration>();
-            DeviceMigrationValidator.AddRule(x => x.TargetModelDisplayTitle, x => x.Target.ModelId > 0, x => string.Format(Resources.MigrationObjectDevice_Unknown_model, x.SourceDeviceDisplayTitle), ValidationSeverity.Information);
-            DeviceMigrationValidator.AddRule(x => x.TargetModelDisplayTitle, x => !x.ChannelMigrations.All(c => c.IsDuplicate), x => Resources.MigrationObjectDevice_AllChannelsDuplicates, ValidationSeverity.Information);
+            DeviceMigrationValidator.AddRule(x => x.TargetModelDisplayTitle, x => x.Target.ModelId > 0, x => string.Format(Properties.Resources.MigrationObjectDevice_Unknown_model, x.SourceDeviceDisplayTitle), ValidationSeverity.Information);
+            DeviceMigrationValidator.AddRule(x => x.TargetModelDisplayTitle, x => !x.ChannelMigrations.All(c => c.IsDuplicate), x => Properties.Resources.MigrationObjectDevice_AllChannelsDuplicates, ValidationSeverity.Information);
         }
 
         public DeviceMigration(Device source): base(source, DeviceMigrationValidator)
@@ -127,7 +127,7 @@ namespace Garvanex.Migration.Migrations
                 if (_sourceWrapper.DriverData == null)
                 { return GetModelDisplayTitle(_sourceWrapper.Vendor, _sourceWrapper.Title); }
 
-                return string.Format(Resources.MigrationObjectDevice_SourceDeviceDisplayTitleFormat,
+                return string.Format(Properties.Resources.MigrationObjectDevice_SourceDeviceDisplayTitleFormat,
                                      GetModelDisplayTitle(_sourceWrapper.Vendor, _sourceWrapper.Title),
                                      _sourceWrapper.DriverData);
             }

@@ -14,7 +14,7 @@ namespace Garvanex.Migration.Migrations
         static ServerMigration()
         {
             ServerMigrationValidator = new Validator<ServerMigration>();
-            ServerMigrationValidator.AddRule(x => x.MigrationAction, x => x.MigrationAction == MigrationAction.Merge, x => Resources.MigrationObjectServer_NoMergeTarget, ValidationSeverity.Information);
+            ServerMigrationValidator.AddRule(x => x.MigrationAction, x => x.MigrationAction == MigrationAction.Merge, x => Properties.Resources.MigrationObjectServer_NoMergeTarget, ValidationSeverity.Information);
         }
 
         public ServerMigration(Server source) :
