@@ -1,10 +1,12 @@
 namespace Garvanex.Infrastructure.Utililities
 {
 	/// <summary>
-	/// Reads a property of an object.
+	/// Reads and writes a property of an object.
 	/// </summary>
 	public interface IPropertyWrapper
 	{
+		string Name { get; }
 		object Get(object instance);
+		void Set(object instance, object value);
 	}
 }
