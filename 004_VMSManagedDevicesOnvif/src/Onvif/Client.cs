@@ -22,5 +22,18 @@ namespace VMSManagedDevices.Onvif
         {
             return call(_serviceClient ?? throw new InvalidOperationException("Client is not initialized"));
         }
+
+        /// <summary>Runs a call; with <paramref name="ignoreNotSupported"/> a device that lacks the action gives default instead of a fault.</summary>
+        public TResult Execute<TResult>(Func<TServiceClient, TResult> call, bool ignoreNotSupported)
+        {
+            try
+            {
+                return Execute(call);
+            }
+            catch (OnvifFaultException e) when (ignoreNotSupported && MessageFaultHelper.IsNotSupported(e.Code))
+            {
+                return default;
+            }
+        }
     }
 }

@@ -25,8 +25,15 @@ namespace VMSManagedDevices.Onvif
         public string Token { get; set; }
     }
 
-    /// <summary>The video encoder settings the admin UI asks for on a profile (issue 12 adds the members the ONVIF client applies).</summary>
+    /// <summary>The video encoder settings the admin UI asks for on a profile; what is null stays as the device has it.</summary>
     public class VideoEncoderConfiguration
     {
+        public int? Width { get; set; }
+
+        public int? Height { get; set; }
+
+        public int? FrameRateLimit { get; set; }
+
+        public int? BitrateLimit { get; set; }
     }
 }

@@ -26,6 +26,33 @@ namespace VMSManagedDevices.Onvif
             }
         }
 
+        public static NetworkConfig ToNetworkConfig(VMSManagedDevices.NetworkConfig config)
+        {
+            return new NetworkConfig { Host = config?.Host, Port = config?.Port ?? 0, Username = config?.User, Password = config?.Password };
+        }
+
+        public static string ToJson(object value)
+        {
+            return Serialization.Serializer.Default.Serialize(value);
+        }
+
+        public static bool EqualsBySerialization(object a, object b)
+        {
+            return ToJson(a) == ToJson(b);
+        }
+
+        public static string GetRtspDebugString(TransportConfigRtsp transport, StreamKind streamKind)
+        {
+            if (transport == null)
+            {
+                return "none";
+            }
+
+            return streamKind == StreamKind.MainStream
+                ? $"rtsp://{transport.Host}:{transport.Port}{transport.Path} ({transport.RtpMode})"
+                : transport.SubstreamPath == null ? "none" : $"rtsp://{transport.SubstreamHost}:{transport.SubstreamPort}{transport.SubstreamPath}";
+        }
+
         /// <summary>A deep copy through JSON.</summary>
         public static T CloneBySerialization<T>(T value)
         {

@@ -65,6 +65,102 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     {
         [XmlElement("IPv4Address")] public string[] IPv4Address { get; set; }
     }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public class Date
+    {
+        public int Year { get; set; }
+
+        public int Month { get; set; }
+
+        public int Day { get; set; }
+    }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public class Time
+    {
+        public int Hour { get; set; }
+
+        public int Minute { get; set; }
+
+        public int Second { get; set; }
+    }
+
+    [XmlType("DateTime", Namespace = Namespaces.Schema)]
+    public class OnvifDateTime
+    {
+        public Time Time { get; set; }
+
+        public Date Date { get; set; }
+    }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public class SystemDateTime
+    {
+        public string DateTimeType { get; set; }
+
+        public bool DaylightSavings { get; set; }
+
+        public OnvifDateTime UTCDateTime { get; set; }
+    }
+
+    [XmlType("OnvifVersion", Namespace = Namespaces.Schema)]
+    public class OnvifVersion
+    {
+        public int Major { get; set; }
+
+        public int Minor { get; set; }
+    }
+
+    [XmlType(Namespace = Namespaces.Device)]
+    public class Service
+    {
+        public string Namespace { get; set; }
+
+        public string XAddr { get; set; }
+
+        public OnvifVersion Version { get; set; }
+    }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public enum NetworkProtocolType { HTTP, HTTPS, RTSP }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public class NetworkProtocol
+    {
+        public NetworkProtocolType Name { get; set; }
+
+        public bool Enabled { get; set; }
+
+        [XmlElement("Port")] public int[] Port { get; set; }
+    }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public enum RelayMode { Monostable, Bistable }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public enum RelayIdleState { closed, open }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public enum RelayLogicalState { active, inactive }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public class RelayOutputSettings
+    {
+        public RelayMode Mode { get; set; }
+
+        public string DelayTime { get; set; }
+
+        public RelayIdleState IdleState { get; set; }
+    }
+
+    [XmlType(Namespace = Namespaces.Schema)]
+    public class RelayOutput
+    {
+        [XmlAttribute] public string token { get; set; }
+
+        public RelayOutputSettings Properties { get; set; }
+    }
 }
 
 namespace VMSManagedDevices.Wcf.MessageContracts.Onvif.Ver10.Device
@@ -127,7 +223,97 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif.Ver10.Device
         public string Message { get; set; }
     }
 
-    /// <summary>The device service (ONVIF device management WSDL); issue 12 adds the operations the ONVIF client sends.</summary>
+    [XmlRoot("GetSystemDateAndTime", Namespace = Namespaces.Device)]
+    public class GetSystemDateAndTimeRequest
+    {
+    }
+
+    [XmlRoot("GetSystemDateAndTimeResponse", Namespace = Namespaces.Device)]
+    public class GetSystemDateAndTimeResponse
+    {
+        public SystemDateTime SystemDateAndTime { get; set; }
+    }
+
+    [XmlRoot("GetServices", Namespace = Namespaces.Device)]
+    public class GetServicesRequest
+    {
+        public bool IncludeCapability { get; set; }
+    }
+
+    [XmlRoot("GetServicesResponse", Namespace = Namespaces.Device)]
+    public class GetServicesResponse
+    {
+        [XmlElement("Service")] public Service[] Service { get; set; }
+    }
+
+    [XmlRoot("GetDeviceInformation", Namespace = Namespaces.Device)]
+    public class GetDeviceInformationRequest
+    {
+    }
+
+    [XmlRoot("GetDeviceInformationResponse", Namespace = Namespaces.Device)]
+    public class GetDeviceInformationResponse
+    {
+        public string Manufacturer { get; set; }
+
+        public string Model { get; set; }
+
+        public string FirmwareVersion { get; set; }
+
+        public string SerialNumber { get; set; }
+
+        public string HardwareId { get; set; }
+    }
+
+    [XmlRoot("GetNetworkProtocols", Namespace = Namespaces.Device)]
+    public class GetNetworkProtocolsRequest
+    {
+    }
+
+    [XmlRoot("GetNetworkProtocolsResponse", Namespace = Namespaces.Device)]
+    public class GetNetworkProtocolsResponse
+    {
+        [XmlElement("NetworkProtocols")] public NetworkProtocol[] NetworkProtocols { get; set; }
+    }
+
+    [XmlRoot("GetRelayOutputs", Namespace = Namespaces.Device)]
+    public class GetRelayOutputsRequest
+    {
+    }
+
+    [XmlRoot("GetRelayOutputsResponse", Namespace = Namespaces.Device)]
+    public class GetRelayOutputsResponse
+    {
+        [XmlElement("RelayOutputs")] public RelayOutput[] RelayOutputs { get; set; }
+    }
+
+    [XmlRoot("SetRelayOutputSettings", Namespace = Namespaces.Device)]
+    public class SetRelayOutputSettingsRequest
+    {
+        public string RelayOutputToken { get; set; }
+
+        public RelayOutputSettings Properties { get; set; }
+    }
+
+    [XmlRoot("SetRelayOutputSettingsResponse", Namespace = Namespaces.Device)]
+    public class SetRelayOutputSettingsResponse
+    {
+    }
+
+    [XmlRoot("SetRelayOutputState", Namespace = Namespaces.Device)]
+    public class SetRelayOutputStateRequest
+    {
+        public string RelayOutputToken { get; set; }
+
+        public RelayLogicalState LogicalState { get; set; }
+    }
+
+    [XmlRoot("SetRelayOutputStateResponse", Namespace = Namespaces.Device)]
+    public class SetRelayOutputStateResponse
+    {
+    }
+
+    /// <summary>The device service (ONVIF device management WSDL).</summary>
     public class DeviceServiceClient10
         : ServiceClient
     {
@@ -149,5 +335,26 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif.Ver10.Device
 
         public SystemRebootResponse SystemReboot(SystemRebootRequest request, CancellationToken cancellationToken) =>
             Invoke<SystemRebootResponse>(Action + "SystemReboot", request, cancellationToken);
+
+        public GetSystemDateAndTimeResponse GetSystemDateAndTime(GetSystemDateAndTimeRequest request, CancellationToken cancellationToken) =>
+            Invoke<GetSystemDateAndTimeResponse>(Action + "GetSystemDateAndTime", request, cancellationToken);
+
+        public GetServicesResponse GetServices(GetServicesRequest request, CancellationToken cancellationToken) =>
+            Invoke<GetServicesResponse>(Action + "GetServices", request, cancellationToken);
+
+        public GetDeviceInformationResponse GetDeviceInformation(GetDeviceInformationRequest request, CancellationToken cancellationToken) =>
+            Invoke<GetDeviceInformationResponse>(Action + "GetDeviceInformation", request, cancellationToken);
+
+        public GetNetworkProtocolsResponse GetNetworkProtocols(GetNetworkProtocolsRequest request, CancellationToken cancellationToken) =>
+            Invoke<GetNetworkProtocolsResponse>(Action + "GetNetworkProtocols", request, cancellationToken);
+
+        public GetRelayOutputsResponse GetRelayOutputs(GetRelayOutputsRequest request, CancellationToken cancellationToken) =>
+            Invoke<GetRelayOutputsResponse>(Action + "GetRelayOutputs", request, cancellationToken);
+
+        public SetRelayOutputSettingsResponse SetRelayOutputSettings(SetRelayOutputSettingsRequest request, CancellationToken cancellationToken) =>
+            Invoke<SetRelayOutputSettingsResponse>(Action + "SetRelayOutputSettings", request, cancellationToken);
+
+        public SetRelayOutputStateResponse SetRelayOutputState(SetRelayOutputStateRequest request, CancellationToken cancellationToken) =>
+            Invoke<SetRelayOutputStateResponse>(Action + "SetRelayOutputState", request, cancellationToken);
     }
 }
