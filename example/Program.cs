@@ -19,6 +19,7 @@ namespace Garvanex.Example
                         return DbVerb.Run(args);
                     case "scene" when args.Length > 1 && args[1] == "schedule": return ScheduleVerb.Run(args);
                     case "scene": return SceneVerb.Run(args);
+                    case "onvif": return OnvifVerb.Run(args);
                     default:
                         Console.Error.WriteLine("usage: Garvanex.Example db create|open PATH [VERSION]");
                         return 2;

@@ -19,7 +19,7 @@ namespace OnvifDevice
     {
         private const string SubscriptionNamespace = "urn:garvanex:onvifdevice";
         private const int MaxMessageLimit = 10;
-        private readonly Dictionary<string, bool> _subscriptions = new Dictionary<string, bool>();
+        private readonly Dictionary<string, int> _subscriptions = new Dictionary<string, int>();
         private int _subscriptionCount;
 
         /// <summary>The imaging settings of the one video source, as the driver last set them.</summary>
@@ -94,7 +94,7 @@ namespace OnvifDevice
                 var id = Interlocked.Increment(ref _subscriptionCount).ToString();
                 lock (_subscriptions)
                 {
-                    _subscriptions[id] = false;
+                    _subscriptions[id] = 0;
                 }
 
                 var reference = new XmlDocument().CreateElement("dom", "SubscriptionId", SubscriptionNamespace);
@@ -131,21 +131,21 @@ namespace OnvifDevice
                         new PullMessagesFaultResponse { MaxTimeout = "PT30S", MaxMessageLimit = MaxMessageLimit });
                 }
 
-                bool sent;
+                int sent;
                 lock (_subscriptions)
                 {
-                    sent = _subscriptions[id];
-                    _subscriptions[id] = true;
+                    sent = _subscriptions[id]++;
                 }
 
-                // The first pull gets the motion alarm of the video source after a short delay, later pulls wait and get nothing.
-                Thread.Sleep(TimeSpan.FromMilliseconds(Math.Min(timeout.TotalMilliseconds, sent ? 1000 : 200)));
+                // The first pull gets the motion alarm of the video source (State true) after a short delay, each later pull after
+                // two seconds, its state turning false and true in turn.
+                Thread.Sleep(TimeSpan.FromMilliseconds(Math.Min(timeout.TotalMilliseconds, sent > 0 ? 2000 : 200)));
                 var now = DateTime.UtcNow;
                 return new PullMessagesResponse
                 {
                     CurrentTime = now,
                     TerminationTime = now.AddMinutes(5),
-                    NotificationMessage = sent ? null : new[] { MotionAlarm(now) }
+                    NotificationMessage = new[] { MotionAlarm(now, sent % 2 == 0) }
                 };
             });
             On<Unsubscribe>(Namespaces.Notification, "Unsubscribe", (r, e) =>
@@ -191,14 +191,14 @@ namespace OnvifDevice
             });
         }
 
-        private NotificationMessageHolderType MotionAlarm(DateTime now)
+        private NotificationMessageHolderType MotionAlarm(DateTime now, bool state = true)
         {
             var message = new EventMessage
             {
                 UtcTime = now,
                 PropertyOperation = "Changed",
                 Source = new ItemList { SimpleItem = new[] { new SimpleItem { Name = "Source", Value = VideoSource } } },
-                Data = new ItemList { SimpleItem = new[] { new SimpleItem { Name = "State", Value = "true" } } }
+                Data = new ItemList { SimpleItem = new[] { new SimpleItem { Name = "State", Value = state ? "true" : "false" } } }
             };
             var document = new XmlDocument();
             using (var writer = document.CreateNavigator().AppendChild())

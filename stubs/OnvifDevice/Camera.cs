@@ -33,6 +33,10 @@ namespace OnvifDevice
             AddImaging();
             AddEvents();
             AddReplayAndAnalytics();
+            AddDevice();
+            AddMedia();
+            AddPtz();
+            AddSearch();
         }
 
         public int Port { get; }
