@@ -45,8 +45,19 @@ namespace VMSManagedDevices.Onvif
 
         #region Device
 
+        /// <summary>The device service client, once the device clock's offset has been read.</summary>
         public DeviceClient10 GetDeviceClient(Context context)
         {
+            context.GetOrCreate(CacheId.TimeOffset(), () =>
+            {
+                var timeOffset = GetDeviceTimeOffset(context.CancellationToken);
+                if (timeOffset != null)
+                {
+                    SetTimeOffset(timeOffset.Value);
+                }
+
+                return timeOffset;
+            }, DeviceOnvif.CacheId.Device());
             return _deviceClient;
         }
 
@@ -94,17 +105,17 @@ namespace VMSManagedDevices.Onvif
 
         public GetDeviceInformationResponse GetDeviceInformation(Context context)
         {
-            return _deviceClient.GetDeviceInformation(context);
+            return GetDeviceClient(context).GetDeviceInformation(context);
         }
 
         public IEnumerable<NetworkProtocol> GetNetworkProtocols(Context context)
         {
-            return _deviceClient.GetNetworkProtocols(context);
+            return GetDeviceClient(context).GetNetworkProtocols(context);
         }
 
         public List<DigitalOutput> GetDigitalOutputs(Context context)
         {
-            return _deviceClient.GetRelayOutputs(context)?.Select(x => new DigitalOutput
+            return GetDeviceClient(context).GetRelayOutputs(context)?.Select(x => new DigitalOutput
             {
                 Token = x.token,
                 Mode = (x.Properties?.Mode == RelayMode.Bistable ? DigitalOutput.OutputMode.Bistable : DigitalOutput.OutputMode.Monostable)
@@ -115,7 +126,7 @@ namespace VMSManagedDevices.Onvif
         /// <summary>Sets each relay output's mode and idle state as configured; its delay time stays.</summary>
         public void SetDigitalOutputs(DigitalOutputConfig[] digitalOutputConfigs, Context context)
         {
-            var relayOutputs = _deviceClient.GetRelayOutputs(context) ?? new RelayOutput[0];
+            var relayOutputs = GetDeviceClient(context).GetRelayOutputs(context) ?? new RelayOutput[0];
             foreach (var config in digitalOutputConfigs)
             {
                 var relayOutput = relayOutputs.FirstOrDefault(x => x.token == config.Token);
@@ -125,7 +136,7 @@ namespace VMSManagedDevices.Onvif
                     continue;
                 }
 
-                _deviceClient.SetRelayOutputSettings(config.Token, new RelayOutputSettings
+                GetDeviceClient(context).SetRelayOutputSettings(config.Token, new RelayOutputSettings
                 {
                     Mode = config.Mode.HasFlag(DigitalOutput.OutputMode.Bistable) ? RelayMode.Bistable : RelayMode.Monostable,
                     IdleState = config.Mode.HasFlag(DigitalOutput.OutputMode.OpenIdle) ? RelayIdleState.open : RelayIdleState.closed,
@@ -136,7 +147,7 @@ namespace VMSManagedDevices.Onvif
 
         public void SetRelayOutputState(string token, bool active, Context context)
         {
-            _deviceClient.SetRelayOutputState(token, active ? RelayLogicalState.active : RelayLogicalState.inactive, context);
+            GetDeviceClient(context).SetRelayOutputState(token, active ? RelayLogicalState.active : RelayLogicalState.inactive, context);
         }
 
         public int GetDigitalInputCount(Context context)
@@ -497,16 +508,7 @@ namespace VMSManagedDevices.Onvif
 
         private Service GetService(string serviceNamespace, Context context)
         {
-            return context.GetOrCreate(CacheId.Services(), () =>
-            {
-                var timeOffset = GetDeviceTimeOffset(context.CancellationToken);
-                if (timeOffset != null)
-                {
-                    SetTimeOffset(timeOffset.Value);
-                }
-
-                return _deviceClient.GetServices(context);
-            }, DeviceOnvif.CacheId.Device())?.FirstOrDefault(x => x.Namespace == serviceNamespace);
+            return GetDeviceClient(context).GetServices(context)?.FirstOrDefault(x => x.Namespace == serviceNamespace);
         }
 
         /// <summary>The client of a service, made once per device state, or null when the device lacks the service.</summary>
@@ -529,7 +531,7 @@ namespace VMSManagedDevices.Onvif
 
         private static class CacheId
         {
-            public static readonly Func<string> Services = () => "OnvifClient.Services()";
+            public static readonly Func<string> TimeOffset = () => "OnvifClient.TimeOffset()";
 
             public static readonly Func<string, string> Client = name => $"OnvifClient.Client({name})";
         }
