@@ -173,10 +173,6 @@ namespace OnvifDevice
         {
             On<GetProfilesRequest>(Namespaces.Media, "GetProfiles", (r, e) => new GetProfilesResponse { Profiles = Profiles.ToArray() });
             On<GetProfileRequest>(Namespaces.Media, "GetProfile", (r, e) => new GetProfileResponse { Profile = FindProfile(r.ProfileToken) });
-            On<GetVideoSourcesRequest>(Namespaces.Media, "GetVideoSources", (r, e) => new GetVideoSourcesResponse
-            {
-                VideoSources = new[] { new VideoSource { token = VideoSource, Framerate = 25, Resolution = new VideoResolution { Width = 1920, Height = 1080 } } }
-            });
             On<GetVideoSourceConfigurationsRequest>(Namespaces.Media, "GetVideoSourceConfigurations", (r, e) => new GetVideoSourceConfigurationsResponse
             {
                 Configurations = new[] { Profiles[0].VideoSourceConfiguration }

@@ -21,7 +21,8 @@ namespace Garvanex.Tests._004
     public class DeviceOnvifTests : IDisposable
     {
         private const string Motion = "[ \"/NotificationMessage/Topic[contains(., 'VideoSource/MotionAlarm')]\", \"//Data/SimpleItem[@Name='State' and @Value='true']\" ]";
-        private const string ChannelData = "{ \"Channel_Rtsp\": { \"RtspStreamType\": \"RtpUnicastOverRtsp\" }, \"Channel_Events\": { \"Events\": [ " +
+        private const string ChannelData = "{ \"Channel_Onvif\": { \"MainStreamConfiguration\": { \"ProfileToken\": \"Profile_1\", \"VideoEncoderConfiguration\": { \"FrameRateLimit\": 12 } }, " +
+            "\"SubStreamConfiguration\": { \"ProfileToken\": \"Profile_2\" } }, \"Channel_Rtsp\": { \"RtspStreamType\": \"RtpUnicastOverRtsp\" }, \"Channel_Events\": { \"Events\": [ " +
             "{ \"Uid\": \"motion-onvif\", \"Name\": \"Motion\", \"Type\": \"Tns1MotionAlarm\", \"IsEnabled\": true, \"MessageSource\": \"Onvif\", \"Conditions\": " + Motion + " }, " +
             "{ \"Uid\": \"motion-rtsp\", \"Name\": \"Metadata motion\", \"Type\": \"Tns1MotionAlarm\", \"IsEnabled\": true, \"MessageSource\": \"Rtsp\", \"Conditions\": " + Motion + " } ] } }";
 
@@ -118,6 +119,8 @@ namespace Garvanex.Tests._004
             Assert.True(transport.AudioOutputEnabled);
             Assert.Equal("AudioEncoder_1", _camera.Profiles[0].AudioEncoderConfiguration.token);
             Assert.True(transport.RtspOptions.HasFlag(RtspOption.DigestAuthentication));
+            Assert.Equal((1920, 12, 4096), (_camera.Profiles[0].VideoEncoderConfiguration.Resolution.Width,
+                _camera.Profiles[0].VideoEncoderConfiguration.RateControl.FrameRateLimit, _camera.Profiles[0].VideoEncoderConfiguration.RateControl.BitrateLimit));
             var state = _handler.States.Single();
 
             var second = new Handler();

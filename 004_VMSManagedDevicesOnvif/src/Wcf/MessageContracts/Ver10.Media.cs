@@ -33,16 +33,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
-    public class VideoSource
-    {
-        [XmlAttribute] public string token { get; set; }
-
-        public float Framerate { get; set; }
-
-        public VideoResolution Resolution { get; set; }
-    }
-
-    [XmlType(Namespace = Namespaces.Schema)]
     public class VideoSourceConfiguration
     {
         [XmlAttribute] public string token { get; set; }
@@ -206,17 +196,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif.Ver10.Media
         public Profile Profile { get; set; }
     }
 
-    [XmlRoot("GetVideoSources", Namespace = Namespaces.Media)]
-    public class GetVideoSourcesRequest
-    {
-    }
-
-    [XmlRoot("GetVideoSourcesResponse", Namespace = Namespaces.Media)]
-    public class GetVideoSourcesResponse
-    {
-        [XmlElement("VideoSources")] public VideoSource[] VideoSources { get; set; }
-    }
-
     [XmlRoot("GetVideoSourceConfigurations", Namespace = Namespaces.Media)]
     public class GetVideoSourceConfigurationsRequest
     {
@@ -374,9 +353,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif.Ver10.Media
 
         public GetProfileResponse GetProfile(GetProfileRequest request, CancellationToken cancellationToken) =>
             Invoke<GetProfileResponse>(Action + "GetProfile", request, cancellationToken);
-
-        public GetVideoSourcesResponse GetVideoSources(GetVideoSourcesRequest request, CancellationToken cancellationToken) =>
-            Invoke<GetVideoSourcesResponse>(Action + "GetVideoSources", request, cancellationToken);
 
         public GetVideoSourceConfigurationsResponse GetVideoSourceConfigurations(GetVideoSourceConfigurationsRequest request,
             CancellationToken cancellationToken) =>

@@ -75,8 +75,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     {
         [XmlElement("AbsolutePanTiltPositionSpace")] public Space2DDescription[] AbsolutePanTiltPositionSpace { get; set; }
 
-        [XmlElement("AbsoluteZoomPositionSpace")] public Space1DDescription[] AbsoluteZoomPositionSpace { get; set; }
-
         [XmlElement("RelativePanTiltTranslationSpace")] public Space2DDescription[] RelativePanTiltTranslationSpace { get; set; }
 
         [XmlElement("ContinuousPanTiltVelocitySpace")] public Space2DDescription[] ContinuousPanTiltVelocitySpace { get; set; }
