@@ -251,7 +251,7 @@ namespace Garvanex.Tests._004
             Assert.Equal("rtsp://127.0.0.1:554/replay/Recording_1?stream=RTPUnicast&transport=UDP", recording.ReplayUri);
             Assert.Equal(_camera.Recording.EarliestRecording, recording.FromUtc);
             Assert.InRange(data.TimeOffset.TotalSeconds, -3602, -3598);
-            Assert.Contains("GetEventSearchResults", _camera.Received);
+            Assert.True(_camera.Received.Contains("GetEventSearchResults"));
             Assert.Empty(device.GetEdgeRecordingData(0, DateTime.UtcNow.AddMinutes(-5), DateTime.UtcNow).Events);
         }
 
