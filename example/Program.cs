@@ -21,8 +21,9 @@ namespace Garvanex.Example
                     case "scene": return SceneVerb.Run(args);
                     case "server": return ServerVerb.Run(args);
                     case "import": return ImportVerb.Run(args);
+                    case "onvif": return OnvifVerb.Run(args);
                     default:
-                        Console.Error.WriteLine("usage: Garvanex.Example db create|open PATH [VERSION]");
+                        Console.Error.WriteLine("usage: Garvanex.Example db|scene|server|import|onvif ... (see README.md)");
                         return 2;
                 }
             }
