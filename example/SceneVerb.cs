@@ -139,6 +139,9 @@ namespace Garvanex.Example
                 menu.Items.Add(new ToolStripMenuItem(command.Text, null, (s, a) => overlay.ExecuteCommand(command, e.Location)) { Enabled = command.IsEnabled });
             if (menu.Items.Count > 0)
                 menu.Show(scene, e.Location);
+        }
+
+        /// <summary>
         /// A 640x480 plan with a camera, a door, a zone and a map link.
         /// </summary>
         private static ImageMapData SampleMap()

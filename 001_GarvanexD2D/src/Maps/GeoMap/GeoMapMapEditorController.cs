@@ -4,14 +4,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 using Garvanex.D2D.BruTile;
-using Garvanex.D2D.Maps.Repositories;
 using Garvanex.D2D.VideoOverlay;
 using Garvanex.Infrastructure;
 using Garvanex.Infrastructure.Annotations;
-using Garvanex.Infrastructure.Constants;
 using Garvanex.Infrastructure.Ui;
 using Garvanex.Infrastructure.Utililities;
-using Garvanex.Infrastructure.Utililities.Log;
 
 namespace Garvanex.D2D.Maps.GeoMap
 {

@@ -4,11 +4,8 @@ using SharpDX;
 using Vector2 = SharpDX.Vector2;
 using System.Windows;
 using Garvanex.D2D.BruTile;
-using Garvanex.D2D.Maps.Repositories;
-using Garvanex.D2D.Maps.Colors;
 using Garvanex.D2D.VideoOverlay;
 using Garvanex.Infrastructure.Utililities;
-using Garvanex.Infrastructure.Utililities.Log;
 
 
 namespace Garvanex.D2D.Maps.GeoMap

@@ -1,4 +1,3 @@
-using Garvanex.D2D.Maps.Repositories;
 using Garvanex.Infrastructure;
 using SharpDX;
 

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Garvanex.Infrastructure;
-using Garvanex.Infrastructure.Collections;
 using Garvanex.Infrastructure.Ui;
 using Garvanex.Infrastructure.Utililities;
 
