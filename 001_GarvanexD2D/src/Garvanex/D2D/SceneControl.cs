@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Forms;
+using Garvanex.D2D.Maps;
+using Garvanex.D2D.Maps.GeoMap;
 using SharpDX;
 using SharpDX.Direct2D1;
 using Factory = SharpDX.Direct2D1.Factory;
@@ -62,7 +64,7 @@ namespace Garvanex.D2D
 
             _controller.Updated += Controller_Updated;
             _resources.Updated += Controller_Updated;
-            _controller.ClientRect = new Rect(0, 0, ClientSize.Width, ClientSize.Height);
+            SetClientRect();
             Invalidate();
         }
 
@@ -79,7 +81,7 @@ namespace Garvanex.D2D
             _renderTarget?.Resize(new Size2(Math.Max(1, ClientSize.Width), Math.Max(1, ClientSize.Height)));
 
             if (_controller != null)
-                _controller.ClientRect = new Rect(0, 0, ClientSize.Width, ClientSize.Height);
+                SetClientRect();
 
             Invalidate();
         }
@@ -99,7 +101,12 @@ namespace Garvanex.D2D
                     var scene = _controller.Data.GetScene(_renderClock.Elapsed);
 
                     if (!_resources.IsInitialized)
+                    {
                         _resources.Initialize(_renderTarget, _directWriteFactory);
+                        // Плитки геокарты рисуются из кэша загрузчика её контроллера; освобождение ресурсов эту связь снимает.
+                        if (_resources is MapResources map)
+                            map.SlippyMapData = (_controller as GeoMapClientController)?.OsmData ?? (_controller as GeoMapMapEditorController)?.OsmData;
+                    }
 
                     _renderer.Render(new SceneRenderArgs
                     {
@@ -136,6 +143,17 @@ namespace Garvanex.D2D
             }
 
             base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Контроллер занимает весь элемент; карта видна в нём целиком.
+        /// </summary>
+        private void SetClientRect()
+        {
+            var rect = new Rect(0, 0, ClientSize.Width, ClientSize.Height);
+            _controller.ClientRect = rect;
+            if (_controller is IMapClientController map)
+                map.ClipRect = rect;
         }
 
         private bool EnsureRenderTarget()

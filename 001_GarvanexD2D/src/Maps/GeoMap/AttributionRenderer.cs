@@ -46,8 +46,10 @@ namespace Garvanex.D2D.Maps.GeoMap
             var height = resources.AttributionTextLayout.Metrics.Height;
             var width = resources.AttributionTextLayout.Metrics.WidthIncludingTrailingWhitespace;
             RectangleF attributionRectangleF = new RectangleF(0, 0, width, height);
+            // The scene holds the map's own attribution: its hit test reads the drawn size.
+            attribution.RealSize = new Size2F(width, height);
 
-            var matrix = new System.Windows.Media.Matrix()
+            var matrix = new System.Windows.Media.Matrix(1, 0, 0, 1, 0, 0)
             {
                 OffsetX = scene.ClientRect.Width - width,
                 OffsetY = scene.ClientRect.Height - height

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Garvanex.Tests.D2D.Maps
 {
+    [Collection(MapUiControl.CtrlKey)]
     public class ImageMapEditorTests : IDisposable
     {
         private readonly MapUiControl _control = new MapUiControl { ClientSize = new System.Drawing.Size(320, 240) };

@@ -9,6 +9,11 @@ namespace Garvanex.Tests.D2D.Maps
     /// </summary>
     internal class MapUiControl : UiControl
     {
+        /// <summary>
+        /// The collection of the editor tests that hold Ctrl, a key of the whole process.
+        /// </summary>
+        public const string CtrlKey = "Ctrl key";
+
         public void Down(int x, int y, MouseButtons button = MouseButtons.Left, int clicks = 1) => OnMouseDown(new MouseEventArgs(button, clicks, x, y, 0));
 
         public void MoveTo(int x, int y, MouseButtons button = MouseButtons.Left) => OnMouseMove(new MouseEventArgs(button, 0, x, y, 0));

@@ -1,7 +1,10 @@
+using System;
 using System.Linq;
 using System.Windows;
 using BruTile;
 using Garvanex.D2D.BruTile;
+using Garvanex.D2D.Maps.GeoMap;
+using Garvanex.Infrastructure.Ui;
 using Xunit;
 
 namespace Garvanex.Tests.D2D.Maps
@@ -61,6 +64,31 @@ namespace Garvanex.Tests.D2D.Maps
             // As the renderer's fallback does (SlippyMap.GetTiles): a tile's own extent asked at a coarser or finer level.
             var tile = OsmData.TileSchema.GetTileInfos(OsmData.TileSchema.Extent, Resolution(5)).Single(t => t.Index.Equals(new TileIndex(11, 19, "5")));
             Assert.Equal(expected, OsmData.TileSchema.GetTileInfos(tile.Extent, Resolution(level)).Select(t => t.Index.ToString()));
+        }
+
+        [Fact]
+        public void SlippyMap_GivesTheTilesOfTheViewsLevelOnTheScene_AndTheBestZoomLevelIsTheNearestScale()
+        {
+            // No clip yet, no tiles.
+            var data = new GeoMapData { ClientSize = new Size(320, 240) };
+            Assert.Empty(((SlippyMap)data.SlippyMap.Compute(data, TimeSpan.Zero)).Tiles);
+
+            // A 320x240 view at level 3 centred on 10°E 50°N: columns 3-4, rows 2-3, each tile an eighth of the world wide.
+            data.ZoomLevel = 3;
+            data.CenterCoordinate = new GeoCoordinate(10, 50);
+            data.SlippyMap.Clip = data.ViewPort;
+            var tiles = ((SlippyMap)data.SlippyMap.Compute(data, TimeSpan.Zero)).Tiles;
+            Assert.Equal(new[] { "3/3/2", "3/4/2", "3/3/3", "3/4/3" }, tiles.Select(t => t.Index.ToString()));
+            Assert.All(tiles, t => Assert.Equal(Resolution(3), t.UnitsPerPixel));
+            var rect = tiles[1].Rect;
+            Assert.Equal(new[] { 0, -H / 2, H / 4, H / 4 }, new[] { rect.X, rect.Y, rect.Width, rect.Height }, new RoundingComparer());
+
+            data.ScaleVector = GeoMapData.Scales[5] * 1.4;
+            Assert.Equal(5, GeoMapData.GetBestZoomLevel(data));
+            data.ScaleVector = GeoMapData.Scales[5] * 1.6;
+            Assert.Equal(6, GeoMapData.GetBestZoomLevel(data));
+            data.ZoomLevel = 25;
+            Assert.Equal(20, GeoMapData.GetBestZoomLevel(data));
         }
 
         private class RoundingComparer : System.Collections.Generic.IEqualityComparer<double>
