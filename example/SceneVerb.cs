@@ -1,20 +1,24 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Garvanex.D2D;
+using Garvanex.D2D.BruTile;
 using Garvanex.D2D.ExclusionGrid;
 using Garvanex.D2D.LayoutTemplate;
 using Garvanex.D2D.VideoOverlay;
 using Garvanex.D2D.Maps;
 using Garvanex.D2D.Maps.ImageMap;
 using Garvanex.D2D.VideoWall;
+using Garvanex.Infrastructure.Ui;
+using GeoMap = Garvanex.D2D.Maps.GeoMap;
 using Point = System.Windows.Point;
 using Rect = System.Windows.Rect;
 
 namespace Garvanex.Example
 {
     /// <summary>
-    /// scene grid|layout|wall|overlay|image-map|image-map-editor: a window with the scene control for one editor or view.
+    /// scene grid|layout|wall|overlay|image-map|image-map-editor|geo-map|geo-map-editor: a window with the scene control for one editor or view.
     /// Each change of the editor's data, or each event of the map view, is printed.
     /// </summary>
     internal static class SceneVerb
@@ -89,8 +93,40 @@ namespace Garvanex.Example
                     AddButton(buttons, "Fit", editor.Fit);
                     break;
 
+                case "geo-map":
+                    UseShippedTiles();
+                    var geo = (GeoMap.GeoMapClientController)scene.SetFactory(new GeoMap.GeoMapClientFactory());
+                    geo.SetData(SampleGeoMap());
+                    form.Shown += (s, e) => geo.Reset();
+                    geo.ItemClicked += (s, e) => Console.WriteLine("clicked " + e.MapItem.Title);
+                    geo.ItemDoubleClicked += (s, e) => Console.WriteLine("double-clicked " + e.MapItem.Title);
+                    geo.RelativeViewPortChanged += (s, e) => Console.WriteLine($"view {geo.Data.CenterCoordinate.Longitude:0.###}, {geo.Data.CenterCoordinate.Latitude:0.###} level {geo.Data.ZoomLevel}");
+                    geo.OsmData.Updated += (s, e) => Console.WriteLine("tile loaded");
+                    AddButton(buttons, "Home", geo.Reset);
+                    AddButton(buttons, "Lock position", () => Console.WriteLine("locked: " + (geo.Data.LockPosition = !geo.Data.LockPosition)));
+                    break;
+
+                case "geo-map-editor":
+                    UseShippedTiles();
+                    var geoEditor = (GeoMap.GeoMapMapEditorController)scene.SetFactory(new GeoMap.MapEditorFactory());
+                    geoEditor.SetData(SampleGeoMap());
+                    form.Shown += (s, e) => geoEditor.Reset();
+                    geoEditor.Touched += (s, e) => Console.WriteLine("items: " + string.Join(" ", geoEditor.Data.Items.Select(x => $"{x.Title}@{Coordinate(geoEditor.Data, x.Center)}")));
+                    geoEditor.ItemClicked += (s, e) => Console.WriteLine("attribution clicked: " + ((GeoMap.Attribution)e.MapItem).Link);
+                    geoEditor.OsmData.Updated += (s, e) => Console.WriteLine("tile loaded");
+                    AddButton(buttons, "Add camera", () => geoEditor.AddItem(new Camera { Title = "New", RadiusVector = new System.Windows.Vector(0, -60 / geoEditor.Data.ScaleVector.X), ViewAngle = 60 }, new System.Drawing.Point(scene.Width / 2, scene.Height / 2)));
+                    AddButton(buttons, "Delete", geoEditor.RemoveSelectedItems);
+                    AddButton(buttons, "Lock position", () =>
+                    {
+                        geoEditor.LockPosition = !geoEditor.LockPosition;
+                        Console.WriteLine($"locked: {geoEditor.LockPosition}, home {Coordinate(geoEditor.Data, geoEditor.Data.Center)} level {geoEditor.Data.HomePosition.Zoom}");
+                    });
+                    AddButton(buttons, "Fit", geoEditor.Fit);
+                    AddButton(buttons, "Home", geoEditor.Reset);
+                    break;
+
                 default:
-                    Console.Error.WriteLine("usage: Garvanex.Example scene grid|layout|wall|overlay|image-map|image-map-editor");
+                    Console.Error.WriteLine("usage: Garvanex.Example scene grid|layout|wall|overlay|image-map|image-map-editor|geo-map|geo-map-editor");
                     return 2;
             }
 
@@ -152,6 +188,38 @@ namespace Garvanex.Example
             map.Items.Add(new Zone { Title = "Hall", Points = new[] { new System.Windows.Point(360, 240), new System.Windows.Point(560, 240), new System.Windows.Point(560, 420), new System.Windows.Point(400, 420) } });
             map.Items.Add(new MapLink { Title = "Floor 2", Center = new System.Windows.Point(80, 400) });
             return map;
+        }
+
+        /// <summary>
+        /// The blank tiles of levels 0-2 shipped beside the example (tiles/{z}/{x}/{y}.png), never a tile server.
+        /// </summary>
+        private static void UseShippedTiles()
+        {
+            OsmData.TileUrlTemplate = new Uri(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tiles")).AbsoluteUri + "/{z}/{x}/{y}.png";
+        }
+
+        /// <summary>
+        /// A camera, a gate and a zone in central Europe; home is 10°E 50°N at level 2, with the OpenStreetMap attribution.
+        /// </summary>
+        private static GeoMap.GeoMapData SampleGeoMap()
+        {
+            var map = new GeoMap.GeoMapData
+            {
+                HomePosition = new GeoPosition { Coordinate = new GeoCoordinate(10, 50), Zoom = 2 },
+                Attribution = new GeoMap.Attribution(),
+            };
+            System.Windows.Point At(double longitude, double latitude) => Helpers.GeoCoordinateToPoint(new GeoCoordinate(longitude, latitude), map.Bounds);
+            var pixel = 1 / GeoMap.GeoMapData.Scales[2].X;
+            map.Items.Add(new Camera { Title = "Entrance", Center = At(10, 50), RadiusVector = new System.Windows.Vector(60 * pixel, -30 * pixel), ViewAngle = 70, IsSectorVisible = true });
+            map.Items.Add(new Door { Title = "Gate", Center = At(2.35, 48.85) });
+            map.Items.Add(new Zone { Title = "Alps", Points = new[] { At(6, 47), At(16, 47.5), At(15, 45.5), At(7, 45) } });
+            return map;
+        }
+
+        private static string Coordinate(MapData map, System.Windows.Point point)
+        {
+            var coordinate = Helpers.PointToGeoCoordinate(point, map.Bounds);
+            return $"{coordinate.Longitude:0.###},{coordinate.Latitude:0.###}";
         }
 
         private static void AddButton(Control panel, string text, Action action)
