@@ -36,7 +36,7 @@ namespace BruTile.Predefined
 
         public IEnumerable<TileInfo> GetTileInfos(Extent extent, double unitsPerPixel)
         {
-            var level = GetNearestLevel(unitsPerPixel);
+            var level = Utilities.GetNearestLevel(Resolutions, unitsPerPixel);
             var tileUnits = TileSize * Resolutions[level].UnitsPerPixel;
             var minX = Math.Max(extent.MinX, Extent.MinX);
             var minY = Math.Max(extent.MinY, Extent.MinY);
@@ -66,25 +66,6 @@ namespace BruTile.Predefined
                     };
                 }
             }
-        }
-
-        /// <summary>
-        /// The level whose resolution is nearest to unitsPerPixel, compared by ratio, not by difference.
-        /// </summary>
-        private string GetNearestLevel(double unitsPerPixel)
-        {
-            string nearest = null;
-            var best = double.MaxValue;
-            foreach (var pair in Resolutions)
-            {
-                var distance = Math.Abs(Math.Log(pair.Value.UnitsPerPixel / unitsPerPixel));
-                if (distance < best)
-                {
-                    best = distance;
-                    nearest = pair.Key;
-                }
-            }
-            return nearest;
         }
 
         /// <summary>

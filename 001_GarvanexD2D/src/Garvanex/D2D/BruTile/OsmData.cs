@@ -66,18 +66,7 @@ namespace Garvanex.D2D.BruTile
         /// </summary>
         public static string GetNearestLevel(IDictionary<string, Resolution> resolutions, double units)
         {
-            string nearest = null;
-            var best = double.MaxValue;
-            foreach (var pair in resolutions)
-            {
-                var distance = Math.Abs(Math.Log(pair.Value.UnitsPerPixel / units));
-                if (distance < best)
-                {
-                    best = distance;
-                    nearest = pair.Key;
-                }
-            }
-            return nearest;
+            return Utilities.GetNearestLevel(resolutions, units);
         }
 
         /// <summary>
