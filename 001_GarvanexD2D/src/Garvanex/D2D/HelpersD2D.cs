@@ -150,19 +150,9 @@ namespace Garvanex.D2D
             return new Vector(size.Width, size.Height);
         }
 
-        public static Vector2 ToVector2(this System.Drawing.Point point)
-        {
-            return new Vector2(point.X, point.Y);
-        }
-
         public static Size ToSize(this System.Drawing.Size size)
         {
             return new Size(size.Width, size.Height);
-        }
-
-        public static System.Drawing.Size ToSize(this Size2 size)
-        {
-            return new System.Drawing.Size(size.Width, size.Height);
         }
 
         public static Size2 ToSize2(this System.Drawing.Size size)
