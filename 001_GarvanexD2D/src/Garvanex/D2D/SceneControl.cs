@@ -39,8 +39,6 @@ namespace Garvanex.D2D
         /// </summary>
         public IUiEventSource UiEventSource { get; }
 
-        public IController Controller => _controller;
-
         /// <summary>
         /// Создаёт контроллер, рендерер и ресурсы фабрики и показывает их сцену.
         /// </summary>
