@@ -33,7 +33,7 @@ namespace Garvanex.D2D
         {
             Monitor.Enter(_sync);
             _lockCount++;
-            return new LockToken(this);
+            return new HelpersD2D.Disposer(Unlock);
         }
 
         public void RequestUpdate()
@@ -76,22 +76,6 @@ namespace Garvanex.D2D
 
             if (raise)
                 OnUpdated();
-        }
-
-        private sealed class LockToken : IDisposable
-        {
-            private Controller<TData> _owner;
-
-            public LockToken(Controller<TData> owner)
-            {
-                _owner = owner;
-            }
-
-            public void Dispose()
-            {
-                _owner?.Unlock();
-                _owner = null;
-            }
         }
     }
 }

@@ -321,7 +321,10 @@ namespace Garvanex.D2D
             new Vector2(1, 0), new Vector2(-1, 1), new Vector2(0, 1), new Vector2(1, 1),
         };
 
-        private sealed class Disposer : IDisposable
+        /// <summary>
+        /// Runs its action on the first Dispose only.
+        /// </summary>
+        internal sealed class Disposer : IDisposable
         {
             private Action _action;
 

@@ -24,7 +24,11 @@ namespace Garvanex.D2D
         public IDisposable SelectionScope()
         {
             _scopeCount++;
-            return new Scope(this);
+            return new HelpersD2D.Disposer(() =>
+            {
+                _scopeCount--;
+                EndScope();
+            });
         }
 
         public bool Contains(TItem item)
@@ -96,26 +100,6 @@ namespace Garvanex.D2D
 
             _changed = false;
             SelectionChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        private sealed class Scope : IDisposable
-        {
-            private SelectionManager<TItem> _owner;
-
-            public Scope(SelectionManager<TItem> owner)
-            {
-                _owner = owner;
-            }
-
-            public void Dispose()
-            {
-                if (_owner == null)
-                    return;
-
-                _owner._scopeCount--;
-                _owner.EndScope();
-                _owner = null;
-            }
         }
     }
 }
