@@ -18,34 +18,10 @@ namespace Garvanex.Tests.D2D.Maps
         public void Dispose() => Directory.Delete(_dir, true);
 
         [Fact]
-        public void UpdateExtent_FetchesTheMissingTilesIntoTheCache_SkippingOneThatIsNotThere()
-        {
-            // Level 1 has four tiles; 1/0/0 (fetched first) is not in the folder.
-            foreach (var (x, y) in new[] { (1, 0), (0, 1), (1, 1) })
-            {
-                Directory.CreateDirectory(Path.Combine(_dir, "1", x.ToString()));
-                File.WriteAllBytes(Path.Combine(_dir, "1", x.ToString(), y + ".png"), BlankPng);
-            }
-            OsmData.TileUrlTemplate = "file://" + _dir + "/{z}/{x}/{y}.png";
-
-            using (var osm = new OsmData())
-            using (var updated = new CountdownEvent(3))
-            {
-                osm.Updated += (s, e) => updated.Signal();
-                osm.UpdateExtent(OsmData.TileSchema.Extent, OsmData.TileSchema.Resolutions["1"].UnitsPerPixel);
-
-                Assert.True(updated.Wait(TimeSpan.FromSeconds(10)));
-                Assert.Null(osm.Cache.Find(new TileIndex(0, 0, "1")));
-                Assert.Equal(BlankPng, osm.Cache.Find(new TileIndex(1, 0, "1")).Data);
-                Assert.NotNull(osm.Cache.Find(new TileIndex(0, 1, "1")));
-                Assert.NotNull(osm.Cache.Find(new TileIndex(1, 1, "1")));
-            }
-        }
-
-        [Fact]
         public void GeoMapView_FetchesTheTilesItShowsOnUpdate()
         {
-            // The 320x240 view at level 3 on 10°E 50°N shows 3/3/2, 3/4/2, 3/3/3 and 3/4/3; 3/4/2 is not in the folder.
+            // The 320x240 view at level 3 on 10°E 50°N shows 3/3/2, 3/4/2, 3/3/3 and 3/4/3; 3/4/2 (under the centre, fetched
+            // first) is not in the folder.
             foreach (var (x, y) in new[] { (3, 2), (3, 3), (4, 3) })
             {
                 Directory.CreateDirectory(Path.Combine(_dir, "3", x.ToString()));
@@ -63,6 +39,7 @@ namespace Garvanex.Tests.D2D.Maps
                 Assert.True(updated.Wait(TimeSpan.FromSeconds(10)));
                 Assert.Null(view.OsmData.Cache.Find(new TileIndex(4, 2, "3")));
                 Assert.All(new[] { (3, 2), (3, 3), (4, 3) }, t => Assert.NotNull(view.OsmData.Cache.Find(new TileIndex(t.Item1, t.Item2, "3"))));
+                Assert.Equal(BlankPng, view.OsmData.Cache.Find(new TileIndex(3, 2, "3")).Data);
             }
         }
     }
