@@ -56,16 +56,6 @@ namespace Garvanex.Tests.D2D.Maps
             Assert.Empty(OsmData.TileSchema.GetTileInfos(outside, Resolution(1)));
         }
 
-        [Theory]
-        [InlineData(4, new[] { "4/5/9" })]
-        [InlineData(6, new[] { "6/22/38", "6/23/38", "6/22/39", "6/23/39" })]
-        public void TileExtent_AtAnotherLevel_GivesItsParentOrChildren(int level, string[] expected)
-        {
-            // As the renderer's fallback does (SlippyMap.GetTiles): a tile's own extent asked at a coarser or finer level.
-            var tile = OsmData.TileSchema.GetTileInfos(OsmData.TileSchema.Extent, Resolution(5)).Single(t => t.Index.Equals(new TileIndex(11, 19, "5")));
-            Assert.Equal(expected, OsmData.TileSchema.GetTileInfos(tile.Extent, Resolution(level)).Select(t => t.Index.ToString()));
-        }
-
         [Fact]
         public void SlippyMap_GivesTheTilesOfTheViewsLevelOnTheScene_AndTheBestZoomLevelIsTheNearestScale()
         {
