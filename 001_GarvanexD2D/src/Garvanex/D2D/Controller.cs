@@ -58,11 +58,6 @@ namespace Garvanex.D2D
         {
         }
 
-        protected virtual void OnUpdated()
-        {
-            Updated?.Invoke(this, EventArgs.Empty);
-        }
-
         private void Unlock()
         {
             bool raise = false;
@@ -75,7 +70,7 @@ namespace Garvanex.D2D
             Monitor.Exit(_sync);
 
             if (raise)
-                OnUpdated();
+                Updated?.Invoke(this, EventArgs.Empty);
         }
     }
 }
