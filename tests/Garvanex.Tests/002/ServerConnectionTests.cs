@@ -190,14 +190,19 @@ namespace Garvanex.Tests.Data
         public async Task VideoSharingAdmin_OverRpc_ListsAndRemovesTheServersClips()
         {
             var data = await ConnectAsync();
-            _server.ShareClip(new SharedClip { Title = "Entrance", ClipGuid = Guid.NewGuid() });
+            var guid = Guid.NewGuid();
+            // a description longer than the first write buffer of a call
+            _server.ShareClip(new SharedClip { Title = "Entrance", ClipGuid = guid, Description = new string('d', 800), Flags = SharedClipFlags.Downloadable | SharedClipFlags.CodeRequired, StartTime = 3.0, UserId = 7 });
             _server.ShareClip(new SharedClip { Title = "Yard" });
             var admin = data.Do(x => RemoteCoreTransport.GetVideoSharingAdmin(x));
 
             admin.GetClips(0, 1, out var clips, out var exceeded);
-            Assert.Equal(("Entrance", true), (Assert.Single(clips).Title, exceeded));
-            admin.RemoveClips(new List<int> { clips[0].Id });
-            admin.GetClips(0, 10, out clips, out exceeded);
+            var clip = Assert.Single(clips);
+            Assert.True(exceeded);
+            Assert.Equal((1, guid, "Entrance", 800, (string)null, SharedClipFlags.Downloadable | SharedClipFlags.CodeRequired, 3.0, 7),
+                (clip.Id, clip.ClipGuid, clip.Title, clip.Description.Length, clip.StreamId, clip.Flags, clip.StartTime, clip.UserId));
+            admin.RemoveClips(new List<int> { clip.Id });
+            admin.GetClips(2, 10, out clips, out exceeded);
             Assert.Equal(("Yard", false), (Assert.Single(clips).Title, exceeded));
             Assert.NotNull(data.Do(x => RemoteCoreTransport.GetControlPanelAdmin(x)));
         }

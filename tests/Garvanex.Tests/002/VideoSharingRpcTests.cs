@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using MessagePack;
 using Ri.ProcessRpc;
 using Ri.Rpc.Managed;
@@ -12,41 +11,18 @@ namespace Garvanex.Tests.Data
 {
     public class VideoSharingRpcTests
     {
-        private readonly Admin _admin = new Admin();
-        private readonly RpcLocalCore _server = new RpcLocalCore();
         private readonly RpcRemoteCore _client;
 
         public VideoSharingRpcTests()
         {
-            _server.RegisterStub(Guid.Empty, Stub_IVideoSharingAdmin.CreateStub(_admin));
-            _client = new RpcRemoteCore(new Loopback(_server));
-            for (var id = 1; id <= 3; id++)
-            {
-                _admin.Clips.Add(new SharedClip { Id = id, ClipGuid = Guid.NewGuid(), Title = "clip " + id, Description = new string('d', id * 400), Flags = SharedClipFlags.Downloadable | SharedClipFlags.CodeRequired, StartTime = id * 1.5, UserId = 7 });
-            }
-        }
-
-        [Fact]
-        public void ProxyToStub_ListsAndRemovesClips()
-        {
-            var proxy = Proxy_IVideoSharingAdmin.CreateProxy(Guid.Empty, _client);
-
-            proxy.GetClips(2, 1, out var clips, out var exceeded);
-            var clip = Assert.Single(clips);
-            Assert.True(exceeded);
-            Assert.Equal((2, _admin.Clips[1].ClipGuid, "clip 2", 800, (string)null, SharedClipFlags.Downloadable | SharedClipFlags.CodeRequired, 3.0, 7),
-                (clip.Id, clip.ClipGuid, clip.Title, clip.Description.Length, clip.StreamId, clip.Flags, clip.StartTime, clip.UserId));
-
-            proxy.RemoveClips(new List<int> { 1, 3 });
-            proxy.GetClips(0, 10, out clips, out exceeded);
-            Assert.Equal(new[] { 2 }, clips.Select(c => c.Id));
-            Assert.False(exceeded);
+            var server = new RpcLocalCore();
+            server.RegisterStub(Guid.Empty, Stub_IVideoSharingAdmin.CreateStub(new RefusingAdmin()));
+            _client = new RpcRemoteCore(new Loopback(server));
         }
 
         [Fact]
         public void Errors_ComeBackAsRpcException()
         {
-            _admin.Fail = true;
             var ex = Assert.Throws<RpcException>(() => Proxy_IVideoSharingAdmin.CreateProxy(Guid.Empty, _client).RemoveClips(new List<int> { 1 }));
             Assert.Equal((RpcErrorCode.CallFailure, "refused"), (ex.ErrorCode, ex.Message));
 
@@ -70,26 +46,11 @@ namespace Garvanex.Tests.Data
             public ReadOnlyMemory<byte> CallMethod(ReadOnlyMemory<byte> input) => _remote.CallMethod(input);
         }
 
-        private sealed class Admin : IVideoSharingAdmin
+        private sealed class RefusingAdmin : IVideoSharingAdmin
         {
-            public readonly List<SharedClip> Clips = new List<SharedClip>();
-            public bool Fail;
+            public void GetClips(int clipIdFrom, int maxCount, out List<SharedClip> clips, out bool countExceeded) => throw new InvalidOperationException("refused");
 
-            public void GetClips(int clipIdFrom, int maxCount, out List<SharedClip> clips, out bool countExceeded)
-            {
-                var from = Clips.Where(c => c.Id >= clipIdFrom).OrderBy(c => c.Id).ToList();
-                clips = from.Take(maxCount).ToList();
-                countExceeded = from.Count > maxCount;
-            }
-
-            public void RemoveClips(List<int> idArray)
-            {
-                if (Fail)
-                {
-                    throw new InvalidOperationException("refused");
-                }
-                Clips.RemoveAll(c => idArray.Contains(c.Id));
-            }
+            public void RemoveClips(List<int> idArray) => throw new InvalidOperationException("refused");
         }
     }
 }
