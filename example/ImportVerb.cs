@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using CentralServer;
 using CentralServer.StandIn;
 using Garvanex.Data;
@@ -38,30 +37,10 @@ namespace Garvanex.Example
                 };
                 Tools.ImportConfigurationFromXml(args[4], context);
 
-                var objectRequest = new ObjectRequest();
-                foreach (var type in ServerDataExtensions.GetRequestableCSObjectTypes(DatabaseType.Config))
-                    objectRequest.Add(type, 0);
-                var result = connection.DataManager.GetObjects(objectRequest);
-                foreach (var type in result.ListDictionary.Keys.OrderBy(x => x.ToString()))
-                {
-                    var objects = result.GetCsObjects(type).ToList();
-                    if (objects.Count > 0)
-                        Console.WriteLine($"{type}: " + string.Join(", ", objects.Select(Describe)));
-                }
+                ServerVerb.PrintObjects(connection.DataManager);
                 connection.Disconnect();
             }
             return 0;
-        }
-
-        private static string Describe(ICSObject o)
-        {
-            switch (o)
-            {
-                case Device d: return $"{d.Id} {d.Title} (server {d.ParentId}, model {d.ModelId})";
-                case DeviceChannel c: return $"{c.Id} {c.Title} (device {c.ParentId})";
-                case Relation r: return $"{r.Id} {r.ParentId}>{r.ChildId}";
-                default: return $"{o.Id} {(o as IResource)?.Title}".TrimEnd();
-            }
         }
     }
 }

@@ -33,17 +33,7 @@ namespace Garvanex.Example
                 var session = connection.GetCurrentSession();
                 Console.WriteLine($"connected to {session.ConnectedHost}: server {session.ConnectedServer.Title} {session.ConnectedServer.SystemId}, version {connection.ServerVersionInfo.Version}");
 
-                var request = new ObjectRequest();
-                foreach (var type in ServerDataExtensions.GetRequestableCSObjectTypes(DatabaseType.Config))
-                    request.Add(type, 0);
-                var result = connection.DataManager.GetObjects(request);
-                Console.WriteLine($"configuration version {result.Version}");
-                foreach (var type in result.ListDictionary.Keys.OrderBy(x => x.ToString()))
-                {
-                    var objects = result.GetCsObjects(type).ToList();
-                    if (objects.Count > 0)
-                        Console.WriteLine($"{type}: " + string.Join(", ", objects.Select(x => $"{x.Id} {(x as IResource)?.Title}".TrimEnd())));
-                }
+                PrintObjects(connection.DataManager);
 
                 var records = connection.DataManager.GetAuditRecordsAsync(new AuditRecordsFilter(), SourceDatabase.Auto, CancellationToken.None).Result;
                 foreach (var record in records.AuditRecords)
@@ -54,6 +44,35 @@ namespace Garvanex.Example
                 connection.Disconnect();
             }
             return 0;
+        }
+
+        /// <summary>
+        /// Prints the configuration version and the objects the server holds, by type.
+        /// </summary>
+        internal static void PrintObjects(DataManager dataManager)
+        {
+            var request = new ObjectRequest();
+            foreach (var type in ServerDataExtensions.GetRequestableCSObjectTypes(DatabaseType.Config))
+                request.Add(type, 0);
+            var result = dataManager.GetObjects(request);
+            Console.WriteLine($"configuration version {result.Version}");
+            foreach (var type in result.ListDictionary.Keys.OrderBy(x => x.ToString()))
+            {
+                var objects = result.GetCsObjects(type).ToList();
+                if (objects.Count > 0)
+                    Console.WriteLine($"{type}: " + string.Join(", ", objects.Select(Describe)));
+            }
+        }
+
+        private static string Describe(ICSObject o)
+        {
+            switch (o)
+            {
+                case Device d: return $"{d.Id} {d.Title} (server {d.ParentId}, model {d.ModelId})";
+                case DeviceChannel c: return $"{c.Id} {c.Title} (device {c.ParentId})";
+                case Relation r: return $"{r.Id} {r.ParentId}>{r.ChildId}";
+                default: return $"{o.Id} {(o as IResource)?.Title}".TrimEnd();
+            }
         }
     }
 }
