@@ -58,10 +58,6 @@ namespace CentralServer
 	/// </summary>
 	public class Flags<T>
 	{
-		public Flags()
-		{
-		}
-
 		public Flags(int low) : this(low, 0)
 		{
 		}

@@ -12,8 +12,6 @@ namespace Garvanex.Data
 	{
 		private readonly Dictionary<DatabaseType, Dictionary<Type, IReadOnlyEntityMap>> _caches = new Dictionary<DatabaseType, Dictionary<Type, IReadOnlyEntityMap>>();
 
-		public event EventHandler<DataReadEventArgs> DataRead;
-
 		/// <summary>
 		/// The objects of the type read from the database; null when none were read.
 		/// </summary>
@@ -48,7 +46,6 @@ namespace Garvanex.Data
 						false);
 				}
 			}
-			DataRead?.Invoke(this, new DataReadEventArgs(databaseType, changedObjectTypes, result));
 		}
 	}
 }

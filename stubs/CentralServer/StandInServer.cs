@@ -39,7 +39,6 @@ namespace CentralServer.StandIn
 
 		private StandInServer(string host, string adminPassword)
 		{
-			Host = host;
 			Add(new Server { Id = BuiltInResources.CenralServerId, Title = host, SystemId = Guid.NewGuid().ToString() });
 			Add(new User { Id = BuiltInResources.AdminUserId, Title = "admin", Password = adminPassword, Enabled = true });
 			Add(new UserGroup { Id = BuiltInResources.AdminstratorsGroupId, Title = "Administrators" });
@@ -54,8 +53,6 @@ namespace CentralServer.StandIn
 			core.RegisterStub(Guid.Empty, Stub_IVideoSharingAdmin.CreateStub(new VideoSharingAdmin(_clips)));
 			VideoSharing = core;
 		}
-
-		public string Host { get; }
 
 		/// <summary>
 		/// The device models of the drivers the server has (none until the host adds them).
