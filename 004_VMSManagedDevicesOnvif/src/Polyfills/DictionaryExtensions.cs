@@ -9,10 +9,5 @@ namespace VMSManagedDevices.Onvif
         {
             return dictionary.TryGetValue(key, out var value) ? value : default;
         }
-
-        public static TValue GetValueOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key)
-        {
-            return dictionary.TryGetValue(key, out var value) ? value : default;
-        }
     }
 }
