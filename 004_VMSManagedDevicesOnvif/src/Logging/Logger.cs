@@ -69,31 +69,24 @@ namespace Logging
         }
 
         public void LogTrace() => Log(LogLevel.Trace, Caller());
-        public void LogTrace(string message) => Log(LogLevel.Trace, message);
         public void LogTrace(Func<string> message) => Log(LogLevel.Trace, message);
         public void LogTrace(Exception exception) => Log(LogLevel.Trace, exception, exception.Message);
         public void LogTrace(string format, params object[] args) => Log(LogLevel.Trace, format, args);
 
-        public void LogDebug() => Log(LogLevel.Debug, Caller());
-        public void LogDebug(string message) => Log(LogLevel.Debug, message);
         public void LogDebug(Func<string> message) => Log(LogLevel.Debug, message);
         public void LogDebug(Exception exception) => Log(LogLevel.Debug, exception, exception.Message);
         public void LogDebug(string format, params object[] args) => Log(LogLevel.Debug, format, args);
 
-        public void LogInformation(string message) => Log(LogLevel.Information, message);
         public void LogInformation(Func<string> message) => Log(LogLevel.Information, message);
         public void LogInformation(Exception exception) => Log(LogLevel.Information, exception, exception.Message);
         public void LogInformation(string format, params object[] args) => Log(LogLevel.Information, format, args);
 
-        public void LogWarning(string message) => Log(LogLevel.Warning, message);
-        public void LogWarning(Func<string> message) => Log(LogLevel.Warning, message);
         public void LogWarning(Exception exception) => Log(LogLevel.Warning, exception, exception.Message);
         public void LogWarning(string format, params object[] args) => Log(LogLevel.Warning, format, args);
 
         public void LogError(string message) => Log(LogLevel.Error, message);
         public void LogError(Exception exception) => Log(LogLevel.Error, exception, exception.Message);
         public void LogError(Exception exception, string message) => Log(LogLevel.Error, exception, message);
-        public void LogError(string format, params object[] args) => Log(LogLevel.Error, format, args);
 
         private void Log(LogLevel level, Func<string> message)
         {
