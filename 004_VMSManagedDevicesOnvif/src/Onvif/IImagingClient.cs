@@ -1,13 +1,9 @@
-using System;
-
 using VMSManagedDevices.Wcf.MessageContracts.Onvif;
 
 namespace VMSManagedDevices.Onvif
 {
     internal interface IImagingClient
     {
-        Version Version { get; }
-
         MoveOptions GetMoveOptions(string videoSourceToken, Context context);
 
         void Move(string videoSourceToken, FocusMove focusMove, Context context);
@@ -15,8 +11,6 @@ namespace VMSManagedDevices.Onvif
         void Stop(string videoSourceToken, Context context);
 
         void SetAutoFocusMode(string videoSourceToken, AutoFocusMode autoFocusMode, Context context);
-
-        AutoFocusMode? GetAutoFocusMode(string videoSourceToken, Context context);
 
         ImagingOptions20 GetOptions(string videoSourceToken, Context context);
 
