@@ -266,10 +266,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     public class FocusConfiguration
     {
         public AutoFocusMode AutoFocusMode { get; set; }
-
-        [XmlAnyElement] public XmlElement[] Any { get; set; }
-
-        [XmlAnyAttribute] public XmlAttribute[] AnyAttr { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
@@ -523,8 +519,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
         public EndpointReferenceType SubscriptionReference { get; set; }
 
         public TopicExpressionType Topic { get; set; }
-
-        public EndpointReferenceType ProducerReference { get; set; }
 
         public MessageType Message { get; set; }
     }

@@ -99,8 +99,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     {
         public string DateTimeType { get; set; }
 
-        public bool DaylightSavings { get; set; }
-
         public OnvifDateTime UTCDateTime { get; set; }
     }
 
@@ -108,8 +106,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     public class OnvifVersion
     {
         public int Major { get; set; }
-
-        public int Minor { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Device)]

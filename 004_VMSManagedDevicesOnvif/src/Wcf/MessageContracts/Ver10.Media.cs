@@ -163,10 +163,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     {
         public string Uri { get; set; }
 
-        public bool InvalidAfterConnect { get; set; }
-
-        public bool InvalidAfterReboot { get; set; }
-
         public string Timeout { get; set; }
     }
 }

@@ -74,8 +74,6 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
         public DateTime Time { get; set; }
 
         public NotificationMessageHolderType Event { get; set; }
-
-        public bool StartStateEvent { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
