@@ -96,7 +96,7 @@ namespace Garvanex.Tests._004
         [Fact]
         public void Connect_reads_the_clock_finds_the_services_and_sets_the_relay_outputs()
         {
-            Connect();
+            Connect(state: "{ not a saved state");
             Assert.True(Wait(() => _camera.RelayOutputs["RelayOutput_1"].Mode == RelayMode.Bistable));
             Assert.Equal(RelayIdleState.open, _camera.RelayOutputs["RelayOutput_1"].IdleState);
             Assert.Equal("PT2S", _camera.RelayOutputs["RelayOutput_1"].DelayTime);
@@ -192,6 +192,7 @@ namespace Garvanex.Tests._004
         public void Imaging_network_and_relay_commands()
         {
             var device = ConnectAndWait();
+            Assert.False(JObject.Parse(device.ExecuteDeviceCommand(0, "{ \"Index\": 7 }"))["Success"].Value<bool>());
             var imaging = Command(device, new { DeviceCommand = "GetImagingConfiguration" })["Response"];
             Assert.Equal(100, imaging["ImagingConfigurationOptions"]["Brightness"]["Max"].Value<int>());
             imaging["ImagingConfiguration"]["Brightness"] = 70;
