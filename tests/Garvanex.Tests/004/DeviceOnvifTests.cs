@@ -186,6 +186,8 @@ namespace Garvanex.Tests._004
             device.SetPtzProperty(0, PTZControlProperty.Focus, PtzPropertySetMode.ContinuousMoveStart, 0.5, 0);
             Assert.Equal(0.5f, _camera.FocusSpeed);
             Assert.Equal(AutoFocusMode.MANUAL, _camera.ImagingSettings.Focus.AutoFocusMode);
+            device.SetPtzProperty(0, PTZControlProperty.Focus, PtzPropertySetMode.ContinuousMoveStop, 0, 0);
+            Assert.Equal(0f, _camera.FocusSpeed);
         }
 
         [Fact]
@@ -199,6 +201,7 @@ namespace Garvanex.Tests._004
             var set = Command(device, new { DeviceCommand = "SetImagingConfiguration", ImagingConfiguration = imaging["ImagingConfiguration"] });
             Assert.Equal(70, set["Response"]["ImagingConfiguration"]["Brightness"].Value<int>());
             Assert.Equal(70f, _camera.ImagingSettings.Brightness);
+            Assert.Equal(100f, _camera.ImagingSettings.Exposure.MaxGain);
 
             var network = Command(device, new { DeviceCommand = "GetNetworkSettings" })["Response"];
             Assert.Equal("eth0", network["NetworkInterfaceSettings"][0]["Token"].ToString());

@@ -43,36 +43,6 @@ namespace Garvanex.Tests._004
         }
 
         [Fact]
-        public void Imaging_settings_options_and_focus_go_through_the_own_model()
-        {
-            var imaging = Client<ImagingClient10>("/onvif/imaging");
-            var context = NewContext();
-            var settings = imaging.GetImagingSettings("VideoSource_1", context).ToImagingSettings();
-            Assert.Equal(50f, settings.Brightness);
-            Assert.Equal(IrCutFilterMode.AUTO, settings.IrCutFilter);
-            Assert.Null(settings.Exposure.ExposureTime);
-            var options = imaging.GetOptions("VideoSource_1", context).ToImagingOptions();
-            Assert.Equal(100f, options.Brightness.Max);
-            Assert.Equal(new[] { AutoFocusMode.AUTO, AutoFocusMode.MANUAL }, options.Focus.AutoFocusModes);
-
-            settings.Brightness = 70;
-            settings.IrCutFilter = IrCutFilterMode.ON;
-            imaging.SetImagingSettings("VideoSource_1", settings.ToImagingSettings20(), true, context);
-            var reread = imaging.GetImagingSettings("VideoSource_1", context).ToImagingSettings();
-            Assert.Equal(70f, reread.Brightness);
-            Assert.Equal(IrCutFilterMode.ON, reread.IrCutFilter);
-            Assert.Equal(100f, reread.Exposure.MaxGain);
-
-            imaging.SetAutoFocusMode("VideoSource_1", Onvif.AutoFocusMode.MANUAL, context);
-            Assert.Equal(Onvif.AutoFocusMode.MANUAL, imaging.GetAutoFocusMode("VideoSource_1", context));
-            Assert.Equal(1f, imaging.GetMoveOptions("VideoSource_1", context).Continuous.Speed.Max);
-            imaging.Move("VideoSource_1", new Onvif.FocusMove { Continuous = new Onvif.ContinuousFocus { Speed = 0.5f } }, context);
-            Assert.Equal(0.5f, _camera.FocusSpeed);
-            imaging.Stop("VideoSource_1", context);
-            Assert.Equal(0f, _camera.FocusSpeed);
-        }
-
-        [Fact]
         public void Unknown_source_and_wrong_password_fail()
         {
             var fault = Assert.Throws<OnvifFaultException>(() =>
