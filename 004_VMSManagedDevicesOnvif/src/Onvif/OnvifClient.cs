@@ -231,17 +231,9 @@ namespace VMSManagedDevices.Onvif
         /// <summary>Adds the first compatible audio encoder to a profile that has none.</summary>
         public void SetCompatibleAudioEncoderConfiguration(string profileToken, Context context)
         {
-            var media = GetMediaClient(context);
-            if (media.GetProfile(profileToken, context)?.AudioEncoderConfiguration != null)
-            {
-                return;
-            }
-
-            var configuration = media.GetCompatibleAudioEncoderConfigurations(profileToken, context)?.FirstOrDefault();
-            if (configuration != null)
-            {
-                media.AddAudioEncoderConfiguration(profileToken, configuration.token, context);
-            }
+            AddFirstCompatible(profileToken, x => x?.AudioEncoderConfiguration,
+                x => x.GetCompatibleAudioEncoderConfigurations(profileToken, context),
+                (x, token) => x.AddAudioEncoderConfiguration(profileToken, token, context), context);
         }
 
         public AudioOutput[] GetAudioOutputs(Context context)
@@ -257,44 +249,45 @@ namespace VMSManagedDevices.Onvif
         /// <summary>Whether the profile has, or now has, an audio output configuration.</summary>
         public bool SetupAudioOutput(string profileToken, Context context)
         {
-            var media = GetMediaClient(context);
-            if (media.GetProfile(profileToken, context)?.AudioOutputConfiguration != null)
-            {
-                return true;
-            }
-
-            var configuration = media.GetCompatibleAudioOutputConfigurations(profileToken, context)?.FirstOrDefault();
-            if (configuration == null)
-            {
-                return false;
-            }
-
-            media.AddAudioOutputConfiguration(profileToken, configuration.token, context);
-            return true;
+            return AddFirstCompatible(profileToken, x => x?.AudioOutputConfiguration,
+                x => x.GetCompatibleAudioOutputConfigurations(profileToken, context),
+                (x, token) => x.AddAudioOutputConfiguration(profileToken, token, context), context);
         }
 
         /// <summary>Whether the profile has, or now has, an audio decoder configuration.</summary>
         public bool SetupAudioDecoder(string profileToken, Context context)
         {
-            var media = GetMediaClient(context);
-            if (media.GetProfile(profileToken, context)?.AudioDecoderConfiguration != null)
-            {
-                return true;
-            }
-
-            var configuration = media.GetCompatibleAudioDecoderConfigurations(profileToken, context)?.FirstOrDefault();
-            if (configuration == null)
-            {
-                return false;
-            }
-
-            media.AddAudioDecoderConfiguration(profileToken, configuration.token, context);
-            return true;
+            return AddFirstCompatible(profileToken, x => x?.AudioDecoderConfiguration,
+                x => x.GetCompatibleAudioDecoderConfigurations(profileToken, context),
+                (x, token) => x.AddAudioDecoderConfiguration(profileToken, token, context), context);
         }
 
         public IEnumerable<string> GetAudioSources(Context context)
         {
             return GetMediaClient(context).GetAudioSources(context)?.Select(x => x.token);
+        }
+
+        /// <summary>
+        /// Whether the profile has, or now has, the configuration that <paramref name="current"/> reads from it: when it has none, the
+        /// first of the <paramref name="compatible"/> ones is added.
+        /// </summary>
+        private bool AddFirstCompatible(string profileToken, Func<Profile, ConfigurationEntity> current,
+            Func<MediaClient10, ConfigurationEntity[]> compatible, Action<MediaClient10, string> add, Context context)
+        {
+            var media = GetMediaClient(context);
+            if (current(media.GetProfile(profileToken, context)) != null)
+            {
+                return true;
+            }
+
+            var configuration = compatible(media)?.FirstOrDefault();
+            if (configuration == null)
+            {
+                return false;
+            }
+
+            add(media, configuration.token);
+            return true;
         }
 
         #endregion

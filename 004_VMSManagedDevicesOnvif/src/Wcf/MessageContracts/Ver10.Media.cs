@@ -32,27 +32,28 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
         public int BitrateLimit { get; set; }
     }
 
+    /// <summary>tt:ConfigurationEntity, the base of the media configurations.</summary>
     [XmlType(Namespace = Namespaces.Schema)]
-    public class VideoSourceConfiguration
+    public class ConfigurationEntity
     {
         [XmlAttribute] public string token { get; set; }
 
         public string Name { get; set; }
 
         public int UseCount { get; set; }
+    }
 
+    [XmlType(Namespace = Namespaces.Schema)]
+    public class VideoSourceConfiguration
+        : ConfigurationEntity
+    {
         public string SourceToken { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
     public class VideoEncoderConfiguration
+        : ConfigurationEntity
     {
-        [XmlAttribute] public string token { get; set; }
-
-        public string Name { get; set; }
-
-        public int UseCount { get; set; }
-
         public VideoEncoding Encoding { get; set; }
 
         public VideoResolution Resolution { get; set; }
@@ -64,13 +65,8 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
 
     [XmlType(Namespace = Namespaces.Schema)]
     public class AudioEncoderConfiguration
+        : ConfigurationEntity
     {
-        [XmlAttribute] public string token { get; set; }
-
-        public string Name { get; set; }
-
-        public int UseCount { get; set; }
-
         public AudioEncoding Encoding { get; set; }
 
         public int Bitrate { get; set; }
@@ -94,45 +90,27 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
 
     [XmlType(Namespace = Namespaces.Schema)]
     public class AudioOutputConfiguration
+        : ConfigurationEntity
     {
-        [XmlAttribute] public string token { get; set; }
-
-        public string Name { get; set; }
-
-        public int UseCount { get; set; }
-
         public string OutputToken { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
     public class AudioDecoderConfiguration
+        : ConfigurationEntity
     {
-        [XmlAttribute] public string token { get; set; }
-
-        public string Name { get; set; }
-
-        public int UseCount { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
     public class VideoAnalyticsConfiguration
+        : ConfigurationEntity
     {
-        [XmlAttribute] public string token { get; set; }
-
-        public string Name { get; set; }
-
-        public int UseCount { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
     public class PTZConfiguration
+        : ConfigurationEntity
     {
-        [XmlAttribute] public string token { get; set; }
-
-        public string Name { get; set; }
-
-        public int UseCount { get; set; }
-
         public string NodeToken { get; set; }
     }
 
