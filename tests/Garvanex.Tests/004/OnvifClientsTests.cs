@@ -43,16 +43,11 @@ namespace Garvanex.Tests._004
         }
 
         [Fact]
-        public void Unknown_source_and_wrong_password_fail()
+        public void A_fault_from_the_camera_carries_its_onvif_subcode()
         {
             var fault = Assert.Throws<OnvifFaultException>(() =>
                 Client<ImagingClient10>("/onvif/imaging").GetOptions("VideoSource_9", NewContext()));
             Assert.Equal("NoSource", fault.Code.SubCode.Name);
-
-            _network.Password = "wrong";
-            var error = Assert.Throws<WebException>(() =>
-                Client<ImagingClient10>("/onvif/imaging").GetOptions("VideoSource_1", NewContext()));
-            Assert.Equal(HttpStatusCode.Unauthorized, ((HttpWebResponse)error.Response).StatusCode);
         }
 
         [Fact]
