@@ -35,15 +35,13 @@ namespace VMSManagedDevices.Onvif
 
             var versions = dependencies.Select(d => (d, Stamp(d))).ToArray();
             var response = factory();
-            UpdateCache(key, new Entry(response.Value, versions),
-                response.AbsoluteExpiration ?? ObjectCache.InfiniteAbsoluteExpiration);
+            _cache.Set(key, new Entry(response.Value, versions), response.AbsoluteExpiration ?? ObjectCache.InfiniteAbsoluteExpiration);
             return response.Value;
         }
 
         public void UpdateCache(string key, object value, DateTimeOffset absoluteExpiration, params string[] dependencies)
         {
-            var entry = value as Entry ?? new Entry(value, dependencies.Select(d => (d, Stamp(d))).ToArray());
-            _cache.Set(key, entry, absoluteExpiration);
+            _cache.Set(key, new Entry(value, dependencies.Select(d => (d, Stamp(d))).ToArray()), absoluteExpiration);
         }
 
         public void RemoveFromCache(string key)
