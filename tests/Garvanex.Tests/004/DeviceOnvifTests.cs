@@ -96,7 +96,7 @@ namespace Garvanex.Tests._004
         [Fact]
         public void Connect_reads_the_clock_finds_the_services_and_sets_the_relay_outputs()
         {
-            Connect();
+            Connect(state: "{ not a saved state");
             Assert.True(Wait(() => _camera.RelayOutputs["RelayOutput_1"].Mode == RelayMode.Bistable));
             Assert.Equal(RelayIdleState.open, _camera.RelayOutputs["RelayOutput_1"].IdleState);
             Assert.Equal("PT2S", _camera.RelayOutputs["RelayOutput_1"].DelayTime);
@@ -186,18 +186,22 @@ namespace Garvanex.Tests._004
             device.SetPtzProperty(0, PTZControlProperty.Focus, PtzPropertySetMode.ContinuousMoveStart, 0.5, 0);
             Assert.Equal(0.5f, _camera.FocusSpeed);
             Assert.Equal(AutoFocusMode.MANUAL, _camera.ImagingSettings.Focus.AutoFocusMode);
+            device.SetPtzProperty(0, PTZControlProperty.Focus, PtzPropertySetMode.ContinuousMoveStop, 0, 0);
+            Assert.Equal(0f, _camera.FocusSpeed);
         }
 
         [Fact]
         public void Imaging_network_and_relay_commands()
         {
             var device = ConnectAndWait();
+            Assert.False(JObject.Parse(device.ExecuteDeviceCommand(0, "{ \"Index\": 7 }"))["Success"].Value<bool>());
             var imaging = Command(device, new { DeviceCommand = "GetImagingConfiguration" })["Response"];
             Assert.Equal(100, imaging["ImagingConfigurationOptions"]["Brightness"]["Max"].Value<int>());
             imaging["ImagingConfiguration"]["Brightness"] = 70;
             var set = Command(device, new { DeviceCommand = "SetImagingConfiguration", ImagingConfiguration = imaging["ImagingConfiguration"] });
             Assert.Equal(70, set["Response"]["ImagingConfiguration"]["Brightness"].Value<int>());
             Assert.Equal(70f, _camera.ImagingSettings.Brightness);
+            Assert.Equal(100f, _camera.ImagingSettings.Exposure.MaxGain);
 
             var network = Command(device, new { DeviceCommand = "GetNetworkSettings" })["Response"];
             Assert.Equal("eth0", network["NetworkInterfaceSettings"][0]["Token"].ToString());
