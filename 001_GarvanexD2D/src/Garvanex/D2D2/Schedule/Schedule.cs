@@ -509,9 +509,13 @@ namespace Garvanex.D2D2.Schedule
                     using (var rect = new RectangleGeometry(args.RenderTarget.Factory, row.RowRectangle))
                     {
                         clipRect.Combine(rect, CombineMode.Exclude, sink);
-                        sink.Close();
                     }
                 }
+                if (!HeaderRows.Any())
+                {
+                    clipRect.Simplify(GeometrySimplificationOption.Lines, sink);
+                }
+                sink.Close();
                 layerParameters = new LayerParameters
                 {
                     ContentBounds = RectangleF.Infinite,
