@@ -549,7 +549,7 @@ namespace Garvanex.D2D
         public static Point GetNearestPointOnLine(Point point, Point point1, Point point2)
         {
             double l2 = (point1 - point2).LengthSquared;
-            if (Equals(l2, 0))
+            if (l2 == 0)
             {
                 //point1 == point2
                 return point1;
