@@ -39,7 +39,7 @@ namespace Garvanex.D2D.Maps.GeoMap
 					bm = scene.Matrix.Transform(t.Rect.BottomRight);
 					var r = Helpers.ToRectangleF(new Rect(tp, bm));
 					renderTarget.DrawBitmap(t.Image, r, 1, BitmapInterpolationMode.Linear);
-					tiles.Add(tile.Index);
+					tiles.Add(t.Index);
 				}
 				renderTarget.PopAxisAlignedClip();
 			}
