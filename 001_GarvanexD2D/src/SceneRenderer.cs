@@ -58,6 +58,7 @@ namespace Garvanex.D2D
                     if (scene != null)
                     {
                         scene.BaseMatrix = renderTarget.Transform.ToMatrix();
+                        var originalMatrix = scene.Matrix;
                         if (bounds != null)
                         {
                             var m = scene.Matrix;
@@ -82,6 +83,7 @@ namespace Garvanex.D2D
                         if (sceneClip != null)
                             renderTarget.PopAxisAlignedClip();
 
+                        scene.Matrix = originalMatrix;
                     }
 
                     if (bounds != null)
