@@ -111,6 +111,11 @@ namespace Garvanex.D2D.VideoWall
 			{
 				var include = SelectedItems.Any(x => x.IsUsed);
 
+				if (SelectedItems.Count == 0)
+				{
+					return;
+				}
+
 				foreach (var selectedItem in SelectedItems)
 				{
 					_data.Items.Remove(selectedItem);
@@ -190,6 +195,11 @@ namespace Garvanex.D2D.VideoWall
 		{
 			using (Lock())
 			{
+				if (SelectedItems.Count == 0)
+				{
+					return;
+				}
+
 				foreach (var selectedItem in SelectedItems)
 				{
 					_data.Items.Remove(selectedItem);

@@ -16,6 +16,11 @@ namespace Garvanex.Tests.Scenes
             controller.Resize(4, 3, false);
             int[] Indices() => controller.Data.Screens.Where(x => x.IsUsed).Select(x => x.Index).OrderBy(x => x).ToArray();
 
+            // With nothing selected, merge and remove leave the wall as it is.
+            controller.Merge();
+            controller.Remove();
+            Assert.Equal(12, controller.Data.Screens.Count());
+
             control.Drag(90, 90, 170, 170);
             Assert.Equal(4, controller.SelectedItems.Count);
 
