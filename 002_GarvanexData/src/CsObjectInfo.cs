@@ -281,7 +281,7 @@ namespace Garvanex.Data
 
 				case CSObjectTypes.ExternalServiceGroup:
 					return new CsObjectInfo(CSObjectTypes.ExternalServiceGroup, typeof(ExternalServiceGroup), ImageType.ExternalServiceGroup,
-						Resources.CSObjectTypes_ExternalServiceGroup_Name, Resources.Plurals_ExternalServiceGroups, true, false, new DatabaseType[] { DatabaseType.Config });
+						Resources.CSObjectTypes_ExternalServiceGroup_Name, Resources.Plurals_ExternalServiceGroups, true, true, new DatabaseType[] { DatabaseType.Config });
 
 				case CSObjectTypes.Policies:
 					return new CsObjectInfo(CSObjectTypes.Policies, typeof(Policies), ImageType.Nil,
