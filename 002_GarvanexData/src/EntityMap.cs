@@ -27,7 +27,7 @@ namespace Garvanex.Data
         EntityMap(int count, IEnumerable<IIndexInfo> indexInfos)
         {
             _dictionary = new Dictionary<int, T>(count);
-            _indexInfos = indexInfos.ToArray();
+            _indexInfos = indexInfos?.ToArray();
         }
 
         /// <summary>
