@@ -74,7 +74,7 @@ public static class ConversionHelpers
 
     public static DateTime Floor(this DateTime time, long step)
     {
-        return new DateTime(time.Ticks / step, time.Kind);
+        return new DateTime(time.Ticks / step * step, time.Kind);
     }
 
     public static DateTime FromAODate(this double date)
