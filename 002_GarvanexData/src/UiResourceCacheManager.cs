@@ -46,7 +46,8 @@ public class UiResourceCacheManager
             _addedSortedResources.Add(resource);
         else if (DefaultComparer.Compare(uiResource.Resource, resource) != 0)
         {
-            _removedSortedResources.Add(uiResource.Resource);
+            if (!_addedSortedResources.Remove(uiResource.Resource))
+                _removedSortedResources.Add(uiResource.Resource);
             _addedSortedResources.Add(resource);
         }
 
@@ -87,7 +88,7 @@ public class UiResourceCacheManager
         _updatedResources.Remove(uiResource);
         _uiResources.Remove(uiResource.Id);
         _removedResources.Add(uiResource);
-        if (uiResource.Resource is not null)
+        if (uiResource.Resource is not null && !_addedSortedResources.Remove(uiResource.Resource))
             _removedSortedResources.Add(uiResource.Resource);
     }
 

@@ -50,6 +50,14 @@ namespace Garvanex.Tests.Data
             Assert.Equal(new[] { 2 }, tree[1].Children);
             Assert.False(tree.ContainsKey(3));
             Assert.Equal(new Dictionary<int, int> { [2] = 1, [1] = 2 }, manager.DefaultResourceSortOrder);
+
+            // Two renames, and an add that is removed again, between two updates.
+            manager.AddOrUpdate(R(2, CSObjectTypes.DeviceChannel, "Camera 5"));
+            manager.AddOrUpdate(R(2, CSObjectTypes.DeviceChannel, "Camera 6"));
+            manager.AddOrUpdate(R(4, CSObjectTypes.DeviceChannel, "Camera 0"));
+            manager.RemoveResource(4);
+            manager.UpdateUiResources();
+            Assert.Equal(new Dictionary<int, int> { [2] = 1, [1] = 2 }, manager.DefaultResourceSortOrder);
         }
     }
 }
