@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Garvanex.Views
@@ -22,14 +23,28 @@ namespace Garvanex.Views
             {
                 var detailsBox = new TextBox { Text = details, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Visible = detailsExpanded };
                 var label = new Label { Text = text, Dock = DockStyle.Top, Height = 40 };
+                var iconImage = GetIcon(icon);
+                var iconBox = new PictureBox { Image = iconImage?.ToBitmap(), Dock = DockStyle.Left, Width = 40, Visible = iconImage != null };
                 var panel = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 35, FlowDirection = FlowDirection.RightToLeft };
                 var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
                 var toggle = new Button { Text = "Details", Visible = !string.IsNullOrEmpty(details) };
                 toggle.Click += (s, e) => detailsBox.Visible = !detailsBox.Visible;
                 panel.Controls.AddRange(new Control[] { ok, toggle });
-                form.Controls.AddRange(new Control[] { detailsBox, label, panel });
+                form.Controls.AddRange(new Control[] { detailsBox, label, iconBox, panel });
                 form.AcceptButton = ok;
                 return form.ShowDialog(owner);
+            }
+        }
+
+        private static Icon GetIcon(MessageBoxIcon icon)
+        {
+            switch (icon)
+            {
+                case MessageBoxIcon.Error: return SystemIcons.Error;
+                case MessageBoxIcon.Question: return SystemIcons.Question;
+                case MessageBoxIcon.Warning: return SystemIcons.Warning;
+                case MessageBoxIcon.Information: return SystemIcons.Information;
+                default: return null;
             }
         }
 
