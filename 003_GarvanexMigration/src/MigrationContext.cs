@@ -184,6 +184,7 @@ namespace Garvanex.Migration
             var result = await UpdateObjectsAsync(request);
 
             List<BinaryDataMigration> failed = new  List<BinaryDataMigration>();
+            List<Exception> errors = new List<Exception>();
             
             var binaryDataMigrations = MigrationData.GetMigrations<BinaryDataMigration>();
 
@@ -220,11 +221,17 @@ namespace Garvanex.Migration
                     
                     await UpdateObjectsAsync(localRequest);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     failed.Add(migration);
+                    errors.Add(ex);
                     
                 }
+            }
+
+            if (failed.Count > 0)
+            {
+                throw new AggregateException(String.Format("Binary data migration failed for {0} item(s).", failed.Count), errors);
             }
         }
 
