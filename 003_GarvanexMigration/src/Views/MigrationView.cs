@@ -119,7 +119,16 @@ namespace Garvanex.Migration.Views
         private async void OnMigrate(object sender, EventArgs e)
         {
             Enabled = false;
-            await _viewModel.MigrateAsync();
+            try
+            {
+                await _viewModel.MigrateAsync();
+            }
+            catch (Exception ex)
+            {
+                Enabled = true;
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             var form = FindForm();
             if (form != null)
                 form.DialogResult = DialogResult.OK;
