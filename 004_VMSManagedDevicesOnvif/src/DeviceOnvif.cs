@@ -315,7 +315,7 @@ namespace VMSManagedDevices.Onvif
                     _messageCache.Reset();
                     foreach (var channel in _channels.Values)
                     {
-                        if (channel.CancellationTokenSource == null)
+                        if (channel.CancellationTokenSource == null && !(channel.IsActive && channel.ChannelConfig != null))
                         {
                             continue;
                         }
@@ -368,7 +368,7 @@ namespace VMSManagedDevices.Onvif
                     var channel = _channels.GetOrCreate(channelId, x => new Channel());
                     channel.ChannelConfig = channelConfig;
                     oldChannelCancellationTokenSource = channel.CancellationTokenSource;
-                    if (oldChannelCancellationTokenSource != null)
+                    if (oldChannelCancellationTokenSource != null || (channel.IsActive && device != null))
                     {
                         channel.CancellationTokenSource = new CancellationTokenSource();
                         channel.IsUpdateRequested = true;
@@ -2097,7 +2097,7 @@ namespace VMSManagedDevices.Onvif
                                      .Select(x => GetWaitTime(x.TimeStamp - (TimeSpan) Timestamp.GetTimestamp()))
                                      .DefaultIfEmpty(-1)
                                      .First(),
-                            checkTime > TimeSpan.Zero ? GetWaitTime(checkTime.Value) : -1
+                            checkTime > TimeSpan.Zero ? GetWaitTime(checkTime.Value - (TimeSpan) Timestamp.GetTimestamp()) : -1
                         }
                         .Where(x => x >= 0)
                         .DefaultIfEmpty(-1)

@@ -129,6 +129,15 @@ namespace Garvanex.Tests._004
             device.SetDeviceConfig("camera", new NetworkConfig { Host = "127.0.0.1", Port = _camera.Port, User = "admin", Password = "secret" }, null, null);
             device.SetConfigData(0, ChannelData, true, state);
             Assert.Equal(transport.Path, second.Transports.Single().Path);
+
+            // The video server may activate the channel before it hands over the channel's data.
+            var third = new Handler();
+            device = new DeviceOnvif(new Model(new Dictionary<string, string>()), third, 9);
+            _devices.Add(device);
+            device.SetDeviceConfig("camera", new NetworkConfig { Host = "127.0.0.1", Port = _camera.Port, User = "admin", Password = "secret" }, null, null);
+            device.ActivateChannel(0, true);
+            device.SetConfigData(0, ChannelData, true, null);
+            Assert.True(Wait(() => third.Transports.Any(x => x != null)), "transport of a channel activated first");
         }
 
         [Fact]
