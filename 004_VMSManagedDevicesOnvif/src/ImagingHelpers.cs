@@ -149,7 +149,7 @@ namespace VMSManagedDevices.Onvif
             {
                 Mode = backlightCompensationOptions20.Mode?
                     .Select(x => x.ToBacklightCompensationMode()).ToArray(),
-                Level = backlightCompensationOptions20.Level.ToRangeF()
+                Level = backlightCompensationOptions20.Level?.ToRangeF()
             };
         }
         #endregion
