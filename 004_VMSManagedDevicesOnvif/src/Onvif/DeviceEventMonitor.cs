@@ -107,7 +107,15 @@ namespace VMSManagedDevices.Onvif
                 }
                 finally
                 {
-                    cancellationTokenSource.Dispose();
+                    lock (_lock)
+                    {
+                        if (_cancellationTokenSource == cancellationTokenSource)
+                        {
+                            _cancellationTokenSource = null;
+                        }
+
+                        cancellationTokenSource.Dispose();
+                    }
                 }
             }
         }
