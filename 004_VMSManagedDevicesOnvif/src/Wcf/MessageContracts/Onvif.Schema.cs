@@ -266,6 +266,10 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
     public class FocusConfiguration
     {
         public AutoFocusMode AutoFocusMode { get; set; }
+
+        [XmlAnyElement] public XmlElement[] Any { get; set; }
+
+        [XmlAnyAttribute] public XmlAttribute[] AnyAttr { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
