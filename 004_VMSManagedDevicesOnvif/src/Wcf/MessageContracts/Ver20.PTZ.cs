@@ -224,9 +224,9 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif.Ver20.PTZ
     {
         public string ProfileToken { get; set; }
 
-        public bool PanTilt { get; set; }
+        public bool PanTilt { get; set; } = true;
 
-        public bool Zoom { get; set; }
+        public bool Zoom { get; set; } = true;
     }
 
     [XmlRoot("StopResponse", Namespace = Namespaces.Ptz)]
