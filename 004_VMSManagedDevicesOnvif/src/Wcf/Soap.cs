@@ -156,7 +156,7 @@ namespace VMSManagedDevices.Wcf
             var detail = (fault.SelectSingleNode("s:Detail", nsm) as XmlElement)?.ChildNodes.OfType<XmlElement>().FirstOrDefault();
             var detailType = detail == null ? null : detailTypes?.FirstOrDefault(t =>
                 t.GetCustomAttributes(typeof(XmlRootAttribute), false).OfType<XmlRootAttribute>()
-                    .Any(r => (r.ElementName ?? t.Name) == detail.LocalName && r.Namespace == detail.NamespaceURI));
+                    .Any(r => (string.IsNullOrEmpty(r.ElementName) ? t.Name : r.ElementName) == detail.LocalName && r.Namespace == detail.NamespaceURI));
             if (detailType != null)
             {
                 return (Exception)Activator.CreateInstance(typeof(FaultException<>).MakeGenericType(detailType),
