@@ -97,6 +97,11 @@ namespace Garvanex.D2D.LayoutTemplate
         {
             using (Lock())
             {
+                if (SelectedItems.Count == 0)
+                {
+                    return;
+                }
+
                 foreach (var vp in SelectedItems)
                     _data.Items.Remove(vp);
 
@@ -176,6 +181,11 @@ namespace Garvanex.D2D.LayoutTemplate
         {
             using (Lock())
             {
+                if (SelectedItems.Count == 0)
+                {
+                    return;
+                }
+
                 foreach (var vp in SelectedItems)
                     _data.Items.Remove(vp);
 

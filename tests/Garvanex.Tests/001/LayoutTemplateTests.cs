@@ -17,6 +17,8 @@ namespace Garvanex.Tests.Scenes
             controller.DataUpdated += (s, e) => dataUpdated++;
             controller.SetGridSize(3, 3);
             string[] Titles() => controller.Data.Viewports.OrderBy(x => int.Parse(x.Title)).Select(x => x.Title).ToArray();
+            controller.Merge();
+            controller.Unmerge();
             Assert.Equal(9, controller.Data.Viewports.Count());
 
             control.Drag(60, 30, 170, 110);
