@@ -1,4 +1,5 @@
 using System.Threading;
+using System.Xml;
 using System.Xml.Serialization;
 
 namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
@@ -61,6 +62,10 @@ namespace VMSManagedDevices.Wcf.MessageContracts.Onvif
         public float Quality { get; set; }
 
         public VideoRateControl RateControl { get; set; }
+
+        [XmlAnyElement] public XmlElement[] Any { get; set; }
+
+        [XmlAnyAttribute] public XmlAttribute[] AnyAttr { get; set; }
     }
 
     [XmlType(Namespace = Namespaces.Schema)]
