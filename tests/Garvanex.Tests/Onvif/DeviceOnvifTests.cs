@@ -15,7 +15,7 @@ using DeviceOnvif = VMSManagedDevices.Onvif.DeviceOnvif;
 using NetworkConfig = VMSManagedDevices.NetworkConfig;
 using ConfigurationFlags = VMSManagedDevices.ConfigurationFlags;
 
-namespace Garvanex.Tests._004
+namespace Garvanex.Tests.Onvif
 {
     /// <summary>The driver's jobs as the video server calls them, against the camera stand-in.</summary>
     public class DeviceOnvifTests : IDisposable

@@ -13,7 +13,7 @@ using VMSManagedDevices.Wcf;
 using Xunit;
 using Onvif = VMSManagedDevices.Wcf.MessageContracts.Onvif;
 
-namespace Garvanex.Tests._004
+namespace Garvanex.Tests.Onvif
 {
     public class OnvifClientsTests : IDisposable
     {
