@@ -26,7 +26,7 @@ namespace Garvanex.Migration
 
             // Prepare local storage for resources
 
-            foreach (var cs in Migrations.Migration.DefinitionsByCsObjecfType.Keys.ToList())
+            foreach (var cs in Migrations.Migration.DefinitionsByCsObjectType.Keys.ToList())
             {
                 LocalData.Add(cs.GetCsObjectInfo().Type, cs.GetCsObjectInfo().CreateEntityMap());
             }
@@ -99,7 +99,7 @@ namespace Garvanex.Migration
 
             ObjectRequest request = new ObjectRequest();
 
-            foreach (KeyValuePair<CSObjectTypes, Migrations.Migration.MigrationDefinition> pair in Migrations.Migration.DefinitionsByCsObjecfType)
+            foreach (KeyValuePair<CSObjectTypes, Migrations.Migration.MigrationDefinition> pair in Migrations.Migration.DefinitionsByCsObjectType)
             {
                 var info = pair.Value.CsObjectType.GetCsObjectInfo();
                 if (info.IsConfigDb)
@@ -112,7 +112,7 @@ namespace Garvanex.Migration
             }
 
             var result = Session.DataManager.GetObjects(request);
-            foreach (KeyValuePair<CSObjectTypes, Migrations.Migration.MigrationDefinition> pair in Migrations.Migration.DefinitionsByCsObjecfType)
+            foreach (KeyValuePair<CSObjectTypes, Migrations.Migration.MigrationDefinition> pair in Migrations.Migration.DefinitionsByCsObjectType)
             {
                 var info = pair.Value.CsObjectType.GetCsObjectInfo();
                 
@@ -255,7 +255,7 @@ namespace Garvanex.Migration
 
         public IEnumerable<String> GetMessages()
         {
-            foreach (KeyValuePair<CSObjectTypes, Migrations.Migration.MigrationDefinition> pair in Migrations.Migration.DefinitionsByCsObjecfType)
+            foreach (KeyValuePair<CSObjectTypes, Migrations.Migration.MigrationDefinition> pair in Migrations.Migration.DefinitionsByCsObjectType)
             {
                 String message;
                 if (GetMessage(pair.Key, MigrationData.GetMigrations(pair.Value.MigrationType), out message))

@@ -63,7 +63,7 @@ namespace Garvanex.Migration.Migrations
 
         #region Fields
 
-        internal static readonly Dictionary<CSObjectTypes, MigrationDefinition> DefinitionsByCsObjecfType =
+        internal static readonly Dictionary<CSObjectTypes, MigrationDefinition> DefinitionsByCsObjectType =
             new Dictionary<CSObjectTypes, MigrationDefinition>();
 
         internal static readonly Dictionary<Type, MigrationDefinition> DefinitionsByType =
@@ -91,7 +91,7 @@ namespace Garvanex.Migration.Migrations
                     continue;
 
                 MigrationDefinitions.Add(definition);
-                DefinitionsByCsObjecfType.Add(csObjectType, definition);
+                DefinitionsByCsObjectType.Add(csObjectType, definition);
                 DefinitionsByType.Add(definition.ObjectType, definition);
             }
         }
