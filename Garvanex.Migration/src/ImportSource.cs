@@ -13,8 +13,8 @@ namespace Garvanex.Migration
 
         public override bool Equals(Object other)
         {
-            ImportSource source_ = other as ImportSource;
-            return source_ != null && ImportId == source_.ImportId && ItemId == source_.ItemId;
+            ImportSource source = other as ImportSource;
+            return source != null && ImportId == source.ImportId && ItemId == source.ItemId;
         }
 
         public override Int32 GetHashCode()

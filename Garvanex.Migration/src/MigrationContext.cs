@@ -266,9 +266,9 @@ namespace Garvanex.Migration
         }
 
 
-        private Boolean GetMessage(CSObjectTypes csObjecType, IEnumerable<Migration.Migrations.Migration> items, out String message)
+        private Boolean GetMessage(CSObjectTypes csObjectType, IEnumerable<Migration.Migrations.Migration> items, out String message)
         {
-            String tableName = csObjecType.GetCsObjectInfo().TableName;
+            String tableName = csObjectType.GetCsObjectInfo().TableName;
             
             var migrations = items as IList<Migration.Migrations.Migration> ?? items.ToList();
 

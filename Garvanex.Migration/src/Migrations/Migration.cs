@@ -41,11 +41,11 @@ namespace Garvanex.Migration.Migrations
             public readonly Type ObjectType;
 
             private MigrationDefinition(CSObjectTypes csObjectType, Func<ICSObject, Migration> factoryMethod,
-                Type objecType, Type migrationType, bool configDb)
+                Type objectType, Type migrationType, bool configDb)
             {
                 CsObjectType = csObjectType;
                 FactoryMethod = factoryMethod;
-                ObjectType = objecType;
+                ObjectType = objectType;
                 MigrationType = migrationType;
                 ConfigDb = configDb;
             }
@@ -287,12 +287,12 @@ namespace Garvanex.Migration.Migrations
         public void Select(bool value, bool parents, bool children)
         {
             var processedParents = new HashSet<Migration>();
-            var processedCildren = new HashSet<Migration>();
+            var processedChildren = new HashSet<Migration>();
             IsUserSelected = value;
             if (parents)
                 SelectParents(value, processedParents);
             if (children)
-                SelectChildren(value, processedCildren, processedParents);
+                SelectChildren(value, processedChildren, processedParents);
             Context.Refresh();
             Context.Update();
         }
