@@ -34,7 +34,7 @@ namespace Garvanex.Migration
             list.Add(migration.Source.Id, migration);
             if (migration is IResourceMigration)
             {
-                MigrationResourceMap.Add(migration.Source.Id, (Migrations.Migration)migration);
+                MigrationResourceMap.Add(migration.Source.Id, migration);
             }
             return true;
         }

@@ -84,7 +84,7 @@ namespace Garvanex.Migration.Migrations
 
         static Migration()
         {
-            foreach (var csObjectType in ((CSObjectTypes[]) Enum.GetValues(typeof(CSObjectTypes))).Cast<CSObjectTypes>())
+            foreach (var csObjectType in (CSObjectTypes[]) Enum.GetValues(typeof(CSObjectTypes)))
             {
                 MigrationDefinition definition = CreateMigrationDefinition(csObjectType);
                 if (definition == null)
