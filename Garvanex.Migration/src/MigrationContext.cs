@@ -71,8 +71,7 @@ namespace Garvanex.Migration
         
         public void RaiseInitializingResource(IResource resource)
         {
-            ResourceEventArgs e = new ResourceEventArgs(resource);
-            OnInitializingResource(e);
+            OnInitializingResource(new ResourceEventArgs(resource));
         }
 
         protected virtual void OnInitializingResource(ResourceEventArgs e)

@@ -53,8 +53,7 @@ public static class DatabaseFactory
         fs.Seek(8, System.IO.SeekOrigin.Begin);
         var buffer = new byte[12];
         fs.Read(buffer, 0, 12);
-        var s = Encoding.ASCII.GetString(buffer, 0, 4);
-        if (s != "DUCK")
+        if (Encoding.ASCII.GetString(buffer, 0, 4) != "DUCK")
             return 0;
         return BitConverter.ToInt64(buffer, 4);
     }
