@@ -123,7 +123,7 @@ public class UiResourceCacheManager
         _removedResources = new();
 
         // Update uiResources
-        var uiResources = _uiResources1.RemoveRange(deletedResources.Select(x => x.Id));
+        var uiResources = _uiResourcesSnapshot.RemoveRange(deletedResources.Select(x => x.Id));
         uiResources = uiResources.SetItems(updatedResources.Select(x => new KeyValuePair<int, UiResourceSlim>(
             x.Id,
             new(x.Id)
@@ -132,7 +132,7 @@ public class UiResourceCacheManager
                 Children = x.Children.Count == 0 ? Array.Empty<int>() : x.Children.Select(r => r.Child.Id).ToArray(),
                 Parents = x.Parents.Count == 0 ? Array.Empty<int>() : x.Parents.Select(r => r.Parent.Id).ToArray()
             })));
-        _uiResources1 = uiResources;
+        _uiResourcesSnapshot = uiResources;
 
         // Update _sortedResources
         if (_sortedResources.Count == 0)
@@ -155,11 +155,11 @@ public class UiResourceCacheManager
         return uiResources;
     }
 
-    public IReadOnlyDictionary<int, UiResourceSlim> UiResources1 => _uiResources1;
+    public IReadOnlyDictionary<int, UiResourceSlim> UiResources1 => _uiResourcesSnapshot;
     private readonly Dictionary<int, UiResource> _uiResources = new();
     private readonly Dictionary<int, UiRelation> _relations = new();
     private static readonly IComparer<IResource> DefaultComparer = ResourceComparerByTitleFirst.Default;
-    private ImmutableDictionary<int, UiResourceSlim> _uiResources1 = ImmutableDictionary<int, UiResourceSlim>.Empty;
+    private ImmutableDictionary<int, UiResourceSlim> _uiResourcesSnapshot = ImmutableDictionary<int, UiResourceSlim>.Empty;
     private HashSet<UiResource> _updatedResources = new();
     private HashSet<UiResource> _removedResources = new();
 
