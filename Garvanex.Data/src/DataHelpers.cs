@@ -46,8 +46,8 @@ namespace Garvanex.Data
                     }
                     break;
                 case ResourceType.СчетчикВИ:
-                    if (entitySet.TryGetItem(resource.Id, out VcaCounter counter2))
-                        return entitySet.TryGetServerId(counter2.ParentId, out serverId);
+                    if (entitySet.TryGetItem(resource.Id, out VcaCounter vcaCounter))
+                        return entitySet.TryGetServerId(vcaCounter.ParentId, out serverId);
                     break;
                 case ResourceType.Индикатор:
                     if (entitySet.TryGetItem(resource.Id, out Indicator indicator))
@@ -132,9 +132,9 @@ namespace Garvanex.Data
                         }
                         break;
                     case ResourceType.СчетчикВИ:
-                        if (entitySet.TryGetItem(id, out VcaCounter counter2))
+                        if (entitySet.TryGetItem(id, out VcaCounter vcaCounter))
                         {
-                            id = counter2.ParentId;
+                            id = vcaCounter.ParentId;
                             hasParent = true;
                         }
                         break;
@@ -195,9 +195,9 @@ namespace Garvanex.Data
                         }
                         break;
                     case ResourceType.ПредопределенныйКЭММодем:
-                        if (entitySet.TryGetItem(id, out ModbusClient client2))
+                        if (entitySet.TryGetItem(id, out ModbusClient modbusClient))
                         {
-                            serverId = client2.ServerId;
+                            serverId = modbusClient.ServerId;
                             return true;
                         }
                         break;
