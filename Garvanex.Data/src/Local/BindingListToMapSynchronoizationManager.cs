@@ -134,8 +134,8 @@ namespace Garvanex.Data.Local
                     break;
 
                 case ListChangedType.ItemChanged:
-                    var oldTargetItem2 = this._targetList[e.NewIndex];
-                    this._target.RemoveObject(oldTargetItem2.Id);
+                    var replacedTargetItem = this._targetList[e.NewIndex];
+                    this._target.RemoveObject(replacedTargetItem.Id);
 
                     var newSourceItem = this._source[e.NewIndex];
                     this._sourceList[e.NewIndex] = newSourceItem;
