@@ -68,9 +68,9 @@ public class CSObjectComparerById<T> : IComparer<T>, IComparer, IEqualityCompare
 
     public int Compare(object x, object y)
     {
-        var b = x is T tx ? tx : default(T);
-        var b1 = y is T ty ? ty : default(T);
-        return Compare(b, b1);
+        var typedX = x is T tx ? tx : default(T);
+        var typedY = y is T ty ? ty : default(T);
+        return Compare(typedX, typedY);
     }
 
     public bool Equals(T x, T y)
