@@ -19,9 +19,9 @@ namespace Garvanex.Data
 
         public EntitySet(EntitySet other)
         {
-            foreach (var entityMap in other.Keys)
+            foreach (var entityType in other.Keys)
             {
-                Add(entityMap, other[entityMap].Copy());
+                Add(entityType, other[entityType].Copy());
             }
         }
 
