@@ -121,8 +121,8 @@ namespace Garvanex.Data
         {
             foreach (var item in versions)
             {
-                if (!set.TryGetValue(item.Key, out var map)) return false;
-                if (map != item.Value)
+                if (!set.TryGetValue(item.Key, out var version)) return false;
+                if (version != item.Value)
                     return false;
             }
             return true;
