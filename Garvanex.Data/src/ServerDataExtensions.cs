@@ -467,8 +467,8 @@ namespace Garvanex.Data
 
 		public static IEnumerable<ICSObject> GetCsObjects(this ObjectResult result, CSObjectTypes objectType)
 		{
-			IEnumerable<ICSObject> dummy;
-			return result.TryGetCsObjects(objectType, out dummy) ? dummy : new ICSObject[0];
+			IEnumerable<ICSObject> csObjects;
+			return result.TryGetCsObjects(objectType, out csObjects) ? csObjects : new ICSObject[0];
 		}
 
 		public static IEnumerable<T> GetCsObjects<T>(this ObjectResult result)
