@@ -375,7 +375,7 @@ namespace Garvanex.Data
 
         public static IReadOnlyEntitySet ToReadOnlyEntitySet(this ObjectResult response)
         {
-            var tempMap = new Dictionary<Type, IReadOnlyEntityMap>();
+            var entityMaps = new Dictionary<Type, IReadOnlyEntityMap>();
 
             foreach (var item in response.ListDictionary)
             {
@@ -389,10 +389,10 @@ namespace Garvanex.Data
                     response.RemovedObjects.Where(x => x.Type == csObjectType).Select(x => x.Id).ToList(),
                     true);
 
-                tempMap[type] = readOnlyEntityMap;
+                entityMaps[type] = readOnlyEntityMap;
             }
 
-            var readOnlyEntitySet = new ReadOnlyEntitySet(tempMap);
+            var readOnlyEntitySet = new ReadOnlyEntitySet(entityMaps);
             return readOnlyEntitySet;
         }
 
