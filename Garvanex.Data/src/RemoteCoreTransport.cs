@@ -24,17 +24,13 @@ namespace Garvanex.Data
 		public static IVideoSharingAdmin GetVideoSharingAdmin(AdminSession adminSession)
 		{
 			var core = new RpcRemoteCore(new RemoteCoreTransport(adminSession.GetSharedVideoManagementRpcTransport()));
-			var proxy = Proxy_IVideoSharingAdmin.CreateProxy(Guid.Empty, core);
-
-			return proxy;
+			return Proxy_IVideoSharingAdmin.CreateProxy(Guid.Empty, core);
 		}
 
 		public static IControlPanelAdmin GetControlPanelAdmin(AdminSession adminSession)
 		{
 			var core = new RpcRemoteCore(new RemoteCoreTransport(adminSession.GetControlPanelAdminRpcTransport()));
-			var proxy = Proxy_IControlPanelAdmin.CreateProxy(Guid.Empty, core);
-
-			return proxy;
+			return Proxy_IControlPanelAdmin.CreateProxy(Guid.Empty, core);
 		}
 	}
 }

@@ -54,8 +54,7 @@ namespace Garvanex.Data
 				var genericType = typeof(EntityMapFactory<>);
 				var argType = genericType.MakeGenericType(type);
 				var virtualCtor = argType.GetConstructor(Type.EmptyTypes);
-				var instance = (IEntityMapFactory)virtualCtor.Invoke(null);
-				return instance;
+				return (IEntityMapFactory)virtualCtor.Invoke(null);
 			}
 
 
@@ -392,8 +391,7 @@ namespace Garvanex.Data
                 entityMaps[type] = readOnlyEntityMap;
             }
 
-            var readOnlyEntitySet = new ReadOnlyEntitySet(entityMaps);
-            return readOnlyEntitySet;
+            return new ReadOnlyEntitySet(entityMaps);
         }
 
         /// <summary>
