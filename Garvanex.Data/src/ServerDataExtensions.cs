@@ -54,8 +54,7 @@ namespace Garvanex.Data
 				var genericType = typeof(EntityMapFactory<>);
 				var argType = genericType.MakeGenericType(type);
 				var virtualCtor = argType.GetConstructor(Type.EmptyTypes);
-				var instance = (IEntityMapFactory)virtualCtor.Invoke(null);
-				return instance;
+				return (IEntityMapFactory)virtualCtor.Invoke(null);
 			}
 
 
@@ -375,7 +374,7 @@ namespace Garvanex.Data
 
         public static IReadOnlyEntitySet ToReadOnlyEntitySet(this ObjectResult response)
         {
-            var tempMap = new Dictionary<Type, IReadOnlyEntityMap>();
+            var entityMaps = new Dictionary<Type, IReadOnlyEntityMap>();
 
             foreach (var item in response.ListDictionary)
             {
@@ -389,11 +388,10 @@ namespace Garvanex.Data
                     response.RemovedObjects.Where(x => x.Type == csObjectType).Select(x => x.Id).ToList(),
                     true);
 
-                tempMap[type] = readOnlyEntityMap;
+                entityMaps[type] = readOnlyEntityMap;
             }
 
-            var readOnlyEntitySet = new ReadOnlyEntitySet(tempMap);
-            return readOnlyEntitySet;
+            return new ReadOnlyEntitySet(entityMaps);
         }
 
         /// <summary>
@@ -467,8 +465,8 @@ namespace Garvanex.Data
 
 		public static IEnumerable<ICSObject> GetCsObjects(this ObjectResult result, CSObjectTypes objectType)
 		{
-			IEnumerable<ICSObject> dummy;
-			return result.TryGetCsObjects(objectType, out dummy) ? dummy : new ICSObject[0];
+			IEnumerable<ICSObject> csObjects;
+			return result.TryGetCsObjects(objectType, out csObjects) ? csObjects : new ICSObject[0];
 		}
 
 		public static IEnumerable<T> GetCsObjects<T>(this ObjectResult result)
