@@ -102,16 +102,16 @@ namespace VMSManagedDevices.Onvif
                                 var root = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 var path = Path.Combine(root, "Plugins", plugin.Name, plugin.Name + ".dll");
                                 Logger.Default.LogInformation(() => "Load device plugin: " + path);
-                                var plugin2 = PluginLoader
+                                var devicePlugin = PluginLoader
                                               .Load<IOnvifPluginFactory>(path)
                                               .CreateDevicePlugin(pluginCallback);
-                                plugin2.SetModel(model);
-                                if (plugin2.GetServices().RtspMetadataSubscription)
+                                devicePlugin.SetModel(model);
+                                if (devicePlugin.GetServices().RtspMetadataSubscription)
                                 {
                                     _pluginRtspMetadataSubscription = true;
                                 }
 
-                                _plugins.Add(plugin2);
+                                _plugins.Add(devicePlugin);
                             }
                         }
                     }
