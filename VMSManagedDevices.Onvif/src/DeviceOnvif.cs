@@ -284,13 +284,13 @@ namespace VMSManagedDevices.Onvif
             {
                 Logger.Default.LogTrace($"{deviceTitle}, {config?.User}@{config?.Host}:{config?.Port}");
                 var networkConfig = Helpers.ToNetworkConfig(config);
-                Device newDevice;
+                Device oldDevice;
                 DeviceEventMonitor eventMonitor;
                 var cancellationTokenSourceList = new List<CancellationTokenSource>();
                 lock (_configLock)
                 {
                     CheckTerminated();
-                    newDevice = _device;
+                    oldDevice = _device;
                     cancellationTokenSourceList.Add(_deviceCancellationTokenSource);
                     if (_eventMonitor != null)
                     {
@@ -349,7 +349,7 @@ namespace VMSManagedDevices.Onvif
                 }
 
                 eventMonitor?.Dispose();
-                newDevice?.Dispose();
+                oldDevice?.Dispose();
             }
         }
 
