@@ -3086,7 +3086,7 @@ namespace VMSManagedDevices.Onvif
             var monitoredChannels = new HashSet<int>();
             lock (_configLock)
             {
-                var reader = _eventMonitor;
+                var eventMonitor = _eventMonitor;
                 foreach (var channelPair in _channels)
                 {
                     if (channelPair.Value.IsActive && channelPair.Value.IsMonitored)
@@ -3112,12 +3112,12 @@ namespace VMSManagedDevices.Onvif
                 if (monitoredChannels.Count > 0 || _isCollectingNotificationMessages)
                 {
                     // ReSharper disable once MethodHasAsyncOverload
-                    reader?.Start(forceStart);
+                    eventMonitor?.Start(forceStart);
                 }
                 else
                 {
                     // ReSharper disable once MethodHasAsyncOverload
-                    reader?.Stop();
+                    eventMonitor?.Stop();
                 }
             }
         }
