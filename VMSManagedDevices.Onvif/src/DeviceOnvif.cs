@@ -1698,9 +1698,9 @@ namespace VMSManagedDevices.Onvif
             {
                 try
                 {
-                    var tempUri = new Uri(device.Client.GetRtspUrl(subStreamProfileToken, streamType, context).StreamUri);
-                    transport.SubstreamPath = tempUri.PathAndQuery;
-                    transport.SubstreamPort = port != -1 ? port : (tempUri.Port != -1 ? tempUri.Port : RtspPort);
+                    var substreamUri = new Uri(device.Client.GetRtspUrl(subStreamProfileToken, streamType, context).StreamUri);
+                    transport.SubstreamPath = substreamUri.PathAndQuery;
+                    transport.SubstreamPort = port != -1 ? port : (substreamUri.Port != -1 ? substreamUri.Port : RtspPort);
                     transport.SubstreamHost = device.NetworkConfig.Host;
                 }
                 catch (Exception e)
@@ -1721,10 +1721,10 @@ namespace VMSManagedDevices.Onvif
                         {
                             var audioOutputStreamType = RtspStreamType.RtpUnicastOverRtsp;
                             transport.AudioOutputRtpMode = audioOutputStreamType.ToRtpMode();
-                            var tempUri = new Uri(device.Client.GetRtspUrl(channel.AudioOutputProfileToken,
+                            var audioOutputUri = new Uri(device.Client.GetRtspUrl(channel.AudioOutputProfileToken,
                                 audioOutputStreamType, context).StreamUri);
-                            transport.AudioOutputPath = tempUri.PathAndQuery;
-                            transport.AudioOutputPort = port != -1 ? port : (tempUri.Port != -1 ? tempUri.Port : RtspPort);
+                            transport.AudioOutputPath = audioOutputUri.PathAndQuery;
+                            transport.AudioOutputPort = port != -1 ? port : (audioOutputUri.Port != -1 ? audioOutputUri.Port : RtspPort);
                             transport.AudioOutputHost = device.NetworkConfig.Host;
                             transport.AudioOutputEnabled = true;
                         }
