@@ -2731,10 +2731,10 @@ namespace VMSManagedDevices.Onvif
                         var channelIdCollection = channelId != -1
                             ? (ICollection<int>) new[] {channelId}
                             : monitoredChannels;
-                        foreach (var channelIdTemp in channelIdCollection)
+                        foreach (var targetChannelId in channelIdCollection)
                         {
                             var messageHandlerArray = config
-                                                      .Channels.GetValueOrDefault(channelIdTemp)?
+                                                      .Channels.GetValueOrDefault(targetChannelId)?
                                                       .ActiveMessageHandlers?
                                                       .GetValueOrDefault(messageSource);
                             if (messageHandlerArray == null)
@@ -2764,7 +2764,7 @@ namespace VMSManagedDevices.Onvif
 
                             if (deviceEventRaised)
                             {
-                                _eventHandler.OnDeviceEvent(channelIdTemp, deviceEvents);
+                                _eventHandler.OnDeviceEvent(targetChannelId, deviceEvents);
                             }
                         }
                     }
