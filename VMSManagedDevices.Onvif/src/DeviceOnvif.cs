@@ -2142,8 +2142,8 @@ namespace VMSManagedDevices.Onvif
                             if (lastDevice != null)
                             {
                                 checkTime = (TimeSpan) Timestamp.GetTimestamp() + TimeCheckDelay;
-                                var tempConfig = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(), _deviceId);
-                                ConfigureDevice(tempConfig);
+                                var configWithoutChannels = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(), _deviceId);
+                                ConfigureDevice(configWithoutChannels);
                                 config = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(channels), _deviceId);
                                 SetCurrentConfig(config);
                             }
@@ -2195,9 +2195,9 @@ namespace VMSManagedDevices.Onvif
 
                                     var channel = CreateChannel(config.Device, channelConfig, currentWorkItem.CancellationToken,
                                         config.Device.GetContext());
-                                    var tempConfig1 = new DeviceConfig(config.Device,
+                                    var configWithNewChannel = new DeviceConfig(config.Device,
                                         new Dictionary<int, DeviceChannel> {[channel.Id] = channel}, config.DeviceId);
-                                    var state = ConfigureChannel(tempConfig1, channelConfig);
+                                    var state = ConfigureChannel(configWithNewChannel, channelConfig);
                                     currentWorkItem.CancellationToken.ThrowIfCancellationRequested();
                                     channels[channelConfig.Id] = channel;
                                     config = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(channels), _deviceId);
@@ -2280,9 +2280,9 @@ namespace VMSManagedDevices.Onvif
             return DeviceModelFeature.CheckDeviceModelFilter(productName, deviceModelFilter);
         }
 
-        private ChannelState ConfigureChannel(DeviceConfig tempConfig, ChannelConfig channelConfig)
+        private ChannelState ConfigureChannel(DeviceConfig config, ChannelConfig channelConfig)
         {
-            return Execute(tempConfig, channelConfig.Id, (device, channel, context) =>
+            return Execute(config, channelConfig.Id, (device, channel, context) =>
                 {
                     if (!CheckDeviceModelFilter(device, channel, context))
                     {
