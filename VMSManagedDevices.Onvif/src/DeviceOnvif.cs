@@ -2094,10 +2094,10 @@ namespace VMSManagedDevices.Onvif
                     var waitTime = new[]
                         {
                             workItems.Values
-                                     .Select(x => GetWaitTime(x.TimeStamp - (TimeSpan) Timestamp.GetTimestamp()))
+                                     .Select(x => GetWaitTime(x.TimeStamp - Timestamp.GetTimestamp()))
                                      .DefaultIfEmpty(-1)
                                      .First(),
-                            checkTime > TimeSpan.Zero ? GetWaitTime(checkTime.Value - (TimeSpan) Timestamp.GetTimestamp()) : -1
+                            checkTime > TimeSpan.Zero ? GetWaitTime(checkTime.Value - Timestamp.GetTimestamp()) : -1
                         }
                         .Where(x => x >= 0)
                         .DefaultIfEmpty(-1)
@@ -2124,7 +2124,7 @@ namespace VMSManagedDevices.Onvif
                                                                               ChannelConfig = channel.ChannelConfig,
                                                                               Delay = TimeSpan.Zero,
                                                                               Reset = channel.Reset || (workItem?.Reset == true),
-                                                                              TimeStamp = (TimeSpan) Timestamp.GetTimestamp()
+                                                                              TimeStamp = Timestamp.GetTimestamp()
                                                                           };
                                     channel.IsUpdateRequested = false;
                                     channel.Reset = false;
@@ -2141,7 +2141,7 @@ namespace VMSManagedDevices.Onvif
                             checkTime = null;
                             if (lastDevice != null)
                             {
-                                checkTime = (TimeSpan) Timestamp.GetTimestamp() + TimeCheckDelay;
+                                checkTime = Timestamp.GetTimestamp() + TimeCheckDelay;
                                 var configWithoutChannels = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(), _deviceId);
                                 ConfigureDevice(configWithoutChannels);
                                 config = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(channels), _deviceId);
@@ -2169,11 +2169,11 @@ namespace VMSManagedDevices.Onvif
                         {
                             currentWorkItem = workItems.Values
                                                        .OrderBy(x => x.TimeStamp)
-                                                       .FirstOrDefault(x => x.TimeStamp <= (TimeSpan) Timestamp.GetTimestamp());
-                            if (checkTime <= (TimeSpan) Timestamp.GetTimestamp() || currentWorkItem?.Reset == true)
+                                                       .FirstOrDefault(x => x.TimeStamp <= Timestamp.GetTimestamp());
+                            if (checkTime <= Timestamp.GetTimestamp() || currentWorkItem?.Reset == true)
                             {
                                 CheckTimeOffset(lastDevice, cancellationToken);
-                                checkTime = (TimeSpan) Timestamp.GetTimestamp() + TimeCheckDelay;
+                                checkTime = Timestamp.GetTimestamp() + TimeCheckDelay;
                             }
 
                             if (currentWorkItem == null)
@@ -2240,7 +2240,7 @@ namespace VMSManagedDevices.Onvif
                                     _eventHandler?.OnChannelError(channelConfig.Id, handledException.HResult,
                                         handledException.Message);
                                     currentWorkItem.Delay = currentWorkItem.Delay.AddLimit(DelayStep, DelayMax);
-                                    currentWorkItem.TimeStamp = (TimeSpan) Timestamp.GetTimestamp() + currentWorkItem.Delay;
+                                    currentWorkItem.TimeStamp = Timestamp.GetTimestamp() + currentWorkItem.Delay;
                                     currentWorkItem.Reset = true;
                                     Logger.Default.LogInformation(
                                         $"Channel {channelConfig.Id} configuration failed: {e.HResult}. " +
