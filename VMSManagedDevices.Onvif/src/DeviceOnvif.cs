@@ -2551,12 +2551,12 @@ namespace VMSManagedDevices.Onvif
         private DeviceCommandResponse.GetNetworkSettingsResponse GetNetworkSettings(
             DeviceCommandRequest.GetNetworkSettingsRequest request)
         {
-            var networkInterfaces = (GetNetworkInterfacesResponse) Execute(GetCurrentConfig(), (device, context) =>
+            var networkInterfaces = Execute(GetCurrentConfig(), (device, context) =>
             {
                 return device.Client.GetDeviceClient(context)
                     .Execute(x => x.GetNetworkInterfaces(new GetNetworkInterfacesRequest(), context.CancellationToken), false);
             });
-            var networkDefaultGateway = (GetNetworkDefaultGatewayResponse) Execute(GetCurrentConfig(), (device, context) =>
+            var networkDefaultGateway = Execute(GetCurrentConfig(), (device, context) =>
             {
                 return device.Client.GetDeviceClient(context)
                     .Execute(x => x.GetNetworkDefaultGateway(new GetNetworkDefaultGatewayRequest(), context.CancellationToken),
@@ -2607,7 +2607,7 @@ namespace VMSManagedDevices.Onvif
                                                     }
                              };
 
-            var response = (SetNetworkInterfacesResponse ) Execute(GetCurrentConfig(), (device, context) =>
+            var response = Execute(GetCurrentConfig(), (device, context) =>
             {
                 return device.Client.GetDeviceClient(context)
                     .Execute(x => x.SetNetworkInterfaces(setRequest, context.CancellationToken), false);
@@ -2628,7 +2628,7 @@ namespace VMSManagedDevices.Onvif
                                  IPv4Address = request.DefaultGatewayAddress
                              };
 
-            var response = (SetNetworkDefaultGatewayResponse) Execute(GetCurrentConfig(), (device, context) =>
+            var response = Execute(GetCurrentConfig(), (device, context) =>
             {
                 return device.Client.GetDeviceClient(context)
                     .Execute(x => x.SetNetworkDefaultGateway(setRequest, context.CancellationToken), false);
