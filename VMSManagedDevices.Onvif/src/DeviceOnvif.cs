@@ -777,7 +777,7 @@ namespace VMSManagedDevices.Onvif
                     {
                         case DeviceCommand.GetImagingConfiguration:
                         {
-                            var resp = Execute(GetCurrentConfig(), channelId, (device, channel, context) =>
+                            response.Response = Execute(GetCurrentConfig(), channelId, (device, channel, context) =>
                             {
                                 var profileToken = channel.GetProfileToken(StreamKind.MainStream);
                                 var videoSourceToken = device.Client.GetProfileConfiguration(profileToken, context)?.VideoSourceConfiguration?.SourceToken;
@@ -789,7 +789,6 @@ namespace VMSManagedDevices.Onvif
                                            ImagingConfigurationOptions = configurationOptions,
                                        };
                             });
-                            response.Response = resp;
                             response.Success = true;
                             break;
                         }
@@ -798,7 +797,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.SetImagingConfiguration:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.SetImagingConfigurationRequest>(text);
-                            var resp = Execute(GetCurrentConfig(), channelId, (device, channel, context) =>
+                            response.Response = Execute(GetCurrentConfig(), channelId, (device, channel, context) =>
                             {
                                 var profileToken = channel.GetProfileToken(StreamKind.MainStream);
                                 var videoSourceToken = device.Client.GetProfileConfiguration(profileToken, context)?.VideoSourceConfiguration?.SourceToken;
@@ -811,7 +810,6 @@ namespace VMSManagedDevices.Onvif
                                            ImagingConfigurationOptions = configurationOptions,
                                        };
                             });
-                            response.Response = resp;
                             response.Success = true;
                             break;
                         }
@@ -820,8 +818,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.GetMessages:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.GetMessagesRequest>(text);
-                            var r = GetMessagesResponse(channelId, request);
-                            response.Response = r;
+                            response.Response = GetMessagesResponse(channelId, request);
                             response.Success = true;
                             break;
                         }
@@ -836,8 +833,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.GetNetworkSettings:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.GetNetworkSettingsRequest>(text);
-                            var r = GetNetworkSettings(request);
-                            response.Response = r;
+                            response.Response = GetNetworkSettings(request);
                             response.Success = true;
                             break;
                         }
@@ -845,8 +841,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.SetNetworkSettings:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.SetNetworkInterfaceSettingsRequest>(text);
-                            var r = SetNetworkInterfaceSettings(request);
-                            response.Response = r;
+                            response.Response = SetNetworkInterfaceSettings(request);
                             response.Success = true;
                             break;
                         }
@@ -854,8 +849,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.SetNetworkDefaultGateway:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.SetNetworkDefaultGatewayCommandRequest>(text);
-                            var r = SetNetworkDefaultGateway(request);
-                            response.Response = r;
+                            response.Response = SetNetworkDefaultGateway(request);
                             response.Success = true;
                             break;
                         }
