@@ -1511,8 +1511,7 @@ namespace VMSManagedDevices.Onvif
             var channelConfiguration = CreateEffectiveChannelConfiguration(channelConfig.ChannelConfiguration,
                 channelConfigurationOptions);
 
-            var channel = new DeviceChannel(channelConfig.Id, channelConfiguration, channelConfig.DataHash, cancellationToken);
-            return channel;
+            return new DeviceChannel(channelConfig.Id, channelConfiguration, channelConfig.DataHash, cancellationToken);
         }
 
         internal static EdgeRecordingData GetEdgeRecordingDataInternal(Device device, DeviceChannel channel, Context context,
@@ -1804,8 +1803,7 @@ namespace VMSManagedDevices.Onvif
                     {DeviceModelFeature.ChannelEdge, options.EdgeConfigurationOptions},
                     {DeviceModelFeature.ChannelEvents, options.EventsConfigurationOptions}
                 };
-            var config = ConfigSerializer.Default.Serialize(items);
-            return config;
+            return ConfigSerializer.Default.Serialize(items);
         }
 
         private static EdgeConfiguration GetEffectiveEdgeConfiguration(

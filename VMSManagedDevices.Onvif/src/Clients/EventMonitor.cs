@@ -216,8 +216,7 @@ namespace VMSManagedDevices.Onvif.Clients
                     }
                     else
                     {
-                        var args = new NotificationMessageEventArgs(response.NotificationMessage, operationContext.Response);
-                        OnMessageReceived(args);
+                        OnMessageReceived(new NotificationMessageEventArgs(response.NotificationMessage, operationContext.Response));
                     }
                 }
             }
