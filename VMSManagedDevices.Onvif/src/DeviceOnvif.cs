@@ -102,16 +102,16 @@ namespace VMSManagedDevices.Onvif
                                 var root = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                                 var path = Path.Combine(root, "Plugins", plugin.Name, plugin.Name + ".dll");
                                 Logger.Default.LogInformation(() => "Load device plugin: " + path);
-                                var plugin2 = PluginLoader
+                                var devicePlugin = PluginLoader
                                               .Load<IOnvifPluginFactory>(path)
                                               .CreateDevicePlugin(pluginCallback);
-                                plugin2.SetModel(model);
-                                if (plugin2.GetServices().RtspMetadataSubscription)
+                                devicePlugin.SetModel(model);
+                                if (devicePlugin.GetServices().RtspMetadataSubscription)
                                 {
                                     _pluginRtspMetadataSubscription = true;
                                 }
 
-                                _plugins.Add(plugin2);
+                                _plugins.Add(devicePlugin);
                             }
                         }
                     }
@@ -284,13 +284,13 @@ namespace VMSManagedDevices.Onvif
             {
                 Logger.Default.LogTrace($"{deviceTitle}, {config?.User}@{config?.Host}:{config?.Port}");
                 var networkConfig = Helpers.ToNetworkConfig(config);
-                Device newDevice;
+                Device oldDevice;
                 DeviceEventMonitor eventMonitor;
                 var cancellationTokenSourceList = new List<CancellationTokenSource>();
                 lock (_configLock)
                 {
                     CheckTerminated();
-                    newDevice = _device;
+                    oldDevice = _device;
                     cancellationTokenSourceList.Add(_deviceCancellationTokenSource);
                     if (_eventMonitor != null)
                     {
@@ -349,7 +349,7 @@ namespace VMSManagedDevices.Onvif
                 }
 
                 eventMonitor?.Dispose();
-                newDevice?.Dispose();
+                oldDevice?.Dispose();
             }
         }
 
@@ -777,7 +777,7 @@ namespace VMSManagedDevices.Onvif
                     {
                         case DeviceCommand.GetImagingConfiguration:
                         {
-                            var resp = Execute(GetCurrentConfig(), channelId, (device, channel, context) =>
+                            response.Response = Execute(GetCurrentConfig(), channelId, (device, channel, context) =>
                             {
                                 var profileToken = channel.GetProfileToken(StreamKind.MainStream);
                                 var videoSourceToken = device.Client.GetProfileConfiguration(profileToken, context)?.VideoSourceConfiguration?.SourceToken;
@@ -789,7 +789,6 @@ namespace VMSManagedDevices.Onvif
                                            ImagingConfigurationOptions = configurationOptions,
                                        };
                             });
-                            response.Response = resp;
                             response.Success = true;
                             break;
                         }
@@ -798,7 +797,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.SetImagingConfiguration:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.SetImagingConfigurationRequest>(text);
-                            var resp = Execute(GetCurrentConfig(), channelId, (device, channel, context) =>
+                            response.Response = Execute(GetCurrentConfig(), channelId, (device, channel, context) =>
                             {
                                 var profileToken = channel.GetProfileToken(StreamKind.MainStream);
                                 var videoSourceToken = device.Client.GetProfileConfiguration(profileToken, context)?.VideoSourceConfiguration?.SourceToken;
@@ -811,7 +810,6 @@ namespace VMSManagedDevices.Onvif
                                            ImagingConfigurationOptions = configurationOptions,
                                        };
                             });
-                            response.Response = resp;
                             response.Success = true;
                             break;
                         }
@@ -820,8 +818,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.GetMessages:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.GetMessagesRequest>(text);
-                            var r = GetMessagesResponse(channelId, request);
-                            response.Response = r;
+                            response.Response = GetMessagesResponse(channelId, request);
                             response.Success = true;
                             break;
                         }
@@ -836,8 +833,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.GetNetworkSettings:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.GetNetworkSettingsRequest>(text);
-                            var r = GetNetworkSettings(request);
-                            response.Response = r;
+                            response.Response = GetNetworkSettings(request);
                             response.Success = true;
                             break;
                         }
@@ -845,8 +841,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.SetNetworkSettings:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.SetNetworkInterfaceSettingsRequest>(text);
-                            var r = SetNetworkInterfaceSettings(request);
-                            response.Response = r;
+                            response.Response = SetNetworkInterfaceSettings(request);
                             response.Success = true;
                             break;
                         }
@@ -854,8 +849,7 @@ namespace VMSManagedDevices.Onvif
                         case DeviceCommand.SetNetworkDefaultGateway:
                         {
                             var request = DeviceCommandRequest.ParseRequest<DeviceCommandRequest.SetNetworkDefaultGatewayCommandRequest>(text);
-                            var r = SetNetworkDefaultGateway(request);
-                            response.Response = r;
+                            response.Response = SetNetworkDefaultGateway(request);
                             response.Success = true;
                             break;
                         }
@@ -1517,8 +1511,7 @@ namespace VMSManagedDevices.Onvif
             var channelConfiguration = CreateEffectiveChannelConfiguration(channelConfig.ChannelConfiguration,
                 channelConfigurationOptions);
 
-            var channel = new DeviceChannel(channelConfig.Id, channelConfiguration, channelConfig.DataHash, cancellationToken);
-            return channel;
+            return new DeviceChannel(channelConfig.Id, channelConfiguration, channelConfig.DataHash, cancellationToken);
         }
 
         internal static EdgeRecordingData GetEdgeRecordingDataInternal(Device device, DeviceChannel channel, Context context,
@@ -1698,9 +1691,9 @@ namespace VMSManagedDevices.Onvif
             {
                 try
                 {
-                    var tempUri = new Uri(device.Client.GetRtspUrl(subStreamProfileToken, streamType, context).StreamUri);
-                    transport.SubstreamPath = tempUri.PathAndQuery;
-                    transport.SubstreamPort = port != -1 ? port : (tempUri.Port != -1 ? tempUri.Port : RtspPort);
+                    var substreamUri = new Uri(device.Client.GetRtspUrl(subStreamProfileToken, streamType, context).StreamUri);
+                    transport.SubstreamPath = substreamUri.PathAndQuery;
+                    transport.SubstreamPort = port != -1 ? port : (substreamUri.Port != -1 ? substreamUri.Port : RtspPort);
                     transport.SubstreamHost = device.NetworkConfig.Host;
                 }
                 catch (Exception e)
@@ -1721,10 +1714,10 @@ namespace VMSManagedDevices.Onvif
                         {
                             var audioOutputStreamType = RtspStreamType.RtpUnicastOverRtsp;
                             transport.AudioOutputRtpMode = audioOutputStreamType.ToRtpMode();
-                            var tempUri = new Uri(device.Client.GetRtspUrl(channel.AudioOutputProfileToken,
+                            var audioOutputUri = new Uri(device.Client.GetRtspUrl(channel.AudioOutputProfileToken,
                                 audioOutputStreamType, context).StreamUri);
-                            transport.AudioOutputPath = tempUri.PathAndQuery;
-                            transport.AudioOutputPort = port != -1 ? port : (tempUri.Port != -1 ? tempUri.Port : RtspPort);
+                            transport.AudioOutputPath = audioOutputUri.PathAndQuery;
+                            transport.AudioOutputPort = port != -1 ? port : (audioOutputUri.Port != -1 ? audioOutputUri.Port : RtspPort);
                             transport.AudioOutputHost = device.NetworkConfig.Host;
                             transport.AudioOutputEnabled = true;
                         }
@@ -1810,8 +1803,7 @@ namespace VMSManagedDevices.Onvif
                     {DeviceModelFeature.ChannelEdge, options.EdgeConfigurationOptions},
                     {DeviceModelFeature.ChannelEvents, options.EventsConfigurationOptions}
                 };
-            var config = ConfigSerializer.Default.Serialize(items);
-            return config;
+            return ConfigSerializer.Default.Serialize(items);
         }
 
         private static EdgeConfiguration GetEffectiveEdgeConfiguration(
@@ -2094,10 +2086,10 @@ namespace VMSManagedDevices.Onvif
                     var waitTime = new[]
                         {
                             workItems.Values
-                                     .Select(x => GetWaitTime(x.TimeStamp - (TimeSpan) Timestamp.GetTimestamp()))
+                                     .Select(x => GetWaitTime(x.TimeStamp - Timestamp.GetTimestamp()))
                                      .DefaultIfEmpty(-1)
                                      .First(),
-                            checkTime > TimeSpan.Zero ? GetWaitTime(checkTime.Value - (TimeSpan) Timestamp.GetTimestamp()) : -1
+                            checkTime > TimeSpan.Zero ? GetWaitTime(checkTime.Value - Timestamp.GetTimestamp()) : -1
                         }
                         .Where(x => x >= 0)
                         .DefaultIfEmpty(-1)
@@ -2124,7 +2116,7 @@ namespace VMSManagedDevices.Onvif
                                                                               ChannelConfig = channel.ChannelConfig,
                                                                               Delay = TimeSpan.Zero,
                                                                               Reset = channel.Reset || (workItem?.Reset == true),
-                                                                              TimeStamp = (TimeSpan) Timestamp.GetTimestamp()
+                                                                              TimeStamp = Timestamp.GetTimestamp()
                                                                           };
                                     channel.IsUpdateRequested = false;
                                     channel.Reset = false;
@@ -2141,9 +2133,9 @@ namespace VMSManagedDevices.Onvif
                             checkTime = null;
                             if (lastDevice != null)
                             {
-                                checkTime = (TimeSpan) Timestamp.GetTimestamp() + TimeCheckDelay;
-                                var tempConfig = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(), _deviceId);
-                                ConfigureDevice(tempConfig);
+                                checkTime = Timestamp.GetTimestamp() + TimeCheckDelay;
+                                var configWithoutChannels = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(), _deviceId);
+                                ConfigureDevice(configWithoutChannels);
                                 config = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(channels), _deviceId);
                                 SetCurrentConfig(config);
                             }
@@ -2169,11 +2161,11 @@ namespace VMSManagedDevices.Onvif
                         {
                             currentWorkItem = workItems.Values
                                                        .OrderBy(x => x.TimeStamp)
-                                                       .FirstOrDefault(x => x.TimeStamp <= (TimeSpan) Timestamp.GetTimestamp());
-                            if (checkTime <= (TimeSpan) Timestamp.GetTimestamp() || currentWorkItem?.Reset == true)
+                                                       .FirstOrDefault(x => x.TimeStamp <= Timestamp.GetTimestamp());
+                            if (checkTime <= Timestamp.GetTimestamp() || currentWorkItem?.Reset == true)
                             {
                                 CheckTimeOffset(lastDevice, cancellationToken);
-                                checkTime = (TimeSpan) Timestamp.GetTimestamp() + TimeCheckDelay;
+                                checkTime = Timestamp.GetTimestamp() + TimeCheckDelay;
                             }
 
                             if (currentWorkItem == null)
@@ -2195,9 +2187,9 @@ namespace VMSManagedDevices.Onvif
 
                                     var channel = CreateChannel(config.Device, channelConfig, currentWorkItem.CancellationToken,
                                         config.Device.GetContext());
-                                    var tempConfig1 = new DeviceConfig(config.Device,
+                                    var configWithNewChannel = new DeviceConfig(config.Device,
                                         new Dictionary<int, DeviceChannel> {[channel.Id] = channel}, config.DeviceId);
-                                    var state = ConfigureChannel(tempConfig1, channelConfig);
+                                    var state = ConfigureChannel(configWithNewChannel, channelConfig);
                                     currentWorkItem.CancellationToken.ThrowIfCancellationRequested();
                                     channels[channelConfig.Id] = channel;
                                     config = new DeviceConfig(lastDevice, new Dictionary<int, DeviceChannel>(channels), _deviceId);
@@ -2240,7 +2232,7 @@ namespace VMSManagedDevices.Onvif
                                     _eventHandler?.OnChannelError(channelConfig.Id, handledException.HResult,
                                         handledException.Message);
                                     currentWorkItem.Delay = currentWorkItem.Delay.AddLimit(DelayStep, DelayMax);
-                                    currentWorkItem.TimeStamp = (TimeSpan) Timestamp.GetTimestamp() + currentWorkItem.Delay;
+                                    currentWorkItem.TimeStamp = Timestamp.GetTimestamp() + currentWorkItem.Delay;
                                     currentWorkItem.Reset = true;
                                     Logger.Default.LogInformation(
                                         $"Channel {channelConfig.Id} configuration failed: {e.HResult}. " +
@@ -2280,9 +2272,9 @@ namespace VMSManagedDevices.Onvif
             return DeviceModelFeature.CheckDeviceModelFilter(productName, deviceModelFilter);
         }
 
-        private ChannelState ConfigureChannel(DeviceConfig tempConfig, ChannelConfig channelConfig)
+        private ChannelState ConfigureChannel(DeviceConfig config, ChannelConfig channelConfig)
         {
-            return Execute(tempConfig, channelConfig.Id, (device, channel, context) =>
+            return Execute(config, channelConfig.Id, (device, channel, context) =>
                 {
                     if (!CheckDeviceModelFilter(device, channel, context))
                     {
@@ -2551,12 +2543,12 @@ namespace VMSManagedDevices.Onvif
         private DeviceCommandResponse.GetNetworkSettingsResponse GetNetworkSettings(
             DeviceCommandRequest.GetNetworkSettingsRequest request)
         {
-            var networkInterfaces = (GetNetworkInterfacesResponse) Execute(GetCurrentConfig(), (device, context) =>
+            var networkInterfaces = Execute(GetCurrentConfig(), (device, context) =>
             {
                 return device.Client.GetDeviceClient(context)
                     .Execute(x => x.GetNetworkInterfaces(new GetNetworkInterfacesRequest(), context.CancellationToken), false);
             });
-            var networkDefaultGateway = (GetNetworkDefaultGatewayResponse) Execute(GetCurrentConfig(), (device, context) =>
+            var networkDefaultGateway = Execute(GetCurrentConfig(), (device, context) =>
             {
                 return device.Client.GetDeviceClient(context)
                     .Execute(x => x.GetNetworkDefaultGateway(new GetNetworkDefaultGatewayRequest(), context.CancellationToken),
@@ -2607,7 +2599,7 @@ namespace VMSManagedDevices.Onvif
                                                     }
                              };
 
-            var response = (SetNetworkInterfacesResponse ) Execute(GetCurrentConfig(), (device, context) =>
+            var response = Execute(GetCurrentConfig(), (device, context) =>
             {
                 return device.Client.GetDeviceClient(context)
                     .Execute(x => x.SetNetworkInterfaces(setRequest, context.CancellationToken), false);
@@ -2628,7 +2620,7 @@ namespace VMSManagedDevices.Onvif
                                  IPv4Address = request.DefaultGatewayAddress
                              };
 
-            var response = (SetNetworkDefaultGatewayResponse) Execute(GetCurrentConfig(), (device, context) =>
+            var response = Execute(GetCurrentConfig(), (device, context) =>
             {
                 return device.Client.GetDeviceClient(context)
                     .Execute(x => x.SetNetworkDefaultGateway(setRequest, context.CancellationToken), false);
@@ -2731,10 +2723,10 @@ namespace VMSManagedDevices.Onvif
                         var channelIdCollection = channelId != -1
                             ? (ICollection<int>) new[] {channelId}
                             : monitoredChannels;
-                        foreach (var channelIdTemp in channelIdCollection)
+                        foreach (var targetChannelId in channelIdCollection)
                         {
                             var messageHandlerArray = config
-                                                      .Channels.GetValueOrDefault(channelIdTemp)?
+                                                      .Channels.GetValueOrDefault(targetChannelId)?
                                                       .ActiveMessageHandlers?
                                                       .GetValueOrDefault(messageSource);
                             if (messageHandlerArray == null)
@@ -2764,7 +2756,7 @@ namespace VMSManagedDevices.Onvif
 
                             if (deviceEventRaised)
                             {
-                                _eventHandler.OnDeviceEvent(channelIdTemp, deviceEvents);
+                                _eventHandler.OnDeviceEvent(targetChannelId, deviceEvents);
                             }
                         }
                     }
@@ -3086,7 +3078,7 @@ namespace VMSManagedDevices.Onvif
             var monitoredChannels = new HashSet<int>();
             lock (_configLock)
             {
-                var reader = _eventMonitor;
+                var eventMonitor = _eventMonitor;
                 foreach (var channelPair in _channels)
                 {
                     if (channelPair.Value.IsActive && channelPair.Value.IsMonitored)
@@ -3112,12 +3104,12 @@ namespace VMSManagedDevices.Onvif
                 if (monitoredChannels.Count > 0 || _isCollectingNotificationMessages)
                 {
                     // ReSharper disable once MethodHasAsyncOverload
-                    reader?.Start(forceStart);
+                    eventMonitor?.Start(forceStart);
                 }
                 else
                 {
                     // ReSharper disable once MethodHasAsyncOverload
-                    reader?.Stop();
+                    eventMonitor?.Stop();
                 }
             }
         }
