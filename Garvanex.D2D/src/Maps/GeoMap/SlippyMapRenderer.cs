@@ -55,7 +55,7 @@ namespace Garvanex.D2D.Maps.GeoMap
 				return result;
 			}
 			var unitPerPixel = tile.UnitsPerPixel;
-			var nn = 0;
+			var coarserSteps = 0;
 			do
 			{
 				var tileSchemaLevel = OsmData.GetNearestLevel(OsmData.TileSchema.Resolutions, unitPerPixel);
@@ -64,27 +64,27 @@ namespace Garvanex.D2D.Maps.GeoMap
 					break;
 				}
 				unitPerPixel = unitPerPixel * 2;
-				var tileGrpmerge = SlippyMap.GetTiles(tile, scene.Bounds, tileSchemaLevel);
-				var flag = false;
-				for (var i = 0; i < tileGrpmerge.Count; i++)
+				var coarserTiles = SlippyMap.GetTiles(tile, scene.Bounds, tileSchemaLevel);
+				var anyLoaded = false;
+				for (var i = 0; i < coarserTiles.Count; i++)
 				{
-					var t = tileGrpmerge[i];
+					var t = coarserTiles[i];
 					t.Image = resources.GetTile(t.Index, renderTarget);
 					if (t.Image != null)
 					{
 						result.Add(t);
-						flag = true;
+						anyLoaded = true;
 					}
 				}
-				if (flag)
+				if (anyLoaded)
 				{
 					break;
 				}
-				nn++;
+				coarserSteps++;
 			} while (true);
 			unitPerPixel = tile.UnitsPerPixel;
-			var mm = 0;
-			while (mm <= 2)
+			var finerSteps = 0;
+			while (finerSteps <= 2)
 			{
 				var tileSchemaLevel = OsmData.GetNearestLevel(OsmData.TileSchema.Resolutions, unitPerPixel);
 				if (tileSchemaLevel == "18")
@@ -92,23 +92,23 @@ namespace Garvanex.D2D.Maps.GeoMap
 					break;
 				}
 				unitPerPixel = unitPerPixel / 2;
-				var flag = false;
-				var tileGrpdiv = SlippyMap.GetTiles(tile, scene.Bounds, tileSchemaLevel);
-				for (var i = 0; i < tileGrpdiv.Count; i++)
+				var anyLoaded = false;
+				var finerTiles = SlippyMap.GetTiles(tile, scene.Bounds, tileSchemaLevel);
+				for (var i = 0; i < finerTiles.Count; i++)
 				{
-					var t = tileGrpdiv[i];
+					var t = finerTiles[i];
 					t.Image = resources.GetTile(t.Index, renderTarget);
 					if (t.Image != null)
 					{
 						result.Add(t);
-						flag = true;
+						anyLoaded = true;
 					}
 				}
-				if (flag)
+				if (anyLoaded)
 				{
 					break;
 				}
-				mm++;
+				finerSteps++;
 			}
 			return result;
 		}
