@@ -11,8 +11,8 @@ namespace Garvanex.D2D2.Schedule;
 public class ScheduleSceneControl : SceneControl
 {
     private Mode _mode;
-    private Vector2? _point1;
-    private Vector2? _point2;
+    private Vector2? _selectionStart;
+    private Vector2? _selectionEnd;
 
     public ScheduleSceneControl()
     {
@@ -116,12 +116,12 @@ public class ScheduleSceneControl : SceneControl
             return;
         }
 
-        _point1 = clientPoint;
-        _point2 = clientPoint;
+        _selectionStart = clientPoint;
+        _selectionEnd = clientPoint;
         _mode = Mode.Select;
         Capture = true;
 
-        Scene.SelectionRange = Scene.GetRange(_point1.Value, _point2.Value);
+        Scene.SelectionRange = Scene.GetRange(_selectionStart.Value, _selectionEnd.Value);
 
         Invalidate();
     }
@@ -130,8 +130,8 @@ public class ScheduleSceneControl : SceneControl
     {
         Scene.MousePoint = null;
         Scene.SelectionRange = null;
-        _point1 = null;
-        _point2 = null;
+        _selectionStart = null;
+        _selectionEnd = null;
 
         Invalidate();
     }
@@ -144,10 +144,10 @@ public class ScheduleSceneControl : SceneControl
         Scene.MousePoint = clientPoint;
         Scene.MouseCell = Scene.GetCell(clientPoint, out var cell) ? cell : null;
 
-        if (_point1.HasValue && _mode == Mode.Select)
+        if (_selectionStart.HasValue && _mode == Mode.Select)
         {
-            _point2 = clientPoint;
-            var range = Scene.GetRange(_point1.Value, _point2.Value);
+            _selectionEnd = clientPoint;
+            var range = Scene.GetRange(_selectionStart.Value, _selectionEnd.Value);
             Scene.SelectionRange = range;
         }
 
@@ -170,13 +170,13 @@ public class ScheduleSceneControl : SceneControl
         _mode = Mode.None;
 
         var point = Scene.TransformClientPoint(e.Location.ToVector2());
-        _point2 = Scene.MousePoint;
+        _selectionEnd = Scene.MousePoint;
         Scene.MousePoint = point;
         Scene.MouseCell = Scene.GetCell(point);
 
-        if (_point1.HasValue && _point2.HasValue)
+        if (_selectionStart.HasValue && _selectionEnd.HasValue)
         {
-            Scene.SelectionRange = Scene.GetRange(_point1.Value, _point2.Value);
+            Scene.SelectionRange = Scene.GetRange(_selectionStart.Value, _selectionEnd.Value);
         }
 
         if (Scene.SelectionRange != null && Scene.ColorId.HasValue)
