@@ -35,7 +35,7 @@ namespace Garvanex.D2D.Maps
 			// Constant size on screen
 			transform.Scale(1.5 / scene.Matrix.M11, 1.5 / scene.Matrix.M22);
 			transform.Rotate(45);
-			transform.Translate((float)point.X, (float)point.Y);
+			transform.Translate(point.X, point.Y);
 			// Transform from Scene to pixel coordinates
 			transform.Append(renderTarget.Transform.ToMatrix());
 			using (HelpersD2D.DrawingStateBlock(renderTarget))

@@ -143,7 +143,7 @@ namespace Garvanex.D2D.VideoOverlay
                             rotateMatrix.Rotate(angle + 90);
                             Matrix rotmatrix = rotateMatrix * posMatix * scene.BaseMatrix;
 
-                            Drawing.PointF textPosition = HelpersD2D.ToPointF((rotmatrix).Transform((Vector) new Vector(25, 0)));
+                            Drawing.PointF textPosition = HelpersD2D.ToPointF((rotmatrix).Transform(new Vector(25, 0)));
                             using (HelpersD2D.DrawingStateBlock(renderTarget))
                             {
                                 renderTarget.Transform = rotmatrix.ToMatrix3X2();

@@ -12,12 +12,12 @@ namespace Garvanex.D2D.VideoWall
             Lines[index++] = new Line(0, 0, (float)source.Width, 0);
             Lines[index++] = new Line(0, 0, 0, (float)source.Height);
 
-            var hStep = (double)source.Height / sceneData.GridSize.Height;
+            var hStep = source.Height / sceneData.GridSize.Height;
 
             for(int i = 0; i < sceneData.GridSize.Height; i++)
                 Lines[index++] = new Line(0, (float)(hStep * (i + 1)), (float)source.Width, (float)(hStep * (i + 1))).Offset(source.Location.ToVector2().ToVector());
 
-            var wStep = (double)source.Width / sceneData.GridSize.Width;
+            var wStep = source.Width / sceneData.GridSize.Width;
 
             for(int i = 0; i < sceneData.GridSize.Width; i++)
                 Lines[index++] = new Line((float)(wStep * (i + 1)), 0, (float)(wStep * (i + 1)), (float)source.Height);

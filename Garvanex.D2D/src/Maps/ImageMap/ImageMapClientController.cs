@@ -45,7 +45,7 @@ namespace Garvanex.D2D.Maps.ImageMap
             {
                 using (Lock())
                 {
-                    var center = ((Point)new Point(value.X, value.Y)).ToAbsolute(_data.Size);
+                    var center = new Point(value.X, value.Y).ToAbsolute(_data.Size);
                     var zoom = ToAbsolute(value.Zoom, MinZoom, MaxZoom);
                     Helpers.CheckBounds(ref zoom, MinZoom, MaxZoom);
                     _data.RelativeZoom = zoom;

@@ -449,7 +449,7 @@ namespace Garvanex.D2D2.Schedule
                         }
                         var a = 8;
                         var r = v/a;
-                        var w = (float) _dataBounds.Width/a;
+                        var w = _dataBounds.Width/a;
                         var k = 0;
                         for (var i = 0; i <= a; i++)
                         {
