@@ -73,11 +73,11 @@ namespace Garvanex.D2D.VideoOverlay
             {
                 var bitmapInfo = new BitmapInfo(item.IconId, whiteColor);
 
-                var bitamp = resources.GetBitmap(bitmapInfo.Id, renderTarget);
+                var bitmap = resources.GetBitmap(bitmapInfo.Id, renderTarget);
 
-                if (bitamp != null)
+                if (bitmap != null)
                 {
-                    iconWidth = bitamp.Size.Width + 2;
+                    iconWidth = bitmap.Size.Width + 2;
                     var matrix = scene.Matrix;
                     Point p = matrix.Transform(rect.TopLeft);
                     Matrix posMatrix = new Matrix();
@@ -91,7 +91,7 @@ namespace Garvanex.D2D.VideoOverlay
                         using (HelpersD2D.DrawingStateBlock(renderTarget))
                         {
                             renderTarget.Transform = posMatrix.ToMatrix3X2();
-                            HelpersD2D.RenderBitmap(renderTarget, bitamp, iconColor);
+                            HelpersD2D.RenderBitmap(renderTarget, bitmap, iconColor);
                         }
                     }
                 }
