@@ -16,18 +16,18 @@ namespace Garvanex.D2D.Maps.ImageMap
             {
                 case MapLayer.MapLayerType.Background:
                     {
-                        var itemItem = (Background)sceneItem;
-                        DrawBackground(renderTarget, itemItem, resources);
+                        var background = (Background)sceneItem;
+                        DrawBackground(renderTarget, background, resources);
                         break;
                     }
             }
         }
 
-        private void DrawBackground(RenderTarget renderTarget, Background itemItem, MapResources resources)
+        private void DrawBackground(RenderTarget renderTarget, Background background, MapResources resources)
         {
             var bitmap = resources.GetBitmap("BackgroundImage", renderTarget);
             if (bitmap != null)
-                renderTarget.DrawBitmap(bitmap, itemItem.Rectangle.ToRectangleF(), 1.0f, BitmapInterpolationMode.Linear);
+                renderTarget.DrawBitmap(bitmap, background.Rectangle.ToRectangleF(), 1.0f, BitmapInterpolationMode.Linear);
         }
     }
 }
