@@ -62,12 +62,12 @@ namespace Garvanex.D2D.VideoOverlay
                     var matrix = new System.Windows.Media.Matrix();
                     matrix.Translate(iconLocation.X + 2, iconLocation.Y + 2);
                     matrix = matrix * scene.BaseMatrix;
-                    var withClientColor = bmpInfo.Color;
+                    var iconColor = bmpInfo.Color;
                     using (HelpersD2D.Clip(renderTarget, Helpers.ToRectangleF(item.Rectangle), AntialiasMode.Aliased))
                     using (HelpersD2D.DrawingStateBlock(renderTarget))
                     {
                         renderTarget.Transform = matrix.ToMatrix3X2();
-                        HelpersD2D.RenderBitmap(renderTarget, bmp, withClientColor);
+                        HelpersD2D.RenderBitmap(renderTarget, bmp, iconColor);
                     }
                 }
 
