@@ -170,12 +170,12 @@ namespace Garvanex.D2D.Maps.GeoMap
 				return;
 			}
 			var schema = OsmData.TileSchema;
-			var pb = _data.BaseMatrix.Transform(ClipRect.TopLeft);
-			var bm = _data.BaseMatrix.Transform(ClipRect.BottomRight);
-			pb.Offset(-_data.BaseMatrix.OffsetX, -_data.BaseMatrix.OffsetY);
-			bm.Offset(-_data.BaseMatrix.OffsetX, -_data.BaseMatrix.OffsetY);
-			var tlp = Helpers.TransformClientPoint(_data, pb);
-			var brp = Helpers.TransformClientPoint(_data, bm);
+			var topLeft = _data.BaseMatrix.Transform(ClipRect.TopLeft);
+			var bottomRight = _data.BaseMatrix.Transform(ClipRect.BottomRight);
+			topLeft.Offset(-_data.BaseMatrix.OffsetX, -_data.BaseMatrix.OffsetY);
+			bottomRight.Offset(-_data.BaseMatrix.OffsetX, -_data.BaseMatrix.OffsetY);
+			var tlp = Helpers.TransformClientPoint(_data, topLeft);
+			var brp = Helpers.TransformClientPoint(_data, bottomRight);
 			var rect = new Rect(tlp, brp);
 			_data.SlippyMap.Clip = rect;
 			if (ClipRect.Width == 0 || ClipRect.Height == 0)
