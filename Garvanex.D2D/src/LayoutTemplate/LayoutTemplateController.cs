@@ -127,19 +127,19 @@ namespace Garvanex.D2D.LayoutTemplate
 
                 var gridRect = _data.GridSize.ToRectangle();
 
-                var tmp = new List<Viewport>();
+                var keptViewports = new List<Viewport>();
                 foreach (var vp in viewports)
                 {
                     var isect = Rectangle.Intersect(gridRect, vp.Cell);
                     if (isect.IsEmpty)
                         continue;
                     var vpNew = new Viewport(isect, _data);
-                    tmp.Add(vpNew);
+                    keptViewports.Add(vpNew);
                     _data.Items.Add(vpNew);
                 }
                 foreach (var cell in HelpersD2D.Split(gridRect))
                 {
-                    if (tmp.Any(x => cell.Intersects(x.Cell)))
+                    if (keptViewports.Any(x => cell.Intersects(x.Cell)))
                         continue;
                     var vp = new Viewport(cell, _data);
                     _data.Items.Add(vp);
