@@ -12,10 +12,10 @@ namespace Garvanex.D2D.ExclusionGrid
         {
             Cell = cell;
 
-            var prozX = sceneData.Size.Height / (float) sceneData.GridSize.Height;
-            var prozY = sceneData.Size.Width / (float) sceneData.GridSize.Width;
+            var cellHeight = sceneData.Size.Height / (float) sceneData.GridSize.Height;
+            var cellWidth = sceneData.Size.Width / (float) sceneData.GridSize.Width;
 
-            Rectangle = new Rect(prozY * Cell.Left, prozX * Cell.Top, prozY * Cell.Width, prozX * Cell.Height);
+            Rectangle = new Rect(cellWidth * Cell.Left, cellHeight * Cell.Top, cellWidth * Cell.Width, cellHeight * Cell.Height);
         }
 
         public SelectionScene(SelectionScene other) : base(other)
