@@ -383,9 +383,9 @@ namespace Garvanex.D2D2.Schedule
                 return;
             }
             var r = RectangleF.Union(SelectionRange.Cell1.Rect, SelectionRange.Cell2.Rect);
-            using (var brush1 = new SolidColorBrush(args.RenderTarget, SelectionBorderColor))
+            using (var borderBrush = new SolidColorBrush(args.RenderTarget, SelectionBorderColor))
             {
-                args.RenderTarget.DrawRectangle(r, brush1, 2);
+                args.RenderTarget.DrawRectangle(r, borderBrush, 2);
             }
         }
 
@@ -396,10 +396,10 @@ namespace Garvanex.D2D2.Schedule
             {
                 return;
             }
-            using (var brush1 = new SolidColorBrush(args.RenderTarget, HighlightCellBorderColor, new BrushProperties {Opacity = 0.75f}))
+            using (var borderBrush = new SolidColorBrush(args.RenderTarget, HighlightCellBorderColor, new BrushProperties {Opacity = 0.75f}))
             using (new SolidColorBrush(args.RenderTarget, HighlightCellColor, new BrushProperties {Opacity = 0.25f}))
             {
-                args.RenderTarget.DrawRectangle(cell.Rect, brush1, 2);
+                args.RenderTarget.DrawRectangle(cell.Rect, borderBrush, 2);
             }
         }
 
@@ -439,29 +439,29 @@ namespace Garvanex.D2D2.Schedule
                                 _dataBounds.Left + _colWidth*i, _dataBounds.Bottom);
                             args.RenderTarget.DrawLine(line.Point1.ToVector2(), line.Point2.ToVector2(), lightBrush, lineWidth);
                         }
-                        var v = (int) (TimeSpan.TicksPerDay/TimeSpan.TicksPerHour);
-                        var c = _dataBounds.Width/v;
-                        for (var i = 0; i <= v; i++)
+                        var hoursPerDay = (int) (TimeSpan.TicksPerDay/TimeSpan.TicksPerHour);
+                        var hourWidth = _dataBounds.Width/hoursPerDay;
+                        for (var i = 0; i <= hoursPerDay; i++)
                         {
-                            var line = new Garvanex.D2D.Line(_dataBounds.Left + c*i, _dataBounds.Top - 4, _dataBounds.Left + c*i,
+                            var line = new Garvanex.D2D.Line(_dataBounds.Left + hourWidth*i, _dataBounds.Top - 4, _dataBounds.Left + hourWidth*i,
                                 _dataBounds.Bottom);
                             args.RenderTarget.DrawLine(line.Point1.ToVector2(), line.Point2.ToVector2(), gridBrush, lineWidth);
                         }
-                        var a = 8;
-                        var r = v/a;
-                        var w = _dataBounds.Width/a;
-                        var k = 0;
-                        for (var i = 0; i <= a; i++)
+                        var labelCount = 8;
+                        var hoursPerLabel = hoursPerDay/labelCount;
+                        var labelWidth = _dataBounds.Width/labelCount;
+                        var labelHour = 0;
+                        for (var i = 0; i <= labelCount; i++)
                         {
-                            var line = new Garvanex.D2D.Line(_dataBounds.Left + w*i, _dataBounds.Top - 7, _dataBounds.Left + w*i,
+                            var line = new Garvanex.D2D.Line(_dataBounds.Left + labelWidth*i, _dataBounds.Top - 7, _dataBounds.Left + labelWidth*i,
                                 _dataBounds.Top);
                             args.RenderTarget.DrawLine(line.Point1.ToVector2(), line.Point2.ToVector2(), gridBrush, lineWidth);
                             string text;
-                            text = new DateTime(1, 1, 1).Add(new TimeSpan(k, 0, 0)).ToString(TimeFormat).ToUpper();
+                            text = new DateTime(1, 1, 1).Add(new TimeSpan(labelHour, 0, 0)).ToString(TimeFormat).ToUpper();
                             args.RenderTarget.DrawText(text, hourFormat,
                                 new RectangleF((float) (line.Point1.X - HeadingWidth/2), 0, HeadingWidth, HeaderRowHeight),
                                 headerBrush);
-                            k += r;
+                            labelHour += hoursPerLabel;
                         }
                         args.RenderTarget.PopLayer();
                     }
