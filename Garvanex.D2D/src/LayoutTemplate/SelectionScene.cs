@@ -11,11 +11,11 @@ namespace Garvanex.D2D.LayoutTemplate
         public SelectionScene(Rectangle cell, LayoutTemplateData sceneData)
         {
             Cell = cell;
-            double heighFormFactor = sceneData.Size.Height / sceneData.GridSize.Height;
+            double heightFormFactor = sceneData.Size.Height / sceneData.GridSize.Height;
             double widthFormFactor = sceneData.Size.Width / sceneData.GridSize.Width;
 
 
-            Rectangle = new Rect(widthFormFactor * Cell.Left, heighFormFactor * Cell.Top, widthFormFactor * Cell.Width, heighFormFactor* Cell.Height);
+            Rectangle = new Rect(widthFormFactor * Cell.Left, heightFormFactor * Cell.Top, widthFormFactor * Cell.Width, heightFormFactor* Cell.Height);
         }
 
         public SelectionScene(SelectionScene other):base(other)

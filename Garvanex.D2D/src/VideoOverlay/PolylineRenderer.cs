@@ -137,32 +137,32 @@ namespace Garvanex.D2D.VideoOverlay
                                                              (float)(ln.Point2.Y - ln.Point1.Y))) * 180 / Math.PI;
                             Matrix mt1 = scene.Matrix;
                             Point transformedCenter = mt1.Transform(center);
-                            Matrix posMatix = new Matrix();
-                            posMatix.Translate(transformedCenter.X, transformedCenter.Y);
+                            Matrix posMatrix = new Matrix();
+                            posMatrix.Translate(transformedCenter.X, transformedCenter.Y);
                             Matrix rotateMatrix = new Matrix();
                             rotateMatrix.Rotate(angle + 90);
-                            Matrix rotmatrix = rotateMatrix * posMatix * scene.BaseMatrix;
+                            Matrix rotmatrix = rotateMatrix * posMatrix * scene.BaseMatrix;
 
                             Drawing.PointF textPosition = HelpersD2D.ToPointF((rotmatrix).Transform(new Vector(25, 0)));
                             using (HelpersD2D.DrawingStateBlock(renderTarget))
                             {
                                 renderTarget.Transform = rotmatrix.ToMatrix3X2();
                                 renderTarget.FillGeometry(arrow, drawingBrush);
-                                var matrix = posMatix * scene.BaseMatrix;
+                                var matrix = posMatrix * scene.BaseMatrix;
                                 renderTarget.Transform = matrix.ToMatrix3X2();
                                 renderTarget.DrawText("A", resources.ArrowTextFormat, new RectangleF(textPosition.X, textPosition.Y, 0.0f, 0.0f), textBrush);
                             }
 
                             Matrix backRotateMatrix = new Matrix();
                             backRotateMatrix.Rotate(angle - 90);
-                            Matrix backRotmatrix = backRotateMatrix * posMatix * scene.BaseMatrix;
+                            Matrix backRotmatrix = backRotateMatrix * posMatrix * scene.BaseMatrix;
 
                             Drawing.PointF backTextPosition = HelpersD2D.ToPointF(backRotmatrix.Transform(new Vector(25, 0)));
                             using (HelpersD2D.DrawingStateBlock(renderTarget))
                             {
                                 renderTarget.Transform = backRotmatrix.ToMatrix3X2();
                                 renderTarget.FillGeometry(arrow, drawingBrush);
-                                var backMatrix = posMatix * scene.BaseMatrix;
+                                var backMatrix = posMatrix * scene.BaseMatrix;
                                 renderTarget.Transform = backMatrix.ToMatrix3X2();
                                 renderTarget.DrawText("B", resources.ArrowTextFormat, new RectangleF(backTextPosition.X, backTextPosition.Y, 0.0f, 0.0f), textBrush);
                             }
