@@ -82,16 +82,16 @@ namespace Garvanex.D2D.VideoOverlay
 			Matrix matrix = scene.Matrix;
 			Point pt = matrix.Transform(item.Rectangle.TopLeft);
 
-			Matrix orientationMatrix2 = new Matrix();
-			orientationMatrix2.Translate(pt.X + 2, pt.Y + 2);
-			orientationMatrix2 *= scene.BaseMatrix;
+			Matrix iconMatrix = new Matrix();
+			iconMatrix.Translate(pt.X + 2, pt.Y + 2);
+			iconMatrix *= scene.BaseMatrix;
 
 			Color? color = bitmapInfo.Color;
 
 			using (HelpersD2D.Clip(renderTarget, Helpers.ToRectangleF(item.Rectangle), AntialiasMode.Aliased))
 			using (HelpersD2D.DrawingStateBlock(renderTarget))
 			{
-				renderTarget.Transform = Helpers.ToMatrix3X2(orientationMatrix2);
+				renderTarget.Transform = Helpers.ToMatrix3X2(iconMatrix);
 				HelpersD2D.RenderBitmap(renderTarget, bitmap, color);
 			}
 		}
