@@ -490,8 +490,8 @@ namespace Garvanex.D2D.Maps
                 UpdateSelection(p);
                 if (_isMove) {
                     if (_moveStartPoint != null) {
-                        Point pp = _moveStartPoint.Value;
-                        var v = new Vector((e.X - pp.X) / _data.Transform.M11, (e.Y - pp.Y) / _data.Transform.M22);
+                        Point moveStart = _moveStartPoint.Value;
+                        var v = new Vector((e.X - moveStart.X) / _data.Transform.M11, (e.Y - moveStart.Y) / _data.Transform.M22);
                         _data.MoveViewPort(-v);
                     }
                     _moveStartPoint = HelpersD2D.ToPoint(e.Location);
@@ -532,10 +532,10 @@ namespace Garvanex.D2D.Maps
                     Point transPoint = Helpers.TransformClientPoint(_data, point);
                     if (_isMove) {
                         if (_moveStartPoint != null) {
-                            Point pp = _moveStartPoint.Value;
-                            if (point != pp)
+                            Point moveStart = _moveStartPoint.Value;
+                            if (point != moveStart)
                             {
-                                var v = new Vector((e.X - pp.X) / _data.Transform.M11, (e.Y - pp.Y) / _data.Transform.M22);
+                                var v = new Vector((e.X - moveStart.X) / _data.Transform.M11, (e.Y - moveStart.Y) / _data.Transform.M22);
                                 _data.MoveViewPort(-v);
                             }
                         }
