@@ -28,8 +28,7 @@ namespace Garvanex.D2D.Maps
 	    {
 			var resources = new MapResources();
 		    resources.BackColor = null;
-		    var handleYellow = Color.Yellow;
-		    resources.HandleActiveBrushColor = new Color((Vector3)handleYellow.ToColor3(), 0.8f);
+		    resources.HandleActiveBrushColor = new Color((Vector3)Color.Yellow.ToColor3(), 0.8f);
 		    resources.HandleSelectedBrushColor = new Color((Vector3)HelpersD2D.FromWpfColor("#FFFF0000").ToColor3(), 0.8f);
 		    return resources;
 	    }

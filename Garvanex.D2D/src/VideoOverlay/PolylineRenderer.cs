@@ -135,8 +135,7 @@ namespace Garvanex.D2D.VideoOverlay
                             double angle =
                                 HelpersD2D.Angle(new Vector2((float)(ln.Point2.X - ln.Point1.X),
                                                              (float)(ln.Point2.Y - ln.Point1.Y))) * 180 / Math.PI;
-                            Matrix mt1 = scene.Matrix;
-                            Point transformedCenter = mt1.Transform(center);
+                            Point transformedCenter = scene.Matrix.Transform(center);
                             Matrix posMatrix = new Matrix();
                             posMatrix.Translate(transformedCenter.X, transformedCenter.Y);
                             Matrix rotateMatrix = new Matrix();

@@ -308,8 +308,7 @@ namespace Garvanex.D2D.VideoWall
 				{
 					var s = HelpersD2D.ToPoint(e.Location);
 
-					var clientPoint = Helpers.TransformClientPoint(_data, s);
-					var endVector = clientPoint;
+					var endVector = Helpers.TransformClientPoint(_data, s);
 
 					Select(_startVector, endVector);
 					RequestUpdate();
@@ -330,8 +329,7 @@ namespace Garvanex.D2D.VideoWall
 				{
 					var s = HelpersD2D.ToPoint(e.Location);
 
-					var clientPoint = Helpers.TransformClientPoint(_data, s);
-					var endVector = clientPoint;
+					var endVector = Helpers.TransformClientPoint(_data, s);
 
 					Select(_startVector, endVector);
 				}

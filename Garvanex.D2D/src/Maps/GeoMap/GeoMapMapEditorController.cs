@@ -78,8 +78,7 @@ namespace Garvanex.D2D.Maps.GeoMap
         {
             get
             {
-                var zoom = _data.RelativeZoom;
-                return new PtzData( _data.Center.ToRelative( _data.Size ), zoom );
+                return new PtzData( _data.Center.ToRelative( _data.Size ), _data.RelativeZoom );
             }
             set
             {

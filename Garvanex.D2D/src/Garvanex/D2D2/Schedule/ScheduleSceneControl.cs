@@ -147,8 +147,7 @@ public class ScheduleSceneControl : SceneControl
         if (_selectionStart.HasValue && _mode == Mode.Select)
         {
             _selectionEnd = clientPoint;
-            var range = Scene.GetRange(_selectionStart.Value, _selectionEnd.Value);
-            Scene.SelectionRange = range;
+            Scene.SelectionRange = Scene.GetRange(_selectionStart.Value, _selectionEnd.Value);
         }
 
         Invalidate();
