@@ -25,7 +25,7 @@ namespace Garvanex.D2D.Maps.ImageMap
 
         private void DrawBackground(RenderTarget renderTarget, Background background, MapResources resources)
         {
-            var bitmap = resources.GetBitmap("BackgroundImage", renderTarget);
+            var bitmap = resources.GetBitmap(MapResources.ImageIds.BackgroundImage, renderTarget);
             if (bitmap != null)
                 renderTarget.DrawBitmap(bitmap, background.Rectangle.ToRectangleF(), 1.0f, BitmapInterpolationMode.Linear);
         }
