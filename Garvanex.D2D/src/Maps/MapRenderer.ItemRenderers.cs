@@ -34,18 +34,18 @@ namespace Garvanex.D2D.Maps
 
         #region Methods
 
-        private void DrawDebugInfo(RenderTarget renderTarget, IScene scene, DebugInfo itemItem, MapResources resources)
+        private void DrawDebugInfo(RenderTarget renderTarget, IScene scene, DebugInfo debugInfo, MapResources resources)
         {
-            if (!string.IsNullOrEmpty(itemItem.Text)) {
+            if (!string.IsNullOrEmpty(debugInfo.Text)) {
                 using (HelpersD2D.DrawingStateBlock(renderTarget)) {
                     renderTarget.Transform = Helpers.ToMatrix3X2(scene.BaseMatrix);
-                    renderTarget.DrawText(itemItem.Text, resources.DebugInfoTextFormat,
+                    renderTarget.DrawText(debugInfo.Text, resources.DebugInfoTextFormat,
                                                        Helpers.ToRectangleF(scene.ClientRect), resources.DebugInfoTextBrush);
                 }
             }
-            if (itemItem.MousePoint != null) {
+            if (debugInfo.MousePoint != null) {
                 using (HelpersD2D.DrawingStateBlock(renderTarget)) {
-                    Point p = scene.Matrix.Transform(itemItem.MousePoint.Value);
+                    Point p = scene.Matrix.Transform(debugInfo.MousePoint.Value);
                     Matrix m = Matrix.Identity;
                     m.Translate(p.X, p.Y);
                     m *= scene.BaseMatrix;
@@ -86,12 +86,12 @@ namespace Garvanex.D2D.Maps
 
         #endregion
 
-        private void DrawBackground(RenderTarget renderTarget, IScene scene, ISceneItem itemItem, MapResources resources)
+        private void DrawBackground(RenderTarget renderTarget, IScene scene, ISceneItem sceneItem, MapResources resources)
         {
             renderTarget.Transform = Helpers.ToMatrix3X2(scene.BaseMatrix);
             var r = Helpers.ToRectangleF(scene.ClientRect);
             r.Inflate(-20, -20);
-            var mapItem = (Maps.ImageMap.Background)itemItem;
+            var mapItem = (Maps.ImageMap.Background)sceneItem;
             using (var background = new SolidColorBrush(renderTarget, mapItem.Color))
             {
                 renderTarget.FillRectangle(r, background);
